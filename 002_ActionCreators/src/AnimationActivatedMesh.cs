@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// AnimationActivatedMesh.cs
+/// </summary>
+public class AnimationActivatedMesh : MonoBehaviour
+{
+}

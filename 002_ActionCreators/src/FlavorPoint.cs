@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Used only as a marker type.
+/// </summary>
+public class FlavorPoint : MonoBehaviour
+{
+	
+}
