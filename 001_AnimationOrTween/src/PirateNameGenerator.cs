@@ -23,7 +23,10 @@ public class PirateNameGenerator
 	{
 		Male,
 		Female,
-		Never
+		Never,
+		Unisex,
+		FemaleOrMale,
+		Invalid
 	}
 
 	/// <summary>

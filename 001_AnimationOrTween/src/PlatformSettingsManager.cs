@@ -70,6 +70,17 @@ public static class PlatformSettingsManager
 		_WindowsPC,
 		_MacOSX,
 		_Unrecognized,
+		
+		// Older names, still used by ALROREN.Platform and MultiplatformRoot.
+		MogaHapLpFrontendPhoneBExSwitch,
+		Unknown = _Unrecognized, iPhone = _iPhone, iPhone3G = _iPhone3G, iPhone3GS = _iPhone3GS, iPhoneRetina = _iPhone4, iPhone4SRetina = _iPhone4S,
+		iPhone5Vertical = _iPhone5, iPhone5SVertical = _iPhone5S, iPhone6Vertical = _iPhone6, iPhone6PlusVertical = _iPhone6Plus,
+		iPod1Gen = _iPodTouch1Gen, iPod2Gen = _iPodTouch2Gen, iPod3Gen = _iPodTouch3Gen, iPod4Gen = _iPodTouch4Gen,
+		iPadVertical = _iPad1Gen, iPad3 = _iPad2Gen, iPad3Horizontal = _iPad3Gen, iPad4Vertical = _iPad4Gen, iPad5Vertical = _iPad5Gen,
+		iPadMiniVertical = _iPadMini1Gen, iPadMini2Vertical = _iPadMini2Gen,
+		Android9Vertical = _AndroidPhoneLow, Android10Vertical = _AndroidPhoneMedium, Android11Vertical = _AndroidPhoneHigh,
+		Android12Vertical = _AndroidTabletLow, Android13Vertical = _AndroidTabletMedium, Android14Vertical = _AndroidTabletHigh,
+		ForgeTV = _ForgeTV, OUYAHorizontal = _OUYA, WebGL = _WebPlayer, WindowsPlayer = _WindowsPC, OSXPlayer = _MacOSX,
 	} ;
 	
 

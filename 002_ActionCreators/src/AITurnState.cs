@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
-using BackendPlayer = Backend.Player;
 
 /// <summary>
 /// Turn state that searches the AI's card and unit abilities, applies the best chain of moves

@@ -450,12 +450,12 @@ public static class AIUtils
         return AIUtils.GetDistanceBetweenTiles(AIUtils.GetMovementType(entity.GetCopyOfPathfindingInfo()), entity.Tile, tile) <= entity.GetStatTotal(BaseObject.Category.Movement);
     }
 
-    public static Backend.Player.AIType GetDifficulty()
+    public static BackendPlayer.AIType GetDifficulty()
     {
         return Singleton<GameManager>.Instance.Mode.Header.Players[Singleton<GameManager>.Instance.PlayerTeam.AccountId].AI;
     }
 
-    public static bool IsDifficultyAtLeast(Backend.Player.AIType difficulty)
+    public static bool IsDifficultyAtLeast(BackendPlayer.AIType difficulty)
     {
         return GetDifficulty() >= difficulty;
     }

@@ -337,7 +337,7 @@ public class AttackAbility<ActionIndicatorType, ActionCreatorType> : UnitAbility
 /// <summary>
 /// Player-selectable ability with a targeter, an indicator prefab and an action point cost.
 /// </summary>
-public class Ability<ActionIndicatorType, ActionCreatorType, BaseType, TargeterStatType, CreatorStatType> : AbilityBase<ActionCreatorType, BaseType, CreatorStatType>, IUserAbility
+public class Ability<ActionIndicatorType, ActionCreatorType, BaseType, TargeterStatType, CreatorStatType> : AbilityBase<ActionCreatorType, BaseType, CreatorStatType>, IPrimaryAbility, IUserAbility
     where ActionIndicatorType : ActionTargeter<BaseType, TargeterStatType>, new()
     where ActionCreatorType : ActionCreator<BaseType, CreatorStatType>, new()
     where BaseType : BaseObject

@@ -23,7 +23,7 @@ public class AcceptChallengeMatchBuilder : OnlineMatchBuilder
       {
         // The loading prompt closes on every outcome before the result is handled.
         loadingPrompt.Close();
-        if (gameError.Reason != GameCreationError.None)
+        if (gameError.Reason != BackendGameError.ErrorReason.None)
         {
           // When there is no error and the challenge was not declined, nothing further happens
           // here.

@@ -62,7 +62,7 @@ public abstract class ActionExecutor_BaseEntity : ActionExecutor
     iTween.StopByName(target, "turn");
   }
 
-  protected void RegisterAnimation(AnimationClip clip, int layer)
+  protected void RegisterAnimation(AnimationClip clip, int layer = 0)
   {
     if (clip != null)
     {

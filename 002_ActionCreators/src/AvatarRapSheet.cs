@@ -90,7 +90,7 @@ public class AvatarRapSheet : MonoBehaviour
                     (salebrationPanel) =>
                         salebrationPanel.InitializeWithPurchaseResult(result, SalebrationPanel.PurchaseType.Generic, true)
                     );
-        }
+        }, null
       );
   }
 
@@ -131,7 +131,7 @@ public class AvatarRapSheet : MonoBehaviour
   }
 
   //===================================================================================================================
-  public void SetupSinglePlayerWidget(AvatarDefinition avatarDefinition, Action onPurchaseComplete)
+  public void SetupSinglePlayerWidget(AvatarDefinition avatarDefinition, Action onPurchaseComplete = null)
   {
     if (onPurchaseComplete == null)
     {

@@ -8,7 +8,7 @@ internal class BackendChatMessage : IValidatable, IDecodable, IVersioned
   internal string Message;
   internal DateTimeOffset Timestamp;
 
-  internal BackendChatMessage()
+  public BackendChatMessage()
   {
   }
 

@@ -22,9 +22,9 @@ public class BackendGameError
   }
 
   /// <summary>
-  /// Defaults isFriendMatch to false.
+  /// Defaults awaitingGame and isFriendMatch to false.
   /// </summary>
-  public BackendGameError(HttpResponse response, BackendError error, string reason, bool awaitingGame) 
+  public BackendGameError(HttpResponse response, BackendError error, string reason, bool awaitingGame = false) 
     : this(response, error, reason, awaitingGame, false)
   {
   }

@@ -895,7 +895,7 @@ public abstract class BackendImpl
 	{
 		if (error != BackendError.None)
 		{
-			Backend.BackendDebug.DebugLog(string.Concat("HandleBackendRESTErrorState: error: ", error));
+			Debug.Log(string.Concat("HandleBackendRESTErrorState: error: ", error));
 		}
 
 		// set the game session state

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// Used throughout the code to encapsulate a collection of virtual products

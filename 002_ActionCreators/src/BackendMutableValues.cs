@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ValidationExtensions;
 
 /// <summary>
 /// A collection of mutable bits and pieces associated with players that the backend maintains.   The format is a {player ID => values} map

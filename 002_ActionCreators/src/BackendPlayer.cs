@@ -127,7 +127,7 @@ public class BackendPlayer : IEncodable, IValidatable, IDecodable, IFullyEncodab
     /// <summary>
     /// <see cref="IValidatable.Valid"/>
     /// </summary>
-    bool IValidatable.Valid()
+    public bool Valid()
     {
         // A null DeckConfig is allowed here; Playable is the check that demands a deck.
         bool valid = (null != AccountId &&

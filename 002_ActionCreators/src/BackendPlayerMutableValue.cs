@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// A mutable data structure aggregating the multi-player-multi-person data elements needed during a multi-player game
 /// </summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System.Collections;
+using ValidationExtensions;
 
 /// <remarks>@see IEncodable, IDecodable, IValidatable</remarks>
 public class BackendPlayers : Dictionary<AccountId, BackendPlayer>, IEncodable, IValidatable, IDecodable, IFullyEncodable, IVersioned
@@ -16,7 +17,7 @@ public class BackendPlayers : Dictionary<AccountId, BackendPlayer>, IEncodable, 
         return false;
     }
 
-    bool IValidatable.Valid()
+    public bool Valid()
     {
         // Valid for an empty map, as no player can fail.
         bool valid = Values.IsValidList();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ValidationExtensions;
 
 /// <summary>
 /// A representation of a product that can be acquired via the backend

@@ -217,7 +217,7 @@ public class CampaignMatchBuiler : MatchBuilder
 					}
 					else
 					{
-						mapPoint.PointState = ((!flag) ? CampaignMapPoint.MapPointState.Locked : CampaignMapPoint.MapPointState.Visited);
+						mapPoint.PointState = ((!flag) ? CampaignMapPoint.MapPointState.Inactive : CampaignMapPoint.MapPointState.NotHighlighted);
 					}
 					// When returning from a match, that scenario is preselected; otherwise the
 					// first map point is.
@@ -242,7 +242,7 @@ public class CampaignMatchBuiler : MatchBuilder
 						deckConfigPanel.Initialize(m_currentAvatar, delegate(DeckConfig deckConfig)
 						{
 							m_currentDeckConfig = deckConfig;
-						}, LaunchScenarioAfterDeckConfig, CardConfigPanel.CardConfigStep.Ships);
+						}, LaunchScenarioAfterDeckConfig, CardConfigPanel.CardConfigStep.Ships, true);
 					});
 				}
 				Frontend.RetryDeckConfig = null;
@@ -299,7 +299,7 @@ public class CampaignMatchBuiler : MatchBuilder
 					deckConfigPanel.Initialize(m_currentAvatar, delegate(DeckConfig deckConfig)
 					{
 						m_currentDeckConfig = deckConfig;
-					}, LaunchScenarioAfterDeckConfig, CardConfigPanel.CardConfigStep.Ships);
+					}, LaunchScenarioAfterDeckConfig, CardConfigPanel.CardConfigStep.Ships, true);
 				});
 			}
 			else
@@ -339,7 +339,7 @@ public class CampaignMatchBuiler : MatchBuilder
 		{
 			if (mapPoint != null && mapPoint.PointState != CampaignMapPoint.MapPointState.Inactive)
 			{
-				mapPoint.PointState = ((!(mapPoint.Scenario == m_chosenScenario)) ? CampaignMapPoint.MapPointState.Visited : CampaignMapPoint.MapPointState.Chosen);
+				mapPoint.PointState = ((!(mapPoint.Scenario == m_chosenScenario)) ? CampaignMapPoint.MapPointState.NotHighlighted : CampaignMapPoint.MapPointState.Highlighted);
 			}
 		}
 		m_campaignMapPanel.OnNext.Activated = m_chosenScenario != null;
@@ -364,7 +364,7 @@ public class CampaignMatchBuiler : MatchBuilder
 		}
 		// The prompt uses m_chosenScenario rather than the parameter, so it relies on the click
 		// handler having set it first.
-		CampaignObjectivesPrompt objectivesPrompt = CampaignMatch.CreateObjectivesPrompt(m_currentAvatar, m_chosenScenario);
+		CampaignObjectivesPrompt objectivesPrompt = CampaignMatch.CreateObjectivesPrompt(m_currentAvatar, m_chosenScenario, m_chosenScenario.PlayerDefinitions[0].m_deckConfig);
 		objectivesPrompt.PlayButton.RegisterCallback(delegate
 		{
 			// OnNext runs after the prompt closes, so the next flow is pushed over the map and not

@@ -30,7 +30,7 @@ public class CardsInPlay : MonoBehaviour
         {
             if (triple == null)
             {
-                triple = m_carousel.AddChild<CardsInPlayMultipleCardItem>(m_cardsInPlayTripleCardItemPrefab);
+                triple = m_carousel.AddChild<CardsInPlayMultipleCardItem>(m_cardsInPlayTripleCardItemPrefab, false);
                 triple.Initialize(onCardDoubleTap);
                 triple.SlotCardDefs = new CardDefinition[pageSize];
             }
@@ -45,7 +45,7 @@ public class CardsInPlay : MonoBehaviour
             }
             triple.SlotCardDefs[index] = cardDefinition;
             var card = cardDefinition.Card.GetComponent<Card>();
-            var item = card.CreateVisual(triple.Slots[index].gameObject, 1.0f, showNumbers);
+            var item = card.CreateVisual(triple.Slots[index].gameObject, 1.0f, showNumbers, true);
             item.Count = cardConfig.NumEquipped;
             // The last slot closes the page so the next card starts a new one.
             if (index == pageSize-1)

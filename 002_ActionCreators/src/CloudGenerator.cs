@@ -84,9 +84,9 @@ public class CloudGenerator : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		// On LOW sky settings clouds freeze in place and no new ones spawn, but the ones created
+		// On Cheap sky settings clouds freeze in place and no new ones spawn, but the ones created
 		// in Start stay visible.
-		if (PlatformSettingsManager.GetCurrentPlatformSettings().Sky == PlatformSettingsManager.FeatureSetting.LOW)
+		if (PlatformSettingsManager.GetCurrentPlatformSettings().Sky == PlatformSettingsManager.FeatureSetting.Cheap)
 		{
 			return;
 		}

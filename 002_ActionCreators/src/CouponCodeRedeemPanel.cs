@@ -1,5 +1,5 @@
 using UnityEngine;
-using Backend;
+using static Backend;
 
 public class CouponCodeRedeemPanel : Panel
 {

@@ -360,7 +360,7 @@ public class CraftConfigPanel : CardConfigPanel
             ObjectInfoProvider objectInfoProvider = card.Info;
             CardBackPanel panel = Singleton<AobPanelManager>.Instance.CreateBackOfCard(objectInfoProvider);
             CardDefinition cardDefinition = DeckConfig.FindCardDefinition(card);
-            panel.Initialize(CardBackPanel.InitLocation.StoreNoBuy, objectInfoProvider, cardDefinition, GameSession.Profile.GetNumCardsInCollection(cardDefinition));
+            panel.Initialize(CardBackPanel.InitLocation.StoreNoBuy, objectInfoProvider, cardDefinition, GameSession.Profile.GetNumCardsInCollection(cardDefinition), null);
         });
         m_craftCardList.Add(effectItem);
     }

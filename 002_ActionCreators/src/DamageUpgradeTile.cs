@@ -7,7 +7,7 @@ public class DamageUpgradeTile : UpgradeTile<IDamageInfo>, IStatInfo, IDamageInf
 {
 	public override BaseObject.Category GetStatCategory ()
 	{
-		return Category.Damage;
+		return BaseObject.Category.Damage;
 	}
 
 	public override int GetDamageBase ()

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ValidationExtensions;
 
 /// <summary>
 /// Defines the cards that can be pulled out of a particular deck.

@@ -132,7 +132,7 @@ public class DeckConfigPanel : CardConfigPanel
 		DeckConfig deckConfig2 = new DeckConfig(m_avatarDefinition.Deck.ItemId, list);
 		// A deck identical to the avatar's default is tagged as a preset, so only real edits count
 		// as a manual config.
-		deckConfig2.Type = (deckConfig.Equals(deckConfig2) ? DeckConfig.ConfigType.PRESET_DEFAULT : DeckConfig.ConfigType.MANUAL);
+		deckConfig2.Type = (deckConfig.Equals(deckConfig2) ? DeckConfig.ConfigType.Basic : DeckConfig.ConfigType.Customized);
 		m_setAvatarConfig(deckConfig2);
 		// The config must be handed back before the next step starts.
 		m_onNextStep();

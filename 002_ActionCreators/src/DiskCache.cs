@@ -408,7 +408,7 @@ public static class DiskCache
 	/// <summary>
 	/// This returns a profile holding only the backend, auth network and token. That happens only
 	/// when old settings, the global account id and its profile all load from Raw and the network
-	/// is not Invalid; otherwise it returns null.
+	/// is not Unknown; otherwise it returns null.
 	/// </summary>
 	private static PlayerProfile CheckForPreFrictionlessAccountMigration()
 	{
@@ -424,7 +424,7 @@ public static class DiskCache
 				PlayerProfile accountProfile = Load<PlayerProfile>(globalAccountId, DiskCache.Category.Raw);
 				if(accountProfile != null)
 				{
-					if(accountProfile.LastPreFrictionlessAuthNetwork != PlayerProfile.kDeviceNetworkType.Invalid)
+					if(accountProfile.LastPreFrictionlessAuthNetwork != PlayerProfile.PreFrictionlessAuthNetwork.Unknown)
 					{
 						// preserving these just in case, we need them to create a valid ACT!
 						goodBits = new PlayerProfile(accountProfile.Backend);

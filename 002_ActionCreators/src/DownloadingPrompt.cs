@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Modal spinner with an optional cancel button; callers poll Cancelled.
+/// Modal spinner with optional OK and cancel buttons; callers poll Cancelled or set callbacks.
 /// </summary>
 public class DownloadingPrompt : ModalPrompt
 {
@@ -14,6 +14,15 @@ public class DownloadingPrompt : ModalPrompt
 
 	[SerializeField]
 	private GameObject CancelButton;
+
+	[SerializeField]
+	private UILabel subtitle;
+
+	[SerializeField]
+	private GameObject OkButton;
+
+	private System.Action m_okCallback;
+	private System.Action m_cancelCallback;
 
 	public string Message
 	{
@@ -35,6 +44,38 @@ public class DownloadingPrompt : ModalPrompt
 	public void CancelTapped()
 	{
 		Cancelled = true;
+		if (m_cancelCallback != null)
+		{
+			m_cancelCallback();
+		}
+	}
+
+	public void OkTapped()
+	{
+		if (m_okCallback != null)
+		{
+			m_okCallback();
+		}
+	}
+
+	public void SetSubtitleText(string text)
+	{
+		subtitle.text = text;
+	}
+
+	public void SetOkButtonActive(bool active)
+	{
+		NGUITools.SetActive(OkButton, active);
+	}
+
+	public void SetOkButtonCallback(System.Action callback)
+	{
+		m_okCallback = callback;
+	}
+
+	public void SetCancelButtonCallback(System.Action callback)
+	{
+		m_cancelCallback = callback;
 	}
 
 	public override void Show()

@@ -371,7 +371,7 @@ public class DragDropDeckContainer : MonoBehaviour
     /// <summary>
     /// Turns input on or off for every other slot, so only one slot reacts during a drag or prompt.
     /// </summary>
-    public void EnableSiblings(bool enable, DragDropItemDeck child)
+    public void EnableSiblings(bool enable, DragDropItemDeck child = null)
     {
         foreach (var deck in m_List)
         {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using OnlineDefines;
+using static OnlineDefines;
 
 public class Frontend : Singleton<Frontend>
 {

@@ -100,7 +100,7 @@ public static class GameActionBundleUtil
 		return arrmove.ToArray();
 	}
 
-	public static bool FindInGameAction<T>(IEnumerable<GameAction> actions, Func<T,bool> evaluator) where T : GameAction
+	public static bool FindInGameAction<T>(this IEnumerable<GameAction> actions, Func<T,bool> evaluator) where T : GameAction
 	{
 		foreach( GameAction action in actions )
 		{

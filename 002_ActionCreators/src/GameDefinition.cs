@@ -141,15 +141,15 @@ public class GameDefinition
 	{
 		bool retVal = true;
 		// Points must be between 1 and MaximumPointsToWin; the offline default of 12 passes.
-		retVal &= this.Validate(MathUtil.Enum.InRange(this.PointsToWin, 1, MaximumPointsToWin), log, "Read invalid points to win '{0}' from game stream", this.PointsToWin);
+		retVal &= Validate(MathUtil.Enum.InRange(this.PointsToWin, 1, MaximumPointsToWin), log, "Read invalid points to win '{0}' from game stream", this.PointsToWin);
 		// The winner is team 0, team 1, or InvalidIndex while the game is still running.
-		retVal &= this.Validate(MathUtil.Enum.InRange(this.WinningTeamIndex, 0, 1) || this.WinningTeamIndex.Equals(InvalidIndex), log, "Read invalid WinningTeamIndex '{0}' from game stream", this.WinningTeamIndex);
-		retVal &= this.Validate(MathUtil.Enum.InRange(this.Turns.Count, 0, 51), log, "Read invalid NumberOfTurns '{0}' from game stream", this.Turns.Count);
+		retVal &= Validate(MathUtil.Enum.InRange(this.WinningTeamIndex, 0, 1) || this.WinningTeamIndex.Equals(InvalidIndex), log, "Read invalid WinningTeamIndex '{0}' from game stream", this.WinningTeamIndex);
+		retVal &= Validate(MathUtil.Enum.InRange(this.Turns.Count, 0, 51), log, "Read invalid NumberOfTurns '{0}' from game stream", this.Turns.Count);
 		
 		int index = 0;
 		foreach(TurnDefinition turn in this.Turns)
 		{
-			retVal &= this.Validate(turn.Valid, log, "Read invalid TurnDefinition at index '{0}' from game stream", index);
+			retVal &= Validate(turn.Valid, log, "Read invalid TurnDefinition at index '{0}' from game stream", index);
 			index++;
 		}
 		

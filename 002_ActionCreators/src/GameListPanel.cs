@@ -324,7 +324,7 @@ public class GameListPanel : Panel
 		}
 		else
 		{
-			GameModeEnum gameMode = (!backendGame.IsRankedMatch) ? GameModeEnum.Assist : GameModeEnum.Ranked;
+			GameModeEnum gameMode = (!backendGame.IsRankedMatch) ? GameModeEnum.FriendMatch : GameModeEnum.RankedMatch;
 			BackendGameStatus displayStatus = backendGame.GetDisplayStatus(GameSession.LocalAccountId);
 			switch (displayStatus)
 			{
@@ -489,7 +489,7 @@ public class GameListPanel : Panel
 	
 	private void OnPlayPressed(BackendGameHeader backendGame)
 	{
-		GameModeEnum mode = (!backendGame.IsRankedMatch) ? GameModeEnum.Assist : GameModeEnum.Ranked;
+		GameModeEnum mode = (!backendGame.IsRankedMatch) ? GameModeEnum.FriendMatch : GameModeEnum.RankedMatch;
 		base.StartCoroutine(this.GetGame(backendGame, mode));
 	}
 	

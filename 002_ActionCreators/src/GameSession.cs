@@ -815,7 +815,7 @@ public static class GameSession
 			EscalateSessionState( SessionState.SessionInvalid, BackendError.BadRequest );
 		}
 
-		if ( !string.IsNullOrEmpty( userErrorMessage ) && Singleton<AobPanelManager>.Instance.GetUISessionState() == AobPanelManager.UISessionState.OffToLive && everConnectedOnline)
+		if ( !string.IsNullOrEmpty( userErrorMessage ) && Singleton<AobPanelManager>.Instance.GetUISessionState() == GameSession.SessionState.OK && everConnectedOnline)
 		{
 			Prompt alertPrompt = UI.Alert("title_avast", userErrorMessage);
 			yield return CoroutineKeeper.Instance().StartCoroutine(UI.WaitForPromptToGoAway(alertPrompt));
@@ -1976,7 +1976,7 @@ public static class GameSession
 	}
 
 
-	public static void AwardProduct(ProductId productId, int quantity, VirtualCurrency costType, System.Action<BackendPurchaseResponse> onSuccess, System.Action onFail)
+	public static void AwardProduct(ProductId productId, int quantity, VirtualCurrency costType, System.Action<BackendPurchaseResponse> onSuccess, System.Action onFail = null)
 	{
 		if(onSuccess == null)
 			onSuccess = delegate{};
@@ -2140,7 +2140,7 @@ public static class GameSession
 							{
 								onSuccess(purchaseResult);
 							}
-							else if ( purchaseResult.PurchaseError != PurchaseError.NoError )
+							else if ( purchaseResult.PurchaseError != PurchaseError.None )
 							{
 								// Ensure we deal with purchases errors first.
 								UI.Alert("title_avast", Backend.ParseBackendPurchaseError(BackendError.None, purchaseResult.PurchaseError));

@@ -176,7 +176,7 @@ public class GlobeCamera : MonoBehaviour
 		
 		Vector3 intersection = Vector3.zero;
 		if( Util.IntersectRayWithSphere( camera.ScreenPointToRay( new Vector2( Screen.width * 0.5f, Screen.height * 0.5f)),
-			m_center, m_radius, out intersection))
+			m_center, m_radius, ref intersection))
 		{
 			// m_offset is the distance from the root to the point on the sphere at screen centre;
 			// the pan and bounds code subtract it to work with the looked-at point.
@@ -233,7 +233,7 @@ public class GlobeCamera : MonoBehaviour
 		
 		Ray ray = camera.ScreenPointToRay( touchPos);
 		Vector3 touchOnSphere = Vector3.zero;
-		if(Util.IntersectRayWithSphere(ray, m_center, m_radius, out touchOnSphere))
+		if(Util.IntersectRayWithSphere(ray, m_center, m_radius, ref touchOnSphere))
 		{			
 			// Touches that graze the sphere edge, where the dot product is 0.2 or less, end the
 			// drag to avoid large jumps.

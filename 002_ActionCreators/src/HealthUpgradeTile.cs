@@ -8,7 +8,7 @@ public class HealthUpgradeTile : UpgradeTile<IHealthInfo>, IStatInfo, IHealthInf
 {
 	public override BaseObject.Category GetStatCategory ()
 	{
-		return Category.Health;
+		return BaseObject.Category.Health;
 	}
 
 	public override int GetHealthBase ()

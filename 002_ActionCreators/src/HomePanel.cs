@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-using BackendResponse = BackendImpl.RemoveSocialNetworkResponse;
-
 public class HomePanel : Panel
 {
     [SerializeField] private BootyButton m_singlePlayerButton;
@@ -271,7 +269,7 @@ public class HomePanel : Panel
                 // Needs a loaded profile with backend data, because the Google Play account id is
                 // read from it.
                 StartCoroutine(GameSession.RemoveSocialNetwork(SocialNetwork.Brand.GooglePlay, GameSession.Profile.Backend.GooglePlayAccountId, SocialNetworkGooglePlay.Instance.GetAccessToken(),
-                (BackendResponse response) =>
+                (BackendImpl.RemoveSocialNetworkResponse response) =>
                 {
                     // The setting is written false again when the server answers, whatever the
                     // result.

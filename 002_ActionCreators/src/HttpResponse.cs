@@ -22,7 +22,7 @@ public class HttpResponse
     public BackendError Error { get { return m_error; } }
     public string ErrorMessage { get { return m_errorMessage; } }
 
-    protected void SetError(BackendError newError, string errorMessage)
+    protected void SetError(BackendError newError, string errorMessage = null)
     {
         m_error = newError;
         // A null message falls back to the default text for the new error.

@@ -76,7 +76,7 @@ public class LeaderboardPanel : ListPanel
                             index++;
                         }
                         
-                        ScrollToShowInCenter(playerIndex);
+                        ScrollToShowInCenter<BackendLeaderboard.Player>(playerIndex);
                     }
                 });
             });

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using OnlineDefines;
+using static OnlineDefines;
 
 
 public class LikeButton : MultistateSocialNetworkButton

@@ -100,7 +100,7 @@ public class LinkADevicePanel : Panel
 				string error = "unknown_error";
 				// Only a rejected token maps to the invalid-code message; any other retrieval
 				// failure shows a generic one.
-				if (authResponse.ProfileRetrievalErrorReason == BackendAuthResponse.ProfileRetrievalError.ProvidedToken)
+				if (authResponse.ProfileRetrievalErrorReason == BackendAuthResponse.ProfileRetrievalErrorReasonEnum.TokenExpiredOrInvalid)
 				{
 					error = "desc_invalidlinkcode";
 				}

@@ -73,7 +73,7 @@ public abstract class MatchBuilder
 	{
 		List<AvatarDefinition> list = new List<AvatarDefinition>();
 		list.AddRange(GameSession.Products.UnlockedAvatars);
-		BackendProduct[] avatarProducts = GameSession.Products.GetAvatarProducts();
+		List<BackendProduct> avatarProducts = GameSession.Products.GetAvatarProducts();
 		foreach (BackendProduct product in avatarProducts)
 		{
 			IEnumerable<IProductRestriction> failedRestrictions = null;

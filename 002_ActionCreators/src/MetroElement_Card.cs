@@ -110,7 +110,7 @@ public class MetroElement_Card : MetroElement
         else
         {
             // show the transaction with a loading indicator...
-            GameSession.Purchase(m_product.ProductId, 1, m_product.OriginalGemCost > 0 ? VirtualCurrency.premium : VirtualCurrency.gold,
+            GameSession.Purchase(m_product.ProductId, 1, m_product.OriginalGemCost > 0 ? VirtualCurrency.gem : VirtualCurrency.gold,
                 result =>
                 {
                     SuccessfulPurchase(result);

@@ -78,7 +78,7 @@ public class MoveExecutor : ActionExecutor_BaseEntity
             m_moveAction.m_currentPath.CopyTo(path, 0);
             // Throws if the path is empty, since path[0] is read unguarded.
             Quaternion wantedRotation = Quaternion.LookRotation(path[0].transform.position - m_base.transform.position);
-            RotateTo(wantedRotation.eulerAngles);
+            RotateTo(wantedRotation.eulerAngles, string.Empty, string.Empty);
 
             m_state = MoveExecutionState.Rumjet;
             m_base.GetComponent<RumjetComponent>().DoRumjetEffects();

@@ -25,7 +25,7 @@ public static class NextGame
 
 			bool useNextGameButton = GameSession.NumActiveGamesAvailable() > 0;
 
-			button.SetButtonState(useNextGameButton ? NextGameButton.NextGameButtonState.NextGame : NextGameButton.NextGameButtonState.GameList);
+			button.SetButtonState(useNextGameButton ? NextGameButton.NextGameButtonState.NextGame : NextGameButton.NextGameButtonState.NewGame);
 		}
 	}
 

@@ -50,7 +50,7 @@ public class NextGameButton : MonoBehaviour
 			NextGame.LaunchNextGame();
 			break;
 		case NextGameButtonState.NewGame:
-			SceneLoader.LoadFrontend((Singleton<GameManager>.Instance.Mode.GetGameMode() != GameModeEnum.PassAndPlay) ? Frontend.PanelTypes.StartScreen : Frontend.PanelTypes.PassAndPlay);
+			SceneLoader.LoadFrontend((Singleton<GameManager>.Instance.Mode.GetGameMode() != GameModeEnum.PassAndPlay) ? Frontend.PanelTypes.None : Frontend.PanelTypes.PassAndReplay);
 			break;
 		}
 	}

@@ -339,7 +339,7 @@ public class OnlineMatch : MultiplayerMatch
         // Friendly wins and losses are counted only for non-ranked games that have a victor.
         if (Victor != null && !Header.IsRankedMatch)
         {
-            GameSession.Profile.IncCounter(Victor.AccountId == GameSession.LocalAccountId ? BackendPublicProfile.PlayerCounters.FRIENDLY_GAMES_WON : BackendPublicProfile.PlayerCounters.FRIENDLY_GAMES_LOST);
+            GameSession.Profile.IncCounter(Victor.AccountId == GameSession.LocalAccountId ? BackendPublicProfile.PlayerCounters.FRIEND_WINS : BackendPublicProfile.PlayerCounters.FRIEND_LOSSES);
         }
     }
 

@@ -117,7 +117,7 @@ public abstract class OnlineMatchBuilder : MatchBuilder
 	/// </summary>
 	protected void HandleGameCreationError(BackendGameError gameError)
 	{
-		if (gameError.Reason != BackendGameError.ErrorReason.NoError)
+		if (gameError.Reason != BackendGameError.ErrorReason.None)
 		{
 			switch (gameError.Reason)
 			{

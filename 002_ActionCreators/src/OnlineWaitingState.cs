@@ -32,7 +32,7 @@ public class OnlineWaitingState : GameState
         {
             SceneLoader.LoadFrontend(Frontend.PanelTypes.GameList);
         });
-        m_onlineTurnEndPanel.NextGameButton.SetButtonState(GameSession.NumActiveGamesAvailable() > 0 ? NextGameButton.NextGameButtonState.ACTIVE : NextGameButton.NextGameButtonState.LOADING);
+        m_onlineTurnEndPanel.NextGameButton.SetButtonState(GameSession.NumActiveGamesAvailable() > 0 ? NextGameButton.NextGameButtonState.NextGame : NextGameButton.NextGameButtonState.Checking);
         NextGame.PretendToRefreshNextGameButton(m_onlineTurnEndPanel.NextGameButton);
         m_onlineTurnEndPanel.SurrenderButton.RegisterCallback(delegate
         {

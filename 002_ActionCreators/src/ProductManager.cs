@@ -198,7 +198,7 @@ public class ProductManager {
 		List<BackendProduct> products = new List<BackendProduct>();
 		foreach(BackendProduct product in m_productTable.Values)
 		{
-			if (productType == BackendProduct.ProductType.None || product.Type == productType)
+			if (productType == BackendProduct.ProductType.Unknown || product.Type == productType)
 			{
 				if (tags == null
 					|| tags.Length == 0

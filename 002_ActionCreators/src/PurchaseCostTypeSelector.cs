@@ -84,7 +84,7 @@ public class PurchaseCostTypeSelector : ModalPrompt
         // The prompt closes before the purchase is sent. The callback is only passed for success,
         // and it must not be null.
         this.Close();
-        GameSession.Purchase(product.ProductId, 1, useGems ? VirtualCurrency.Gem : VirtualCurrency.Gold,
+        GameSession.Purchase(product.ProductId, 1, useGems ? VirtualCurrency.gem : VirtualCurrency.gold,
             (BackendPurchaseResponse result) =>
             {
                 m_purchaseSuccessCallback(result);

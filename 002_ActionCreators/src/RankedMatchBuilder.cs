@@ -17,7 +17,7 @@ public class RankedMatchBuilder : OnlineMatchBuilder
 			creatingGamePrompt.Close();
 
 			// NoMatch is not treated as an error: it means the player waits for an opponent.
-			if (gameError.Reason != BackendGameError.ErrorReason.NoError && gameError.Reason != BackendGameError.ErrorReason.NoMatch)
+			if (gameError.Reason != BackendGameError.ErrorReason.None && gameError.Reason != BackendGameError.ErrorReason.NoMatch)
 			{
 				HandleGameCreationError(gameError);
 			}
@@ -33,7 +33,7 @@ public class RankedMatchBuilder : OnlineMatchBuilder
 					titleTrouble = "Batten Down the Hatches!";
 					messageTrouble = "We're finding a game for you. Check back later.";
 				}
-				else if (!gameError.Response.GameHeader.IsAccountTurnActive(GameSession.LocalAccountId))
+				else if (!((BackendGameResponseBase)gameError.Response).GameHeader.IsAccountTurnActive(GameSession.LocalAccountId))
 				{
 					titleTrouble = "Look at 'em go!";
 					messageTrouble = "We found a game, but it is your opponent's turn!";

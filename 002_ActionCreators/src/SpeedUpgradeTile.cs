@@ -7,7 +7,7 @@ public class SpeedUpgradeTile : UpgradeTile<IMoveInfo>, IStatInfo, IMoveInfo
 {
 	public override BaseObject.Category GetStatCategory ()
 	{
-		return Category.Movement;
+		return BaseObject.Category.Movement;
 	}
 
 	public override int GetMoveBase ()

@@ -1439,20 +1439,20 @@ public class TeldeTorBackend : BackendImpl
         }
         else
         {
-            // With no turns yet the opponent moves first, so local is Waiting and opponent Ready.
-            // After any turn the roles are reversed: local is Ready and opponent is Waiting.
+            // With no turns yet the opponent moves first, so local is Waiting and opponent Active.
+            // After any turn the roles are reversed: local is Active and opponent is Waiting.
             bool initialUpdate = gameDef.Turns.Count == 0;
-            gameHeader.UpdatePlayerAccountStatus(localAccountId, initialUpdate ? BackendPlayer.StatusType.Waiting : BackendPlayer.StatusType.Ready);
-            gameHeader.UpdatePlayerAccountStatus(opponentAccountId, initialUpdate ? BackendPlayer.StatusType.Ready : BackendPlayer.StatusType.Waiting);
+            gameHeader.UpdatePlayerAccountStatus(localAccountId, initialUpdate ? BackendPlayer.StatusType.Waiting : BackendPlayer.StatusType.Active);
+            gameHeader.UpdatePlayerAccountStatus(opponentAccountId, initialUpdate ? BackendPlayer.StatusType.Active : BackendPlayer.StatusType.Waiting);
         }
 
         foreach (var player in gameHeader.Players.Values)
         {
             // Outcomes are set only once a winner exists. Every player who is not the winner is
-            // marked Loss.
+            // marked Lost.
             if (gameHeader.WinnerId != null)
             {
-                player.Outcome = player.AccountId == gameHeader.WinnerId ? BackendPlayer.OutcomeType.Win : BackendPlayer.OutcomeType.Loss;
+                player.Outcome = player.AccountId == gameHeader.WinnerId ? BackendPlayer.OutcomeType.Won : BackendPlayer.OutcomeType.Lost;
             }
         }
 

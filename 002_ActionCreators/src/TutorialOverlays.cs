@@ -24,7 +24,7 @@ public class TutorialOverlays : ModalPrompt {
 
     System.Action m_onDismissed;
 
-    public void Initialize(System.Action onDismissed)
+    public void Initialize(System.Action onDismissed = null)
     {
         m_onDismissed = onDismissed;
         SetupPage();

@@ -466,7 +466,7 @@ public static class UI
     if (screenType == SplashScreen.SplashScreenType.Interstitial
         && !PlayerGameSettingsManager.Instance.Settings.IsFlagSet(PlayerGameSettings.SettingFlags.ShowInterstitials))
     {
-      screenType = SplashScreen.SplashScreenType.GameLogo;
+      screenType = SplashScreen.SplashScreenType.GameLogoStartScreen;
     }
 
     GameObject prefab = Resources.Load("UI/SplashScreen") as GameObject;

@@ -11,6 +11,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 
 using UnityEngine;
+using Component = UnityEngine.Component;
 
 using JsonFx.Json;
 
@@ -232,7 +233,7 @@ public static class Util
 	/// <param name="coord">the screen coordinate to be mapped</param>
 	/// <param name="outPos">an out parameter that on success will contain a world coordinate</param>
 	/// <param name="camera">a camera. If not specified, <c>Camera.main</c> is used</param>
-	public static bool FieldCoordFromScreenCoord(Vector3 coord, out Vector3 outPos, Camera camera = null)
+	public static bool FieldCoordFromScreenCoord(this Vector3 coord, out Vector3 outPos, Camera camera = null)
 	{
 		if (camera == null)
 		{
@@ -297,7 +298,7 @@ public static class Util
 	/// <returns>the first implementation of the interface, or <c>null</c> if no components implement it</returns>
 	/// <param name="obj">the object to search</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static T GetInterfaceAsComponent<T>( GameObject obj ) where T : class
+	public static T GetInterfaceAsComponent<T>( this GameObject obj ) where T : class
 	{
 		return GetComponentsWithInterface<T>(obj).FirstOrDefault();
 	}
@@ -308,7 +309,7 @@ public static class Util
 	/// <returns>A list of interface implementations</returns>
 	/// <param name="obj">The GameObject</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static IEnumerable<T> GetComponentsWithInterface<T>( GameObject obj ) where T : class
+	public static IEnumerable<T> GetComponentsWithInterface<T>( this GameObject obj ) where T : class
 	{
 		// OfType filters the components by the interface at run time. GetComponent<T> can't be
 		// used, because T need not be a Component.
@@ -548,7 +549,7 @@ public static class Util
 	/// </summary>
 	/// <param name="obj">the GameObject</param>
 	/// <param name="CRCActionName">the 32 bit CRC of the action</param>
-	public static ActionExecutor GetActionExecutorFromGameObject( GameObject obj, uint CRCActionName ) 
+	public static ActionExecutor GetActionExecutorFromGameObject( this GameObject obj, uint CRCActionName ) 
 	{
 		ActionExecutor actionExecutor = null;
 		
@@ -754,7 +755,7 @@ public static class Util
 	/// <returns>A duplicate of the source provided</returns>
 	/// <param name="source">A object supporting ICloneable</param>
 	/// <typeparam name="T">The source class</typeparam>
-	public static T SafeClone<T>(T source) where T : ICloneable<T>
+	public static T SafeClone<T>(this T source) where T : ICloneable<T>
 	{
 		var copy = default(T);
 		

@@ -55,7 +55,7 @@ public class ZoneEmitter : BaseBehaviour<BaseEntity> {
 			return;
 		}
 		
-		foreach(BaseTile tile in PathfindingUtil.FindTilesInRange(newTile, PathfindingUtil.DirectPathfindingInfo(m_range))) {
+		foreach(BaseTile tile in PathfindingUtil.FindTilesInRange(newTile, PathfindingUtil.DirectPathfindingInfo(m_range), null, null, true)) {
 			BaseEntity marker = null;
 			
 			if(m_unusedMarkers.Count > 0) {

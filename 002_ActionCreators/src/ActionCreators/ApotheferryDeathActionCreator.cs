@@ -22,8 +22,8 @@ namespace ActionCreators
         public override GameActionObjectBase CreateAction(BaseTile tile)
         {
             List<GameAction> actions = new List<GameAction>();
-            BaseTile[] tilesInRange = Singleton<HexWorld>.Instance.GetTilesInRange(tile, m_range, true);
-            for (var i = 0; i < tilesInRange.Length; i++)
+            List<BaseTile> tilesInRange = Singleton<HexWorld>.Instance.GetTilesInRange(tile, m_range, true);
+            for (var i = 0; i < tilesInRange.Count; i++)
             {
                 BaseEntity entity = tilesInRange[i].StaticBlocker;
                 if (entity == null)

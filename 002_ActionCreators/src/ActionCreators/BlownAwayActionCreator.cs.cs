@@ -56,7 +56,7 @@ namespace ActionCreators
 				BaseTile selectedTile = null;
 				int bestDistToTarget = int.MaxValue;
 				int bestTileDistToCurrentTile = 0;
-				List<BaseTile> possTiles = PathfindingUtil.FindTilesInRange(tile, entPathInfo, null, null, true);
+				List<BaseTile> possTiles = new List<BaseTile>(PathfindingUtil.FindTilesInRange(tile, entPathInfo, null, null, true));
 				foreach(BaseTile possTile in possTiles)
 				{
 					int distToCurrentTile = HexWorld.Instance.HexDistance(possTile, tile);

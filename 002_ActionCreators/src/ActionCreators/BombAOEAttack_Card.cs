@@ -32,7 +32,7 @@ namespace ActionCreators
 					continue;
 				}
 
-				if (!m_splashFilter.ValidateTile(tile))
+				if (!m_splashFilter.ValidateTile(tile, TileFilters.SpecialTiles.NoTeamIndex))
 				{
 					continue;
 				}

@@ -33,7 +33,7 @@ namespace ActionCreators
 					continue;
 				}
 				BaseTile tile = m_base.Tile.Neighbors[splashDir];
-				if (m_filter.ValidateTile(tile))
+				if (m_filter.ValidateTile(tile, TileFilters.SpecialTiles.NoTeamIndex))
 				{
 					// Splash adds the caster's damage modifier; e.g. 3 splash with +1 modifier
 					// deals 4.

@@ -30,7 +30,7 @@ namespace ActionCreators
 					continue;
 				}
 
-				if(!m_filter.ValidateTile(tile))
+				if(!m_filter.ValidateTile(tile, TileFilters.SpecialTiles.NoTeamIndex))
 				{
 					continue;
 				}

@@ -21,7 +21,7 @@ public class SpawnShipActionCreator<T> : ActionCreator<T, INoStatInfo> where T :
     if (this.m_summoningSickness)
     {
       gameActionSpawn.PerformLogicalAction();
-      using (List<KeyValuePair<UnitActionCategory, int>>.Enumerator enumerator = gameActionSpawn.m_spawnedEntity.m_currentActionAvailability.GetEnumerator())
+      using (Dictionary<UnitActionCategory, int>.Enumerator enumerator = gameActionSpawn.m_spawnedEntity.m_currentActionAvailability.GetEnumerator())
       {
         while (enumerator.MoveNext())
         {

@@ -1,0 +1,6 @@
+/// <summary>
+/// Ability performed when its entity dies.
+/// </summary>
+public interface IDeathAbility : IAbility
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Automatic ability performed at the end of its owner's turn.
+/// </summary>
+public interface IEndOfTurnAbility : IAbility
+{
+}

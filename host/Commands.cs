@@ -1,0 +1,162 @@
+// The touch screen and the display of a device, stood in for by plain text commands:
+// click <object path>, type <object path> <text>, wait <seconds>, screen, quit.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Commands
+{
+	/// <summary>
+	/// Runs one command line and returns what it prints.
+	/// </summary>
+	public static string Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return "";
+		}
+		string rest = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0])
+		{
+			case "click":
+				return Click(rest);
+			case "type":
+				return Type(rest);
+			case "wait":
+				Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+				return "";
+			case "screen":
+				return Screen();
+			case "quit":
+				Application.Quit();
+				EngineHost.Step();
+				return "";
+			default:
+				return "unknown command: " + words[0] + " (click, type, wait, screen, quit)";
+		}
+	}
+
+	/// <summary>
+	/// Lets the game run for the given seconds of game time.
+	/// </summary>
+	public static void Wait(float seconds)
+	{
+		int frames = Math.Max(1, (int)Math.Ceiling(seconds / EngineHost.FrameDelta));
+		for (int i = 0; i < frames && !EngineHost.IsQuitRequested; i++)
+		{
+			EngineHost.Step();
+		}
+	}
+
+	/// <summary>
+	/// What a tap on the object sends: NGUI's press, release and click.
+	/// </summary>
+	static string Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null)
+		{
+			return "no active object at " + path;
+		}
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		EngineHost.Step();
+		return "";
+	}
+
+	static string Type(string rest)
+	{
+		int space = rest.IndexOf(' ');
+		string path = space < 0 ? rest : rest.Substring(0, space);
+		GameObject go = Find(path);
+		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		if (input == null)
+		{
+			return "no input at " + path;
+		}
+		input.selected = true;
+		go.SendMessage("OnInput", space < 0 ? "" : rest.Substring(space + 1), SendMessageOptions.DontRequireReceiver);
+		EngineHost.Step();
+		return "";
+	}
+
+	/// <summary>
+	/// The active panels and prompts, with the text of their visible labels and their buttons.
+	/// </summary>
+	static string Screen()
+	{
+		StringBuilder text = new StringBuilder();
+		foreach (GameObject root in EngineHost.RootObjects.Where(g => g.activeInHierarchy))
+		{
+			foreach (MonoBehaviour view in root.GetComponentsInChildren<MonoBehaviour>().Where(IsView))
+			{
+				text.AppendLine("[" + view.GetType().Name + "] " + PathOf(view.gameObject));
+				foreach (Transform child in Walk(view.transform).Where(t => t.gameObject.activeInHierarchy))
+				{
+					UILabel label = child.GetComponent<UILabel>();
+					if (IsButton(child.gameObject))
+					{
+						text.AppendLine("  button " + PathOf(child.gameObject) + LabelText(child));
+					}
+					else if (label != null && label.enabled && !string.IsNullOrEmpty(label.text) && !IsButton(child.parent.gameObject))
+					{
+						text.AppendLine("  \"" + label.text + "\"");
+					}
+				}
+			}
+		}
+		return text.ToString().TrimEnd();
+	}
+
+	static bool IsView(MonoBehaviour behaviour)
+	{
+		return behaviour is Panel || behaviour is Prompt || behaviour is SplashScreen;
+	}
+
+	static bool IsButton(GameObject go)
+	{
+		return go.GetComponent<UIButtonMessage>() != null || go.GetComponent<BootyButton>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIImageButton>() != null;
+	}
+
+	static string LabelText(Transform button)
+	{
+		UILabel label = button.GetComponentInChildren<UILabel>();
+		return label != null && !string.IsNullOrEmpty(label.text) ? " \"" + label.text + "\"" : "";
+	}
+
+	static IEnumerable<Transform> Walk(Transform parent)
+	{
+		foreach (Transform child in parent)
+		{
+			if (child.GetComponent<Panel>() != null || child.GetComponent<Prompt>() != null)
+			{
+				continue;
+			}
+			yield return child;
+			foreach (Transform grandChild in Walk(child))
+			{
+				yield return grandChild;
+			}
+		}
+	}
+
+	static string PathOf(GameObject go)
+	{
+		return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+	}
+
+	/// <summary>
+	/// The active object whose path is the given one, or ends with it.
+	/// </summary>
+	static GameObject Find(string path)
+	{
+		return EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>())
+			.Select(t => t.gameObject)
+			.Where(g => g.activeInHierarchy)
+			.FirstOrDefault(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path));
+	}
+}

@@ -1,0 +1,156 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The rules a match rests on, on a full 12 x 7 board built in code: a pass-and-play match between
+// two captains whose decks hold no cards. Turns are played through an AI turn state, which needs no
+// HUD; the HUD and the game's content are not part of these tests.
+public class MatchTests
+{
+	private class RulesMatch : PassAndPlayMatch
+	{
+		public RulesMatch(BackendGameHeader header) : base(header, GameDefinition.Create(header)) {}
+		protected override DeckInstance CreateDeck(int playerIndex) { return new DeckInstance(new string[0]); }
+		protected override void StartNextTurn() {}
+		protected override void AttemptToShowTutorialOverlays() {}
+		public void EndTurn() { DecideWhoWon(); }
+	}
+
+	private readonly HexWorld m_world;
+	private readonly RulesMatch m_match;
+
+	public MatchTests()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "match-tests");
+		EngineHost.Reset();
+		EngineHost.Initialize(data);
+
+		var avatar = new GameObject("avatar").AddComponent<AvatarDefinition>();
+		avatar.ItemId = "avatar.captain_biggs";
+		ResourceDefinitionDB<AvatarDefinition, AvatarDefinitionDB>.Instance().Merge(new[] { avatar });
+		var faction = new GameObject("faction").AddComponent<FactionDefinition>();
+		faction.ItemId = "faction.freebooters";
+		faction.SpawnableUnits = new GameObject[0];
+		faction.CardDefinitions = new CardDefinition[0];
+		ResourceDefinitionDB<FactionDefinition, FactionDefinitionDB>.Instance().Merge(new[] { faction });
+
+		m_world = new GameObject("Map").AddComponent<HexWorld>();
+		var tiles = new GameObject("Tiles");
+		tiles.transform.parent = m_world.transform;
+		for (int x = 0; x < 12; x++)
+		{
+			for (int y = 0; y < 7; y++)
+			{
+				var tile = new GameObject("Tile").AddComponent<BaseTile>();
+				tile.transform.parent = tiles.transform;
+				tile.transform.position = m_world.PointFromMapCoord(x, y);
+			}
+		}
+		m_world.GenerateMap();
+		m_world.PostProcessMap();
+
+		var manager = new GameObject("GameManager").AddComponent<GameManager>();
+		m_match = new RulesMatch(BackendGameHeader.CreateOfflineHeader(new MapId(1)));
+		typeof(GameManager).GetProperty("Mode").SetValue(manager, m_match);
+		m_match.Initialize();
+	}
+
+	private AITurnState StartTurn(int playerIndex)
+	{
+		return new AITurnState(null, TurnDefinition.CreateEmptyTurn(playerIndex, 0), TurnDefinition.CreateEmptyTurn(playerIndex, 0), null);
+	}
+
+	private BaseEntity CreateShip(int teamIndex, BaseTile tile, int health, int movement)
+	{
+		// Kept inactive: the ship's art and effects (fire, bobbing) are content these tests leave out.
+		var ship = new GameObject("Ship");
+		ship.SetActive(false);
+		ship.AddComponent<BoxCollider>();
+		var entity = ship.AddComponent<BaseEntity>();
+		var stats = new[] { new BaseObject.StatObject { m_category = BaseObject.Category.Health, m_value = health }, new BaseObject.StatObject { m_category = BaseObject.Category.Movement, m_value = movement } };
+		typeof(BaseObject).GetField("m_stats", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(entity, stats);
+		ship.AddComponent<HealthFacet>().Health = health;
+		entity.SetTeamIndex(teamIndex);
+		entity.Register(BaseEntity.DispenseID());
+		entity.Tile = tile;
+		m_match.Teams[teamIndex].Ships.Add(ship);
+		return entity;
+	}
+
+	[Fact]
+	public void ActionPointsAreSpentAndOnlyThreeCarryOver()
+	{
+		GameTeam team = m_match.Teams[0];
+		team.m_actionPoints = PlayerTurn.ActionPointsPerTurn;
+		AITurnState turn = StartTurn(0);
+
+		var bundle = new GameActionBundle(new GameActionUseActionPoints(1));
+		turn.QueueAction(bundle);
+		Assert.Equal(5, Singleton<GameManager>.Instance.CurrentActionPoints);
+		// The next turn gets 6 again plus what is carried: at most 3 of the 5 left.
+		Assert.Equal(3, turn.CreateDefinition().PointsToCarryOver);
+
+		bundle.Undo();
+		Assert.Equal(6, team.m_actionPoints);
+	}
+
+	[Fact]
+	public void MoveRangeFollowsPathfinding()
+	{
+		BaseTile start = m_world.GetTileNode(5, 3);
+		BaseEntity ship = CreateShip(0, start, 3, 2);
+
+		var reachable = PathfindingUtil.FindTilesInRange(start, ship.GetCopyOfPathfindingInfo(), null, null, false).ToList();
+
+		Assert.Equal(m_world.GetTilesInRange(start, 2, false).OrderBy(tile => tile.Index), reachable.OrderBy(tile => tile.Index));
+		Assert.All(reachable, tile => Assert.InRange(m_world.HexDistance(start, tile), 1, 2));
+	}
+
+	[Fact]
+	public void AttackTakesHealthAndShipAtZeroSinks()
+	{
+		BaseTile tile = m_world.GetTileNode(4, 4);
+		BaseEntity ship = CreateShip(1, tile, 3, 1);
+		AITurnState turn = StartTurn(0);
+
+		turn.QueueAction(new GameActionBundle(new GameActionCombat(ship.GUID, tile.Index, 2)));
+		Assert.Equal(1, ship.GetComponent<HealthFacet>().Health);
+		Assert.True(ship.IsStillInGame());
+
+		turn.QueueAction(new GameActionBundle(new GameActionCombat(ship.GUID, tile.Index, 2)));
+		Assert.Equal(0, ship.GetComponent<HealthFacet>().Health);
+		Assert.False(ship.IsStillInGame());
+		Assert.DoesNotContain(ship.gameObject, m_match.Teams[1].Ships);
+		Assert.Equal(2, turn.CreateDefinition().m_actions.Count());
+	}
+
+	[Fact]
+	public void VictoryPointsEndTheGameWithTheRightWinner()
+	{
+		AITurnState turn = StartTurn(1);
+		turn.QueueAction(new GameActionBundle(new GameActionVictoryPoint(1, 0, m_match.Game.PointsToWin - 1, -1)));
+		m_match.EndTurn();
+		Assert.False(m_match.GameIsFinished);
+
+		turn.QueueAction(new GameActionBundle(new GameActionVictoryPoint(1, 0, 1, -1)));
+		m_match.EndTurn();
+		Assert.True(m_match.GameIsFinished);
+		Assert.Same(m_match.Teams[1], m_match.Victor);
+		Assert.True(m_match.Header.WinnerId == m_match.Teams[1].AccountId);
+	}
+
+	[Fact]
+	public void PlayersAlternateAfterTheOpeningTurn()
+	{
+		BackendGameHeader header = m_match.Header;
+		for (int turnNumber = 0; turnNumber < 6; turnNumber++)
+		{
+			header.TurnNumber = turnNumber;
+			int player = GameMode.CurrentPlayerIndexFromTurnNumber(turnNumber, 2);
+			Assert.Equal(turnNumber < 2 ? 0 : (turnNumber - 1) % 2, player);
+			Assert.True(header.IsAccountTurnActive(header.PlayerOrder[player]));
+		}
+	}
+}
