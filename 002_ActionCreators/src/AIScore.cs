@@ -70,8 +70,10 @@ public class AIScore
         }
 
         // Victory tiles the team could take next turn, each ship counted towards one tile only.
-        List<BaseEntity> movers = ships.Where(ship => !AIUtils.IsVictoryPointTile(ship.Tile)).ToList();
+        // Ships and tiles that can meet none are left out, as the solver's cost grows factorially.
         List<BaseTile> openTiles = AIUtils.m_victoryPointTiles.Where(tile => tile.StaticBlocker == null || tile.StaticBlocker.Team != team).ToList();
+        List<BaseEntity> movers = ships.Where(ship => !AIUtils.IsVictoryPointTile(ship.Tile) && openTiles.Any(tile => AIUtils.CouldEntityMoveOntoTile(ship, tile))).ToList();
+        openTiles = openTiles.Where(tile => movers.Any(ship => AIUtils.CouldEntityMoveOntoTile(ship, tile))).ToList();
         int[,] reachable = new int[movers.Count, openTiles.Count];
         for (int i = 0; i < movers.Count; i++)
         {

@@ -14,6 +14,7 @@ public class LaunchScene : MonoBehaviour
 
     void GameInit()
     {
+        DiskCache.Initialize();
         Debug.Log("Checking license");
         // Loading continues without waiting for the licence result.
         licenseCheck.CheckLicense();

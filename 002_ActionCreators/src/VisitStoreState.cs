@@ -19,7 +19,10 @@ public class VisitStoreState : GameState
         PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.AskedToVisitStore, true);
         PlayerGameSettingsManager.Instance.Save();
 
-        Singleton<UIManager>.Instance.GetPlayerInfo(m_playerIndex).SetAvatarHighlight(true);
+        // The asked player's captain stays shown while the question is open.
+        PlayerInfo playerInfo = Singleton<UIManager>.Instance.GetPlayerInfo(m_playerIndex);
+        ActivateUI(playerInfo);
+        playerInfo.SetAvatarHighlight(true);
         UI.AlertConfirmCancel("Avast!", "Visit the store to stock up for your next battle?", "Store", "Later", delegate(bool choice)
         {
             if (choice)

@@ -26,8 +26,8 @@ namespace UnityEngine
 		public static readonly List<string> OpenedURLs = new List<string>();
 
 		public static string dataPath => Engine.s_Data;
-		public static string persistentDataPath => Path.Combine(Engine.s_Data, "Persistent");
-		public static string temporaryCachePath => Path.Combine(Engine.s_Data, "Cache");
+		public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(Engine.s_Data, "Persistent")).FullName;
+		public static string temporaryCachePath => Directory.CreateDirectory(Path.Combine(Engine.s_Data, "Cache")).FullName;
 		public static string streamingAssetsPath => Path.Combine(Engine.s_Data, "StreamingAssets");
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -178,6 +178,7 @@ namespace UnityEngine
 				o = (Object)Activator.CreateInstance(t, true);
 				PrefabReader r = new PrefabReader(assets);
 				r.SetFields(o, (JObject)j["fields"]);
+				Engine.FillDefaults(o);
 				if (o is ScriptableObject)
 				{
 					Engine.Call(o, "Awake");
@@ -203,6 +204,8 @@ namespace UnityEngine
 		{
 			m_Root = Build(j, null);
 			foreach (var p in m_Pending) SetFields(p.Key, p.Value);
+			foreach (Transform t in m_Root.transform.Walk())
+				foreach (Component c in t.gameObject.m_Components) Engine.FillDefaults(c);
 			return m_Root;
 		}
 

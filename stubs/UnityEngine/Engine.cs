@@ -52,6 +52,7 @@ namespace UnityEngine
 			Engine.s_PendingLevel = null;
 			Engine.s_Quit = Engine.s_QuitSent = false;
 			Engine.s_Level = 0;
+			Engine.s_Data = AppContext.BaseDirectory;
 			Engine.s_LevelName = "";
 			Time.Reset();
 			FrameDelta = 1f / 30f;
@@ -65,7 +66,8 @@ namespace UnityEngine
 
 	internal static class Engine
 	{
-		internal static string s_Data = Path.Combine(Path.GetTempPath(), "engine-data");
+		/// <summary>The data folder; until the host sets one, the program's folder (where Resources are copied).</summary>
+		internal static string s_Data = AppContext.BaseDirectory;
 		internal static readonly List<GameObject> s_Objects = new List<GameObject>();
 		internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
@@ -407,7 +409,11 @@ namespace UnityEngine
 			}
 			GameObject root = CloneTree(src.transform, map).gameObject;
 			foreach (var pair in map.ToArray())
-				if (pair.Key is Component from) CopyFields(from, pair.Value, map, 0);
+				if (pair.Key is Component from)
+				{
+					CopyFields(from, pair.Value, map, 0);
+					FillDefaults(pair.Value);
+				}
 			root.name = src.name + "(Clone)";
 			root.transform.localPosition = position ?? src.transform.localPosition;
 			root.transform.localRotation = rotation ?? src.transform.localRotation;
@@ -460,6 +466,29 @@ namespace UnityEngine
 						list.Add(f);
 				}
 			return s_Fields[type] = list.ToArray();
+		}
+
+		/// <summary>As Unity's serializer leaves them: no null arrays, lists, strings or serializable class objects.</summary>
+		internal static void FillDefaults(object o, int depth = 0)
+		{
+			if (depth > 7) return;
+			foreach (FieldInfo f in SerializedFields(o.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.DeclaringType.Namespace == "UnityEngine" || typeof(Object).IsAssignableFrom(t) || t.IsValueType) continue;
+				object v = f.GetValue(o);
+				if (v == null)
+				{
+					if (t == typeof(string)) v = "";
+					else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract
+						&& !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(t);
+					else continue;
+					f.SetValue(o, v);
+				}
+				foreach (object e in v is IList l ? l.Cast<object>() : new[] { v })
+					if (e != null && !(e is Object) && !(e is string) && e.GetType().IsClass && e.GetType().IsDefined(typeof(SerializableAttribute), false)) FillDefaults(e, depth + 1);
+			}
 		}
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map, int depth)

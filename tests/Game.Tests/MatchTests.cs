@@ -104,6 +104,8 @@ public class MatchTests
 
 		var reachable = PathfindingUtil.FindTilesInRange(start, ship.GetCopyOfPathfindingInfo(), null, null, false).ToList();
 
+		// Six neighbours and the twelve tiles of the next ring.
+		Assert.Equal(18, reachable.Count);
 		Assert.Equal(m_world.GetTilesInRange(start, 2, false).OrderBy(tile => tile.Index), reachable.OrderBy(tile => tile.Index));
 		Assert.All(reachable, tile => Assert.InRange(m_world.HexDistance(start, tile), 1, 2));
 	}
