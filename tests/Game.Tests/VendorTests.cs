@@ -10,6 +10,8 @@ public class VendorTests
 	[Fact]
 	public void TipsDataFileLoadsIntoInterstitials()
 	{
+		UnityEngine.EngineHost.Reset();
+		UnityEngine.EngineHost.Initialize(System.AppContext.BaseDirectory);
 		List<OnlineDefines.InterstitialDesc> tips = OnlineDefines.GetTips(string.Empty);
 
 		Assert.NotEmpty(tips);
