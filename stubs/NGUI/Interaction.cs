@@ -47,13 +47,10 @@ public class UICamera : MonoBehaviour
 /// <summary>Hands the events its object receives on to delegates.</summary>
 public class UIEventListener : MonoBehaviour
 {
-	public delegate void VoidDelegate(GameObject go);
 	public delegate void BoolDelegate(GameObject go, bool state);
 
-	public VoidDelegate onClick;
 	public BoolDelegate onPress;
 
-	void OnClick() { if (onClick != null) onClick(gameObject); }
 	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 
 	public static UIEventListener Get(GameObject go)

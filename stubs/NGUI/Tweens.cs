@@ -75,18 +75,6 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
-	public void Toggle()
-	{
-		Play(mSign < 0f);
-	}
-
-	public void Reset()
-	{
-		mStarted = false;
-		mFactor = mSign < 0f ? 1f : 0f;
-		Sample(mFactor, false);
-	}
-
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	/// <summary>Gets or adds the tweener on the object and starts it from the beginning, playing forward once.</summary>

@@ -38,9 +38,6 @@ namespace UnityEngine
 			return condition();
 		}
 
-		/// <summary>Tells every behaviour the application was paused or resumed (OnApplicationPause).</summary>
-		public static void ApplicationPause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
-
 		public static void Reset()
 		{
 			foreach (GameObject go in Engine.s_Objects.ToArray()) Engine.DestroyNow(go);
