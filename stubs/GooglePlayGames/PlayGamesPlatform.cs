@@ -17,12 +17,8 @@ namespace GooglePlayGames
 
 		public ILocalUser localUser => this;
 		public bool authenticated => false;
-		public bool underage => false;
-		public IUserProfile[] friends => new IUserProfile[0];
 		public string userName => string.Empty;
 		public string id => string.Empty;
-		public bool isFriend => false;
-		public UserState state => UserState.Offline;
 		public Texture2D image => null;
 
 		public void Authenticate(Action<bool> callback)
@@ -31,11 +27,6 @@ namespace GooglePlayGames
 		}
 
 		public void Authenticate(Action<bool> callback, bool silent)
-		{
-			callback?.Invoke(false);
-		}
-
-		public void Authenticate(ILocalUser user, Action<bool> callback)
 		{
 			callback?.Invoke(false);
 		}
@@ -65,10 +56,6 @@ namespace GooglePlayGames
 		}
 
 		public void ShowAchievementsUI()
-		{
-		}
-
-		public void ShowLeaderboardUI()
 		{
 		}
 	}

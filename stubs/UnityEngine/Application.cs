@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, Debug, PlayerPrefs, SystemInfo, Screen and the platform enums.
+// Stand-in for the Unity engine: Application, Debug, PlayerPrefs, SystemInfo, Screen and their enums.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -29,34 +28,23 @@ namespace UnityEngine
 		public static string persistentDataPath => Directory.CreateDirectory(Path.Combine(Engine.s_Data, "Persistent")).FullName;
 		public static string temporaryCachePath => Directory.CreateDirectory(Path.Combine(Engine.s_Data, "Cache")).FullName;
 		public static string streamingAssetsPath => Path.Combine(Engine.s_Data, "StreamingAssets");
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static bool isMobilePlatform => true;
 		public static bool genuine => true;
 		public static bool genuineCheckAvailable => false;
-		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
-		public static string version => "1.0";
-		public static string unityVersion => "4.6.0";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
 		public static int loadedLevel => Engine.s_Level;
 		public static string loadedLevelName => Engine.s_LevelName;
-		public static bool isLoadingLevel => Engine.s_PendingLevel != null;
-		public static int levelCount => Engine.s_Scenes.Count;
 
 		public static void LoadLevel(string name) => Engine.RequestLevel(name, 0, false);
 		public static void LoadLevel(int index) => Engine.RequestLevel(null, index, false);
-		public static void LoadLevelAdditive(string name) => Engine.RequestLevel(name, 0, true);
-		public static void LoadLevelAdditive(int index) => Engine.RequestLevel(null, index, true);
 		public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Engine.RequestLevel(name, 0, false, op); return op; }
 		public static AsyncOperation LoadLevelAsync(int index) { AsyncOperation op = new AsyncOperation(); Engine.RequestLevel(null, index, false, op); return op; }
 		public static void Quit() => Engine.s_Quit = true;
 		public static void OpenURL(string url) => OpenedURLs.Add(url);
 		public static void RegisterLogCallback(LogCallback handler) => s_LogCallback = handler;
-		public static void RegisterLogCallbackThreaded(LogCallback handler) => s_LogCallback = handler;
 
 		internal static void Reset()
 		{
@@ -76,22 +64,11 @@ namespace UnityEngine
 			Application.s_LogCallback?.Invoke(s, trace, type);
 		}
 		public static void Log(object message) => Write(LogType.Log, message);
-		public static void Log(object message, Object context) => Write(LogType.Log, message);
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
-		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
 		public static void LogError(object message) => Write(LogType.Error, message);
-		public static void LogError(object message, Object context) => Write(LogType.Error, message);
 		public static void LogException(Exception e) => Write(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
-		public static void LogException(Exception e, Object context) => LogException(e);
 		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
 		public static void Break() { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
 	}
 
 	/// <summary>Preferences kept in PlayerPrefs.json in the data folder.</summary>
@@ -109,18 +86,8 @@ namespace UnityEngine
 			}
 		}
 		static void Set(string key, object value) { Prefs[key] = value; Save(); }
-		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value);
-		public static int GetInt(string key) => GetInt(key, 0);
-		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out object v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0);
-		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out object v) && (v is double || v is float) ? Convert.ToSingle(v) : defaultValue;
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Engine.s_Data);
@@ -132,16 +99,11 @@ namespace UnityEngine
 	{
 		public static int maxTextureSize => 4096;
 		public static int systemMemorySize => 2048;
-		public static int graphicsMemorySize => 512;
 		public static string graphicsDeviceVersion => "OpenGL ES 2.0";
-		public static string graphicsDeviceName => "Headless";
 		public static int graphicsShaderLevel => 30;
 		public static string deviceModel => "Headless";
 		public static string deviceName => Environment.MachineName;
 		public static string deviceUniqueIdentifier => "headless-" + Environment.MachineName;
-		public static string operatingSystem => "Android OS";
-		public static int processorCount => Environment.ProcessorCount;
-		public static bool supportsImageEffects => false;
 	}
 
 	public struct Resolution
@@ -149,33 +111,19 @@ namespace UnityEngine
 		public int width, height, refreshRate;
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 800;
 		public static float dpi { get; set; } = 160;
 		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static void SetResolution(int w, int h, bool f) { width = w; height = h; fullScreen = f; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class QualitySettings
 	{
 		static int s_Level;
-		public static int GetQualityLevel() => s_Level;
-		public static void SetQualityLevel(int index) => s_Level = index;
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = index;
-		public static int vSyncCount { get; set; }
-		public static int antiAliasing { get; set; }
 	}
 }

@@ -42,17 +42,7 @@ namespace UnityEngine
 				o = s_Cache[key] = file != null ? AssetFile.Load(stem, Path.GetExtension(file), () => File.ReadAllBytes(file), Resolve) : AssetFile.Placeholder(stem, type);
 			return AssetFile.As(o, type);
 		}
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-		public static Object[] LoadAll(string path, Type type)
-		{
-			string dir = Path.Combine(Root, path);
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir).Select(f => Path.GetRelativePath(Root, f)).Select(f => Path.ChangeExtension(f, null).Replace('\\', '/'))
-				.Distinct().Select(f => Load(f, type)).Where(o => o != null).ToArray();
-		}
-		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
 		public static void UnloadAsset(Object o) { }
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_Done = true };
 		internal static Object Resolve(string path, Type type) => Load(path.StartsWith("Resources/") ? path.Substring(10) : path, type);
 	}
 
@@ -83,20 +73,12 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? FromBytes(File.ReadAllBytes(path)) : null;
-		public static AssetBundle LoadFromFile(string path) => CreateFromFile(path);
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => FromBytes(binary);
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) => new AssetBundleCreateRequest { assetBundle = FromBytes(binary), m_Done = true };
 
 		string Entry(string name) => m_Files.Keys.FirstOrDefault(k => k == name || Path.ChangeExtension(k, null) == name)
 			?? m_Files.Keys.FirstOrDefault(k => string.Equals(Path.GetFileNameWithoutExtension(k), name, StringComparison.OrdinalIgnoreCase));
 		public bool Contains(string name) => Entry(name) != null;
-		public Object mainAsset => m_First == null ? null : LoadEntry(m_First, typeof(Object));
-		public Object Load(string name) => Load(name, typeof(Object));
 		public Object Load(string name, Type type) { string e = Entry(name); return e == null ? null : LoadEntry(e, type); }
-		public T Load<T>(string name) where T : Object => (T)Load(name, typeof(T));
-		public Object LoadAsset(string name, Type type) => Load(name, type);
-		public AssetBundleRequest LoadAsync(string name, Type type) => new AssetBundleRequest { asset = Load(name, type), m_Done = true };
 		public Object[] LoadAll() => LoadAll(typeof(Object));
 		public Object[] LoadAll(Type type) => m_Files.Keys.Select(k => LoadEntry(k, type)).Where(o => o != null && type.IsInstanceOfType(o)).ToArray();
 		public void Unload(bool unloadAllLoadedObjects)
@@ -113,16 +95,6 @@ namespace UnityEngine
 					(p, t) => Contains(p) ? Load(p, t) : Resources.Resolve(p, t)) ?? AssetFile.Placeholder(Path.GetFileNameWithoutExtension(entry), type);
 			return AssetFile.As(o, type);
 		}
-	}
-
-	public class AssetBundleCreateRequest : AsyncOperation
-	{
-		public AssetBundle assetBundle { get; internal set; }
-	}
-
-	public class AssetBundleRequest : AsyncOperation
-	{
-		public Object asset { get; internal set; }
 	}
 
 	/// <summary>Reads one asset file in the plain formats.</summary>
@@ -312,25 +284,13 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; }
 	}
-
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
 
 	public class Texture2D : Texture
 	{
 		byte[] m_Png;
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-		public TextureFormat format => TextureFormat.RGBA32;
-		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public bool Resize(int w, int h) { width = w; height = h; m_Png = null; return true; }
 
 		/// <summary>Takes the size from a PNG or JPEG header and keeps the bytes.</summary>
 		public bool LoadImage(byte[] data)
@@ -391,10 +351,5 @@ namespace UnityEngine
 			Big(c, 0, (int)~crc);
 			s.Write(c);
 		}
-	}
-
-	public class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 }

@@ -10,34 +10,22 @@ namespace UnityEngine
 {
 	public class Shader : Object
 	{
-		public static Shader Find(string name) => new Shader { name = name };
 	}
 
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; m_Props = new Dictionary<string, object>(source.m_Props); name = source.name; }
 		internal Material() { }
-		public Shader shader { get; set; }
-		public int renderQueue { get; set; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-		public Vector2 mainTextureScale { get => Get("_MainTex_ST", Vector2.one); set => m_Props["_MainTex_ST"] = value; }
 		T Get<T>(string n, T d) => m_Props.TryGetValue(n, out object v) && v is T t ? t : d;
-		public bool HasProperty(string n) => m_Props.ContainsKey(n);
 		public Color GetColor(string n) => Get(n, Color.white);
 		public void SetColor(string n, Color c) => m_Props[n] = c;
 		public float GetFloat(string n) => Get(n, 0f);
 		public void SetFloat(string n, float v) => m_Props[n] = v;
 		public Texture GetTexture(string n) => Get<Texture>(n, null);
 		public void SetTexture(string n, Texture t) => m_Props[n] = t;
-		public Vector2 GetTextureOffset(string n) => Get(n + "_Offset", Vector2.zero);
 		public void SetTextureOffset(string n, Vector2 o) => m_Props[n + "_Offset"] = o;
-		public void SetTextureScale(string n, Vector2 s) => m_Props[n + "_ST"] = s;
-		public void SetVector(string n, Vector4 v) => m_Props[n] = v;
-		public Vector4 GetVector(string n) => Get(n, Vector4.zero);
 	}
 
 	public class Mesh : Object
@@ -46,16 +34,10 @@ namespace UnityEngine
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector2[] uv2 { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public Vector4[] tangents { get; set; } = new Vector4[0];
-		public int vertexCount => vertices.Length;
 		public int[] triangles { get => m_Sub.SelectMany(s => s).ToArray(); set => m_Sub = new[] { value }; }
 		public int subMeshCount { get => m_Sub.Length; set => Array.Resize(ref m_Sub, value); }
 		public Bounds bounds { get; set; }
 		public int[] GetTriangles(int s) => m_Sub[s] ?? new int[0];
-		public void SetTriangles(int[] t, int s) => m_Sub[s] = t;
-		public void Clear() { vertices = normals = new Vector3[0]; uv = uv2 = new Vector2[0]; colors = new Color[0]; m_Sub = new[] { new int[0] }; }
 		public void RecalculateNormals() => normals = new Vector3[vertices.Length];
 		public void RecalculateBounds()
 		{
@@ -64,30 +46,6 @@ namespace UnityEngine
 			foreach (Vector3 v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true)
-		{
-			List<Vector3> v = new List<Vector3>();
-			List<Vector2> u = new List<Vector2>();
-			List<int[]> subs = new List<int[]>();
-			foreach (CombineInstance c in combine.Where(c => c.mesh != null))
-			{
-				int at = v.Count;
-				v.AddRange(c.mesh.vertices.Select(p => c.transform.MultiplyPoint3x4(p)));
-				u.AddRange(c.mesh.uv.Length == c.mesh.vertices.Length ? c.mesh.uv : new Vector2[c.mesh.vertices.Length]);
-				subs.Add(c.mesh.GetTriangles(c.subMeshIndex).Select(i => i + at).ToArray());
-			}
-			vertices = v.ToArray();
-			uv = u.ToArray();
-			m_Sub = mergeSubMeshes ? new[] { subs.SelectMany(s => s).ToArray() } : subs.DefaultIfEmpty(new int[0]).ToArray();
-			RecalculateBounds();
-		}
-	}
-
-	public struct CombineInstance
-	{
-		public Mesh mesh { get; set; }
-		public int subMeshIndex { get; set; }
-		public Matrix4x4 transform { get; set; }
 	}
 
 	public class MeshFilter : Component
@@ -101,104 +59,49 @@ namespace UnityEngine
 	{
 		Material[] m_Materials = { new Material() };
 		public bool enabled { get; set; } = true;
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 		public bool castShadows { get; set; }
 		public bool receiveShadows { get; set; }
-		public int sortingOrder { get; set; }
 		public Material material { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
-		public Material sharedMaterial { get => material; set => material = value; }
 		public Material[] materials { get => m_Materials; set => m_Materials = value ?? new Material[0]; }
-		public Material[] sharedMaterials { get => m_Materials; set => materials = value; }
-		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-	public class TrailRenderer : Renderer { public bool autodestruct { get; set; } public float time { get; set; } }
-	public class LineRenderer : Renderer
-	{
-		public void SetVertexCount(int n) { }
-		public void SetPosition(int i, Vector3 p) { }
-		public void SetWidth(float a, float b) { }
-		public void SetColors(Color a, Color b) { }
-	}
-	public class ParticleRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+	public class TrailRenderer : Renderer { public bool autodestruct { get; set; } }
 
 	public class ParticleSystem : Component
 	{
 		bool m_Playing;
 		public bool enableEmission { get; set; } = true;
-		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public float emissionRate { get; set; }
-		public float startSize { get; set; } = 1;
-		public float startSpeed { get; set; }
-		public float startLifetime { get; set; } = 1;
-		public Color startColor { get; set; } = Color.white;
-		public float duration { get; set; } = 1;
-		public float playbackSpeed { get; set; } = 1;
-		public int particleCount => 0;
-		public bool isPlaying => m_Playing;
-		public bool isStopped => !m_Playing;
 		public void Play() => m_Playing = true;
-		public void Play(bool withChildren) => m_Playing = true;
 		public void Stop() => m_Playing = false;
-		public void Stop(bool withChildren) => m_Playing = false;
-		public void Pause() => m_Playing = false;
 		public void Clear() { }
-		public void Clear(bool withChildren) { }
-		public void Emit(int count) { }
-		public void Simulate(float t) { }
-		public bool IsAlive() => m_Playing;
-		public bool IsAlive(bool withChildren) => m_Playing;
-	}
-
-	public class ParticleEmitter : Component
-	{
-		public bool emit { get; set; } = true;
-		public void ClearParticles() { }
-		public void Emit() { }
 	}
 
 	public class Light : Behaviour
 	{
 		public float intensity { get; set; } = 1;
 		public Color color { get; set; } = Color.white;
-		public float range { get; set; } = 10;
 	}
 
 	public class LensFlare : Behaviour
 	{
 		public float brightness { get; set; } = 1;
-		public Color color { get; set; } = Color.white;
 	}
-
-	public class Projector : Behaviour { public Material material { get; set; } }
-
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>A camera with the pinhole projection math; it renders nothing.</summary>
 	public class Camera : Behaviour
 	{
 		public static Camera main => Engine.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
 		public static Camera current => main;
-		public static Camera[] allCameras => Engine.FindAll(typeof(Camera)).Cast<Camera>().ToArray();
 		public float fieldOfView { get; set; } = 60;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5;
-		public float depth { get; set; }
 		public float aspect { get; set; } = (float)Screen.width / Screen.height;
 		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public RenderTexture targetTexture { get; set; }
 		public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
-		public float pixelWidth => pixelRect.width;
-		public float pixelHeight => pixelRect.height;
-		public void Render() { }
 
 		Vector2 HalfSize(float dist)
 		{
@@ -228,24 +131,15 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
 	}
 
-	public class GUILayer : Behaviour { }
-	public class FlareLayer : Behaviour { }
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1;
-		public static bool pause { get; set; }
 	}
 
 	public class AudioClip : Object
 	{
 		public float length { get; set; }
-		public int samples { get; set; }
-		public int frequency { get; set; } = 44100;
-		public int channels { get; set; } = 1;
-		public bool isReadyToPlay => true;
 	}
-
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
 	public class AudioSource : Behaviour
 	{
@@ -254,56 +148,35 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool ignoreListenerVolume { get; set; }
-		public float panLevel { get; set; } = 1;
-		public float minDistance { get; set; } = 1;
-		public float maxDistance { get; set; } = 500;
-		public int priority { get; set; } = 128;
-		public AudioRolloffMode rolloffMode { get; set; }
-		public float time { get => m_StartedAt < 0 ? 0 : Time.time - m_StartedAt; set => m_StartedAt = Time.time - value; }
 		/// <summary>Playing from Play until the clip's length has passed (forever when looping).</summary>
 		public bool isPlaying => m_StartedAt >= 0 && clip != null && (loop || Time.time - m_StartedAt < clip.length);
 		public void Play() => m_StartedAt = Time.time;
-		public void Play(ulong delay) => m_StartedAt = Time.time;
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float v) { }
 		public void Stop() => m_StartedAt = -1;
-		public void Pause() => m_StartedAt = -1;
-		public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 p, float v) { }
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend, Additive }
 
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 30;
 		public WrapMode wrapMode { get; set; }
-		public void AddEvent(AnimationEvent e) { }
-		public void SetCurve(string path, Type t, string property, AnimationCurve curve) { }
 	}
 
 	public sealed class AnimationEvent
 	{
-		public string functionName { get; set; }
 		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
 		public int intParameter { get; set; }
 		public Object objectReferenceParameter { get; set; }
-		public float time { get; set; }
 	}
 
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
 	/// <summary>A curve through its keys (Hermite segments).</summary>
@@ -312,11 +185,7 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys = new Keyframe[0];
 		public AnimationCurve() { }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public int length => keys.Length;
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
-		public int AddKey(float time, float value) { keys = keys.Append(new Keyframe(time, value)).OrderBy(k => k.time).ToArray(); return Array.FindIndex(keys, k => k.time == time); }
 		public float Evaluate(float t)
 		{
 			if (keys.Length == 0) return 0;
@@ -330,12 +199,6 @@ namespace UnityEngine
 			}
 			return keys[keys.Length - 1].value;
 		}
-		public static AnimationCurve Linear(float ts, float vs, float te, float ve)
-		{
-			float k = te == ts ? 0 : (ve - vs) / (te - ts);
-			return new AnimationCurve(new Keyframe(ts, vs, 0, k), new Keyframe(te, ve, k, 0));
-		}
-		public static AnimationCurve EaseInOut(float ts, float vs, float te, float ve) => new AnimationCurve(new Keyframe(ts, vs), new Keyframe(te, ve));
 	}
 
 	[Serializable]
@@ -347,12 +210,8 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1;
-		public float weight { get; set; }
-		public bool enabled { get => m_Playing; set => m_Playing = value; }
 		public WrapMode wrapMode { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		public float length => clip != null ? clip.length : 0;
-		public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
 	}
 
 	/// <summary>Keeps clips and their states; a played state advances its time each frame and stops at the clip's end unless looping.</summary>
@@ -360,13 +219,10 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
 		public bool isPlaying { get { Tick(); return m_States.Any(s => s.m_Playing); } }
 		public AnimationState this[string name] => m_States.FirstOrDefault(s => s.name == name);
 		public IEnumerator GetEnumerator() => m_States.ToList().GetEnumerator();
-		public int GetClipCount() => m_States.Count;
 		float m_TickedAt;
 
 		void Tick()
@@ -385,7 +241,6 @@ namespace UnityEngine
 			RemoveClip(n);
 			m_States.Add(new AnimationState { clip = c, name = n });
 		}
-		public void AddClip(AnimationClip c, string n, int first, int last) => AddClip(c, n);
 		public void RemoveClip(string n) => m_States.RemoveAll(s => s.name == n);
 		public AnimationClip GetClip(string n) => this[n]?.clip;
 		public bool IsPlaying(string n) { Tick(); return this[n]?.m_Playing ?? false; }
@@ -406,32 +261,22 @@ namespace UnityEngine
 		}
 		public void CrossFade(string n) => Play(n);
 		public void CrossFade(string n, float fade) => Play(n);
-		public void CrossFade(string n, float fade, PlayMode mode) => Play(n, mode);
-		public void Blend(string n) => Play(n);
-		public void Blend(string n, float weight, float fade) => Play(n);
 		public AnimationState PlayQueued(string n) => PlayQueued(n, QueueMode.CompleteOthers);
 		public AnimationState PlayQueued(string n, QueueMode q)
 		{
 			if (q == QueueMode.PlayNow || !isPlaying) Play(n);
 			return this[n];
 		}
-		public AnimationState CrossFadeQueued(string n) => PlayQueued(n);
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_Playing = false; s.time = 0; } }
 		public void Stop(string n) { AnimationState s = this[n]; if (s != null) { s.m_Playing = false; s.time = 0; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0; }
-		public void Rewind(string n) { AnimationState s = this[n]; if (s != null) s.time = 0; }
 		public void Sample() { }
 	}
 
 	public class Animator : Behaviour
 	{
-		public float speed { get; set; } = 1;
 		public void Play(string s) { }
 		public void Play(int h) { }
-		public void SetTrigger(string n) { }
-		public void SetBool(string n, bool v) { }
-		public void SetFloat(string n, float v) { }
-		public void SetInteger(string n, int v) { }
 	}
 
 	// ---- physics (nothing is ever hit) ----
@@ -439,59 +284,29 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
-		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-		public bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
 	}
 	public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
-	public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; public Vector3 center { get; set; } }
-	public class CapsuleCollider : Collider { public float radius { get; set; } = 0.5f; public float height { get; set; } = 2; public Vector3 center { get; set; } }
-	public class MeshCollider : Collider { public Mesh sharedMesh { get; set; } }
-	public class Rigidbody : Component
-	{
-		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-		public Vector3 velocity { get; set; }
-		public float mass { get; set; } = 1;
-	}
+	public class SphereCollider : Collider { public Vector3 center { get; set; } }
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform => collider?.transform;
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, float distance) => false;
-		public static bool Raycast(Ray ray, float distance, int layerMask) => false;
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) { hit = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) => new RaycastHit[0];
-		public static Collider[] OverlapSphere(Vector3 p, float r) => new Collider[0];
 	}
 
 	public struct LayerMask
 	{
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 		public static int NameToLayer(string n) => Array.IndexOf(s_Names, n);
-		public static string LayerToName(int l) => l >= 0 && l < s_Names.Length ? s_Names[l] : "";
 	}
 
 	public static class RenderSettings
 	{
-		public static bool fog { get; set; }
 		public static Color fogColor { get; set; }
 		public static float fogDensity { get; set; }
 		public static float fogStartDistance { get; set; }
@@ -507,12 +322,7 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
-		public static Color color { get; set; }
-		public static void DrawIcon(Vector3 c, string n) { }
 		public static void DrawIcon(Vector3 c, string n, bool allowScaling) { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawWireSphere(Vector3 c, float r) { }
-		public static void DrawWireCube(Vector3 c, Vector3 s) { }
 	}
 
 	// ---- input (no device: the host may set touches) ----
@@ -521,11 +331,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -538,32 +344,20 @@ namespace UnityEngine
 		public static int touchCount => touches.Length;
 		public static Touch GetTouch(int i) => touches[i];
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool anyKey => false;
-		public static bool anyKeyDown => false;
-		public static string inputString => "";
-		public static Vector3 acceleration => Vector3.zero;
-		public static bool GetKey(KeyCode k) => false;
 		public static bool GetKeyDown(KeyCode k) => false;
-		public static bool GetKeyUp(KeyCode k) => false;
 		public static bool GetKeyDown(string k) => false;
-		public static bool GetMouseButton(int b) => false;
 		public static bool GetMouseButtonDown(int b) => false;
-		public static bool GetMouseButtonUp(int b) => false;
-		public static float GetAxis(string n) => 0;
 	}
 
 	// ---- immediate-mode GUI (draws nothing) ----
 
 	public class Font : Object
 	{
-		public Material material { get; set; }
 	}
 
 	public class GUIContent
 	{
 		public string text { get; set; }
-		public Texture image { get; set; }
 		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 	}
@@ -575,38 +369,15 @@ namespace UnityEngine
 		public Vector2 CalcSize(GUIContent c) => new Vector2((c.text ?? "").Length * (fontSize > 0 ? fontSize : 12) * 0.6f, fontSize > 0 ? fontSize : 12);
 	}
 
-	public class GUISkin : Object
-	{
-		public GUIStyle label { get; set; } = new GUIStyle();
-		public GUIStyle box { get; set; } = new GUIStyle();
-		public GUIStyle button { get; set; } = new GUIStyle();
-	}
-
 	public static class GUI
 	{
-		public static GUISkin skin { get; set; } = new GUISkin();
-		public static Color color { get; set; } = Color.white;
-		public static int depth { get; set; }
 		public static void Label(Rect r, string t) { }
 		public static void Label(Rect r, GUIContent c) { }
-		public static void Label(Rect r, string t, GUIStyle s) { }
-		public static void Box(Rect r, string t) { }
-		public static bool Button(Rect r, string t) => false;
-		public static void DrawTexture(Rect r, Texture t) { }
 	}
-
-	public static class GUILayout
-	{
-		public static void Label(string t, params GUILayoutOption[] o) { }
-		public static bool Button(string t, params GUILayoutOption[] o) => false;
-	}
-
-	public sealed class GUILayoutOption { }
 
 	public static class GUIUtility
 	{
 		public static Vector2 ScreenToGUIPoint(Vector2 p) => p;
-		public static Vector2 GUIToScreenPoint(Vector2 p) => p;
 	}
 
 	// ---- social ----
@@ -619,7 +390,6 @@ namespace UnityEngine
 		public static void ReportProgress(string id, double progress, Action<bool> callback) => Active.ReportProgress(id, progress, callback);
 		public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
 		public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-		public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
 	}
 
 	/// <summary>The platform when no service is set: never signed in.</summary>
@@ -630,17 +400,11 @@ namespace UnityEngine
 		public void ReportProgress(string id, double progress, Action<bool> callback) => callback?.Invoke(false);
 		public void ReportScore(long score, string board, Action<bool> callback) => callback?.Invoke(false);
 		public void ShowAchievementsUI() { }
-		public void ShowLeaderboardUI() { }
-		public void Authenticate(ILocalUser user, Action<bool> callback) => callback?.Invoke(false);
 		public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
 		public bool authenticated => false;
 		public string userName => "";
 		public string id => "";
-		public bool underage => false;
-		public UserState state => UserState.Offline;
 		public Texture2D image => null;
-		public IUserProfile[] friends => new IUserProfile[0];
-		public bool isFriend => false;
 	}
 }
 
@@ -652,8 +416,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string userName { get; }
 		string id { get; }
-		bool isFriend { get; }
-		UserState state { get; }
 		Texture2D image { get; }
 	}
 
@@ -661,8 +423,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		bool underage { get; }
-		IUserProfile[] friends { get; }
 	}
 
 	public interface IAchievement
@@ -670,9 +430,6 @@ namespace UnityEngine.SocialPlatforms
 		string id { get; set; }
 		double percentCompleted { get; set; }
 		bool completed { get; }
-		bool hidden { get; }
-		DateTime lastReportedDate { get; }
-		void ReportProgress(Action<bool> callback);
 	}
 
 	public interface ISocialPlatform
@@ -682,7 +439,5 @@ namespace UnityEngine.SocialPlatforms
 		void ReportProgress(string id, double progress, Action<bool> callback);
 		void ReportScore(long score, string board, Action<bool> callback);
 		void ShowAchievementsUI();
-		void ShowLeaderboardUI();
-		void Authenticate(ILocalUser user, Action<bool> callback);
 	}
 }

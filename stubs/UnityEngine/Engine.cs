@@ -576,17 +576,10 @@ namespace UnityEngine
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_Done;
 		public bool isDone => m_Done;
-		public float progress => m_Done ? 1f : 0f;
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public static class Time
@@ -597,13 +590,10 @@ namespace UnityEngine
 		public static float time => (float)s_Time;
 		public static float deltaTime => s_Delta;
 		public static float smoothDeltaTime => s_Delta;
-		public static float unscaledDeltaTime => EngineHost.FrameDelta;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount => s_Frame;
 		public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoad);
 		public static float realtimeSinceStartup => (float)s_Real;
-		public static float unscaledTime => (float)s_Real;
 
 		internal static void Advance(float dt)
 		{

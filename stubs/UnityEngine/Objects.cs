@@ -23,9 +23,7 @@ namespace UnityEngine
 				else m_Name = value;
 			}
 		}
-		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() => m_Id;
 		public override bool Equals(object o) => o is Object ob ? this == ob : o == null && m_Destroyed;
 		public override int GetHashCode() => m_Id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -45,7 +43,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
 		public static void DestroyObject(Object obj) => Engine.Destroy(obj, 0);
-		public static void DestroyObject(Object obj, float t) => Engine.Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
@@ -54,13 +51,8 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.m_KeepOnLoad = true;
 		}
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type type) => Engine.FindAll(type).ToArray();
-		public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll(typeof(T)).Cast<T>().ToArray();
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -95,19 +87,12 @@ namespace UnityEngine
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => m_ActiveSelf && (transform.m_Parent == null || transform.m_Parent.gameObject.activeInHierarchy);
 		internal bool Live => !m_Template && !m_Destroyed && activeInHierarchy;
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
 		public void SetActive(bool value)
 		{
 			if (m_ActiveSelf == value) return;
 			m_ActiveSelf = value;
 			Engine.Refresh(this);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in transform.Walk()) t.gameObject.m_ActiveSelf = state;
-			Engine.Refresh(this);
-		}
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(string className) => AddComponent(Engine.FindType(className));
@@ -136,16 +121,6 @@ namespace UnityEngine
 			transform.Walk(includeInactive).SelectMany(x => x.gameObject.GetComponents(t)).ToArray();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public Component GetComponentInParent(Type t)
-		{
-			for (Transform p = transform; p != null; p = p.parent)
-			{
-				Component c = p.gameObject.GetComponent(t);
-				if (c != null && p.gameObject.activeInHierarchy) return c;
-			}
-			return null;
-		}
-		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
 		public void SendMessage(string m) => SendMessage(m, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string m, object v) => SendMessage(m, v, SendMessageOptions.RequireReceiver);
@@ -156,15 +131,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string m, SendMessageOptions o) => BroadcastMessage(m, null, o);
 		public void BroadcastMessage(string m, object v, SendMessageOptions o) =>
 			Engine.Send(transform.Walk().Select(t => t.gameObject), m, v, o);
-		public void SendMessageUpwards(string m) => SendMessageUpwards(m, null, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string m, object v) => SendMessageUpwards(m, v, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string m, SendMessageOptions o) => SendMessageUpwards(m, null, o);
-		public void SendMessageUpwards(string m, object v, SendMessageOptions o)
-		{
-			List<GameObject> up = new List<GameObject>();
-			for (Transform t = transform; t != null; t = t.parent) up.Add(t.gameObject);
-			Engine.Send(up, m, v, o);
-		}
 		public void SampleAnimation(AnimationClip clip, float time) { }
 
 		public static GameObject Find(string name)
@@ -199,10 +165,6 @@ namespace UnityEngine
 		public Collider collider => GetComponent<Collider>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Light light => GetComponent<Light>();
-		public Camera camera => GetComponent<Camera>();
-		public Animation animation => GetComponent<Animation>();
-		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 	}
 
 	public class Component : Object
@@ -211,34 +173,23 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.transform;
 		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-		public bool CompareTag(string t) => m_GameObject.tag == t;
 
 		public Component GetComponent(Type t) => m_GameObject.GetComponent(t);
 		public Component GetComponent(string t) => m_GameObject.GetComponent(t);
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component[] GetComponents(Type t) => m_GameObject.GetComponents(t);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public Component GetComponentInChildren(Type t) => m_GameObject.GetComponentInChildren(t);
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
 		public Component[] GetComponentsInChildren(Type t) => m_GameObject.GetComponentsInChildren(t, false);
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) => m_GameObject.GetComponentsInChildren(t, includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component GetComponentInParent(Type t) => m_GameObject.GetComponentInParent(t);
-		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
 		public void SendMessage(string m) => m_GameObject.SendMessage(m);
 		public void SendMessage(string m, object v) => m_GameObject.SendMessage(m, v);
 		public void SendMessage(string m, SendMessageOptions o) => m_GameObject.SendMessage(m, o);
 		public void SendMessage(string m, object v, SendMessageOptions o) => m_GameObject.SendMessage(m, v, o);
-		public void BroadcastMessage(string m) => m_GameObject.BroadcastMessage(m);
 		public void BroadcastMessage(string m, object v) => m_GameObject.BroadcastMessage(m, v);
 		public void BroadcastMessage(string m, SendMessageOptions o) => m_GameObject.BroadcastMessage(m, o);
 		public void BroadcastMessage(string m, object v, SendMessageOptions o) => m_GameObject.BroadcastMessage(m, v, o);
-		public void SendMessageUpwards(string m) => m_GameObject.SendMessageUpwards(m);
-		public void SendMessageUpwards(string m, object v) => m_GameObject.SendMessageUpwards(m, v);
-		public void SendMessageUpwards(string m, SendMessageOptions o) => m_GameObject.SendMessageUpwards(m, o);
-		public void SendMessageUpwards(string m, object v, SendMessageOptions o) => m_GameObject.SendMessageUpwards(m, v, o);
 
 		public Renderer renderer => GetComponent<Renderer>();
 		public Collider collider => GetComponent<Collider>();
@@ -246,8 +197,6 @@ namespace UnityEngine
 		public Light light => GetComponent<Light>();
 		public Camera camera => GetComponent<Camera>();
 		public Animation animation => GetComponent<Animation>();
-		public Rigidbody rigidbody => GetComponent<Rigidbody>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 	}
 
 	public class Behaviour : Component
@@ -263,7 +212,6 @@ namespace UnityEngine
 				Engine.Refresh(this);
 			}
 		}
-		public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -283,20 +231,12 @@ namespace UnityEngine
 			}
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.m_MethodName == methodName);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.m_Root == routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
 		public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => Engine.s_Invokes.RemoveAll(i => i.m_Owner == this);
-		public void CancelInvoke(string methodName) => Engine.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Method == methodName);
-		public bool IsInvoking() => Engine.s_Invokes.Any(i => i.m_Owner == this);
-		public bool IsInvoking(string methodName) => Engine.s_Invokes.Any(i => i.m_Owner == this && i.m_Method == methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class ScriptableObject : Object
@@ -317,22 +257,13 @@ namespace UnityEngine
 	{
 		internal Type m_Type0, m_Type1, m_Type2;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
-		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
 }

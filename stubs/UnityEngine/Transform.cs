@@ -42,13 +42,9 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
-		public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-		public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Add(this); } }
-		public void SetAsFirstSibling() { if (m_Parent != null) { m_Parent.m_Children.Remove(this); m_Parent.m_Children.Insert(0, this); } }
 		public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p != null && p.IsChildOf(this)) return;
@@ -66,7 +62,6 @@ namespace UnityEngine
 			}
 			Engine.Refresh(gameObject);
 		}
-		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
 
 		public Transform Find(string name)
 		{
@@ -82,25 +77,19 @@ namespace UnityEngine
 		public Transform FindChild(string name) => Find(name);
 
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-		public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
 		public void LookAt(Vector3 p) => LookAt(p, Vector3.up);
 		public void LookAt(Vector3 p, Vector3 worldUp) { Vector3 d = p - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp); }
 		public void LookAt(Transform t) => LookAt(t.position, Vector3.up);
 		public void LookAt(Transform t, Vector3 worldUp) => LookAt(t.position, worldUp);
-		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
 		public void Rotate(Vector3 euler, Space space) => Rotate(Quaternion.Euler(euler), space);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
 		public void Rotate(Vector3 axis, float angle) => Rotate(Quaternion.AngleAxis(angle, axis), Space.Self);
 		public void Rotate(Vector3 axis, float angle, Space space) => Rotate(Quaternion.AngleAxis(angle, axis), space);
 		void Rotate(Quaternion q, Space space)
@@ -108,16 +97,9 @@ namespace UnityEngine
 			if (space == Space.Self) m_LocalRotation = m_LocalRotation * q;
 			else rotation = q * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void Translate(Vector3 t) => Translate(t, Space.Self);
 		public void Translate(Vector3 t, Space space) => position += space == Space.Self ? TransformDirection(t) : t;
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-		public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
 
 		/// <summary>This transform and its descendants, depth first.</summary>
 		internal IEnumerable<Transform> Walk(bool includeInactive = true)

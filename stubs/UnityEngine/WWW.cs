@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm, real HTTP through HttpClient and file:// reads.
+// Stand-in for the Unity engine: WWW, real HTTP through HttpClient and file:// reads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,11 +20,8 @@ namespace UnityEngine
 		string m_Error;
 		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		Texture2D m_Texture;
-		AssetBundle m_Bundle;
 
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
 		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, headers?.Cast<DictionaryEntry>().ToDictionary(e => e.Key.ToString(), e => e.Value?.ToString())) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -73,17 +70,11 @@ namespace UnityEngine
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-		public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-		public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
 
 		public string url { get; }
 		public bool isDone => m_Task.IsCompleted;
-		public float progress => isDone ? 1f : 0f;
-		public float uploadProgress => isDone ? 1f : 0f;
 		public string error => isDone ? m_Error : null;
 		public byte[] bytes => isDone ? m_Bytes : new byte[0];
-		public string text => isDone ? Encoding.UTF8.GetString(m_Bytes) : "";
-		public Dictionary<string, string> responseHeaders => isDone ? m_ResponseHeaders : new Dictionary<string, string>();
 		public Texture2D texture
 		{
 			get
@@ -96,48 +87,6 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		public AssetBundle assetBundle => m_Bundle ??= isDone && m_Error == null ? AssetBundle.FromBytes(m_Bytes) : null;
-		public AudioClip audioClip => new AudioClip { name = url };
-		public ThreadPriority threadPriority { get; set; }
-		public void LoadImageIntoTexture(Texture2D t) => t.LoadImage(bytes);
 		public void Dispose() { }
-	}
-
-	public sealed class WWWForm
-	{
-		readonly List<(string name, byte[] data, string file, string mime)> m_Fields = new List<(string, byte[], string, string)>();
-		readonly string m_Boundary = "----headless" + Guid.NewGuid().ToString("N");
-		bool Multipart => m_Fields.Any(f => f.file != null);
-
-		public void AddField(string name, string value) => m_Fields.Add((name, Encoding.UTF8.GetBytes(value ?? ""), null, null));
-		public void AddField(string name, int value) => AddField(name, value.ToString());
-		public void AddBinaryData(string name, byte[] data) => AddBinaryData(name, data, "file.dat", "application/octet-stream");
-		public void AddBinaryData(string name, byte[] data, string fileName) => AddBinaryData(name, data, fileName, "application/octet-stream");
-		public void AddBinaryData(string name, byte[] data, string fileName, string mimeType) => m_Fields.Add((name, data, fileName ?? "file.dat", mimeType ?? "application/octet-stream"));
-
-		public Dictionary<string, string> headers => new Dictionary<string, string>
-		{
-			["Content-Type"] = Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded"
-		};
-
-		public byte[] data
-		{
-			get
-			{
-				if (!Multipart)
-					return Encoding.UTF8.GetBytes(string.Join("&", m_Fields.Select(f => Uri.EscapeDataString(f.name) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.data)))));
-				MemoryStream ms = new MemoryStream();
-				void W(string s) { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
-				foreach (var f in m_Fields)
-				{
-					W("--" + m_Boundary + "\r\nContent-Disposition: form-data; name=\"" + f.name + "\"");
-					W(f.file != null ? "; filename=\"" + f.file + "\"\r\nContent-Type: " + f.mime + "\r\n\r\n" : "\r\n\r\n");
-					ms.Write(f.data, 0, f.data.Length);
-					W("\r\n");
-				}
-				W("--" + m_Boundary + "--\r\n");
-				return ms.ToArray();
-			}
-		}
 	}
 }
