@@ -9,8 +9,26 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
-		Scenes.Boot(Path.Combine(AppContext.BaseDirectory, "data"));
+		string dataFolder = Path.Combine(AppContext.BaseDirectory, "data");
+		TextReader input = Console.In;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--data")
+			{
+				dataFolder = args[++i];
+			}
+			else if (args[i] == "--resolve")
+			{
+				// The device's name lookup: name=address:port
+				string[] entry = args[++i].Split('=');
+				EngineHost.MapHostName(entry[0], entry[1]);
+			}
+			else
+			{
+				input = new StreamReader(args[i]);
+			}
+		}
+		Scenes.Boot(dataFolder);
 		string line;
 		while (!EngineHost.IsQuitRequested && (line = input.ReadLine()) != null)
 		{

@@ -56,8 +56,6 @@ namespace HTTP
 
 	public class Request
 	{
-		static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
-
 		public string method;
 		public Uri uri;
 		public byte[] bytes;
@@ -133,7 +131,7 @@ namespace HTTP
 				HttpResponseMessage answer;
 				try
 				{
-					answer = await s_Client.SendAsync(message, cancel.Token).ConfigureAwait(false);
+					answer = await UnityEngine.Network.Client.SendAsync(message, cancel.Token).ConfigureAwait(false);
 				}
 				catch (OperationCanceledException) when (cancel.IsCancellationRequested)
 				{

@@ -50,6 +50,8 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
 		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+		/// <summary>The bundles loaded so far: a reference another bundle's asset resolves in them, as a dependency does.</summary>
+		internal static readonly List<AssetBundle> s_Loaded = new List<AssetBundle>();
 		string m_First;
 
 		internal static AssetBundle FromBytes(byte[] data)
@@ -73,7 +75,12 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => FromBytes(binary);
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
+		{
+			AssetBundle b = FromBytes(binary);
+			if (b != null) s_Loaded.Add(b);
+			return b;
+		}
 
 		string Entry(string name) => m_Files.Keys.FirstOrDefault(k => k == name || Path.ChangeExtension(k, null) == name)
 			?? m_Files.Keys.FirstOrDefault(k => string.Equals(Path.GetFileNameWithoutExtension(k), name, StringComparison.OrdinalIgnoreCase));
@@ -86,13 +93,14 @@ namespace UnityEngine
 			if (unloadAllLoadedObjects) foreach (Object o in m_Loaded.Values) if (o != null) o.m_Destroyed = true;
 			m_Loaded.Clear();
 			m_Files.Clear();
+			s_Loaded.Remove(this);
 			m_Destroyed = true;
 		}
 		Object LoadEntry(string entry, Type type)
 		{
 			if (!m_Loaded.TryGetValue(entry, out Object o))
 				o = m_Loaded[entry] = AssetFile.Load(Path.GetFileNameWithoutExtension(entry), Path.GetExtension(entry), () => m_Files[entry],
-					(p, t) => Contains(p) ? Load(p, t) : Resources.Resolve(p, t)) ?? AssetFile.Placeholder(Path.GetFileNameWithoutExtension(entry), type);
+					(p, t) => (Contains(p) ? this : s_Loaded.FirstOrDefault(o => o.Contains(p)))?.Load(p, t) ?? Resources.Resolve(p, t)) ?? AssetFile.Placeholder(Path.GetFileNameWithoutExtension(entry), type);
 			return AssetFile.As(o, type);
 		}
 	}

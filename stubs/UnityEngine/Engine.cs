@@ -24,6 +24,11 @@ namespace UnityEngine
 				Directory.CreateDirectory(Path.Combine(Engine.s_Data, d));
 		}
 
+		/// <summary>
+		/// The device's name lookup: requests to the host name go to the address ("127.0.0.1:5080").
+		/// </summary>
+		public static void MapHostName(string name, string address) => Network.s_Hosts[name] = address;
+
 		public static void RegisterScene(int buildIndex, string name, Action builder) => Engine.s_Scenes[buildIndex] = (name, builder);
 
 		public static void Step() => Engine.Step();
@@ -55,6 +60,8 @@ namespace UnityEngine
 			FrameDelta = 1f / 30f;
 			PlayerPrefs.s_Prefs = null;
 			Resources.s_Cache.Clear();
+			AssetBundle.s_Loaded.Clear();
+			Network.s_Hosts.Clear();
 			Application.Reset();
 			Input.touches = new Touch[0];
 			Social.Active = new LocalSocialPlatform();

@@ -13,7 +13,6 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable
 	{
-		static readonly HttpClient s_Client = new HttpClient();
 		internal static int s_Pending;
 		readonly Task m_Task;
 		byte[] m_Bytes = new byte[0];
@@ -53,7 +52,7 @@ namespace UnityEngine
 					}
 				if (req.Content != null && req.Content.Headers.ContentType == null)
 					req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-				using HttpResponseMessage res = await s_Client.SendAsync(req).ConfigureAwait(false);
+				using HttpResponseMessage res = await Network.Client.SendAsync(req).ConfigureAwait(false);
 				m_Bytes = await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 				m_ResponseHeaders = res.Headers.Concat(res.Content.Headers).ToDictionary(h => h.Key.ToUpperInvariant(), h => string.Join(", ", h.Value));
 				m_ResponseHeaders["STATUS"] = "HTTP/1.1 " + (int)res.StatusCode + " " + res.ReasonPhrase;
@@ -88,5 +87,40 @@ namespace UnityEngine
 			}
 		}
 		public void Dispose() { }
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>The device's network: one HTTP client whose connections follow the host's name lookup.</summary>
+	internal static class Network
+	{
+		internal static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> s_Hosts = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+
+		internal static readonly HttpClient Client = new HttpClient(new SocketsHttpHandler
+		{
+			ConnectCallback = async (context, cancel) =>
+			{
+				string host = context.DnsEndPoint.Host;
+				int port = context.DnsEndPoint.Port;
+				if (s_Hosts.TryGetValue(host, out string address))
+				{
+					string[] parts = address.Split(':');
+					host = parts[0];
+					port = parts.Length > 1 ? int.Parse(parts[1]) : port;
+				}
+				System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp) { NoDelay = true };
+				try
+				{
+					await socket.ConnectAsync(host, port, cancel).ConfigureAwait(false);
+					return new System.Net.Sockets.NetworkStream(socket, true);
+				}
+				catch
+				{
+					socket.Dispose();
+					throw;
+				}
+			}
+		}) { Timeout = Timeout.InfiniteTimeSpan };
 	}
 }
