@@ -1,8 +1,9 @@
 // The touch screen and the display of a device, stood in for by plain text commands:
-// click <object path>, type <object path> <text>, wait <seconds>, screen, quit.
+// click <object path>, type <object path> <text>, tap <column> <row> (a touch on the map), wait <seconds>, screen, quit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -25,6 +26,8 @@ public static class Commands
 				return Click(rest);
 			case "type":
 				return Type(rest);
+			case "tap":
+				return Tap(rest);
 			case "wait":
 				Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
 				return "";
@@ -35,7 +38,7 @@ public static class Commands
 				EngineHost.Step();
 				return "";
 			default:
-				return "unknown command: " + words[0] + " (click, type, wait, screen, quit)";
+				return "unknown command: " + words[0] + " (click, type, tap, wait, screen, quit)";
 		}
 	}
 
@@ -85,6 +88,27 @@ public static class Commands
 	}
 
 	/// <summary>
+	/// A touch on the map: the tap handler of the game's input handler gets the tile and the ship standing on it,
+	/// as the touch would hit them.
+	/// </summary>
+	static string Tap(string rest)
+	{
+		string[] xy = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+		BaseTile tile = Singleton<HexWorld>.Instance != null ? Singleton<HexWorld>.Instance.GetTileNode(int.Parse(xy[0]), int.Parse(xy[1])) : null;
+		if (tile == null)
+		{
+			return "no tile at " + rest;
+		}
+		var handler = (GameState.HandleTapDelegate)typeof(InputHandler).GetField("m_handleTapEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<InputHandler>.Instance);
+		if (handler != null)
+		{
+			handler(tile, tile.StaticBlocker != null ? Util.GetInterfaceAsComponent<ISelectable>(tile.StaticBlocker.gameObject) : null);
+		}
+		EngineHost.Step();
+		return "";
+	}
+
+	/// <summary>
 	/// The active panels and prompts, with the text of their visible labels and their buttons.
 	/// </summary>
 	static string Screen()
@@ -109,7 +133,48 @@ public static class Commands
 				}
 			}
 		}
+		Match(text);
 		return text.ToString().TrimEnd();
+	}
+
+	/// <summary>
+	/// The match on the map: whose turn, action points, score, the hand, the selection, the ships and their tiles,
+	/// the HUD's buttons and the result.
+	/// </summary>
+	static void Match(StringBuilder text)
+	{
+		GameManager manager = Singleton<GameManager>.Instance;
+		if (manager == null || manager.Teams == null)
+		{
+			return;
+		}
+		GameMode mode = manager.Mode;
+		text.AppendLine("[Match] " + SceneLoader.GetDisplayNameFromMapId(mode.Header.MapId, "") + ", turn of " + mode.Header.Players[manager.PlayerTeam.AccountId].DisplayName + " (team " + manager.PlayerTeamIndex + ")");
+		text.AppendLine("  action points " + manager.CurrentActionPoints + ", victory points " + string.Join(" - ", manager.Teams.Select(team => team.VictoryPoints)) + " of " + mode.Header.PointsToWin);
+		text.AppendLine("  hand:" + string.Concat(Singleton<UIManager>.Instance.CardDockUI.GetComponentsInChildren<Card>().Select(card => " " + card.name + " \"" + card.Info.GetDisplayName() + "\"")));
+		Component selected = manager.Selected as Component;
+		if (selected != null)
+		{
+			text.AppendLine("  selected: " + (selected is Card ? ((Card)selected).Info.GetDisplayName() : Ship(selected.GetComponent<BaseEntity>())));
+		}
+		foreach (GameTeam team in manager.Teams)
+		{
+			text.AppendLine("  team " + Array.IndexOf(manager.Teams, team) + " ships:" + string.Join(",", team.Ships.Select(ship => " " + Ship(ship.GetComponent<BaseEntity>()))));
+		}
+		foreach (MonoBehaviour widget in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(w => (w is InGameUIWidget || w is NextGameButton) && w.gameObject.activeInHierarchy))
+		{
+			text.AppendLine("  button " + PathOf(widget.gameObject) + LabelText(widget.transform));
+		}
+		if (mode.GameIsFinished)
+		{
+			text.AppendLine("  result: " + (mode.Victor != null ? mode.Header.Players[mode.Victor.AccountId].DisplayName + " (team " + Array.IndexOf(manager.Teams, mode.Victor) + ") won" : "a draw"));
+		}
+	}
+
+	static string Ship(BaseEntity ship)
+	{
+		HealthFacet health = ship.GetComponent<HealthFacet>();
+		return ship.name.Replace("(Clone)", "") + " at (" + ship.Tile.Index % Singleton<HexWorld>.Instance.MapWidth + "," + ship.Tile.Index / Singleton<HexWorld>.Instance.MapWidth + ")" + (health != null ? " health " + health.VisibleHealth + "/" + health.VisibleMaxHealth : "");
 	}
 
 	static bool IsView(MonoBehaviour behaviour)

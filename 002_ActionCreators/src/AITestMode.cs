@@ -193,6 +193,11 @@ public partial class AITestMode : AIMatch
         ++TestIndex;
         BackendGameHeader header = null;
         header = BackendGameHeader.CreateOfflineHeader(new MapId(scenario.Map));
+        for (int i = 0; i < header.PlayerOrder.Length; ++i)
+        {
+            header.Players[header.PlayerOrder[i]].AI = scenario.Difficulties[i];
+            header.Players[header.PlayerOrder[i]].AvatarId = new ItemId(scenario.Avatars[i]);
+        }
         GameDefinition definition = GameDefinition.Create(header);
         CoroutineKeeper.Instance().StartCoroutine(LaunchMatch(new GameDataBundle(definition, header, GameModeEnum.AITest)));
     }

@@ -212,7 +212,7 @@ public abstract class TriggeredAbility<ActionCreatorType, BaseType, CreatorStatT
 /// <summary>
 /// Ability used by a player unit; it also spends the unit's action categories.
 /// </summary>
-public class UnitAbility<ActionIndicatorType, ActionCreatorType, TargeterStatType, CreatorStatType> : Ability<ActionIndicatorType, ActionCreatorType, BaseEntity, TargeterStatType, CreatorStatType>, IPrimaryAbility, IUserAbility
+public class UnitAbility<ActionIndicatorType, ActionCreatorType, TargeterStatType, CreatorStatType> : Ability<ActionIndicatorType, ActionCreatorType, BaseEntity, TargeterStatType, CreatorStatType>, IPrimaryAbility, IUserAbility, IRangeInfo
     where ActionIndicatorType : ActionTargeter<BaseEntity, TargeterStatType>, new()
     where ActionCreatorType : ActionCreator<BaseEntity, CreatorStatType>, new()
     where TargeterStatType : class, IStatInfo

@@ -13,6 +13,9 @@ public class AssetBundleLoader
 	private readonly AssetBundleDefinition m_definition;
 	private readonly AssetBundleDefinition m_cachedDefinition;
 	private readonly AssetBundleDefinition m_builtInDefinition;
+	private bool m_downloading;
+	private static int s_downloadTickets;
+	private static int s_downloadsServed;
 
 	public AssetBundleLoader(AssetBundleDefinition definition, AssetBundleDefinition cachedDefinition, AssetBundleDefinition builtInDefinition)
 	{
@@ -34,8 +37,17 @@ public class AssetBundleLoader
 		get { return Path.Combine(DiskCache.GetNotRetainedDirectoryPath(), m_definition.m_name); }
 	}
 
+	/// <summary>
+	/// Downloads one bundle at a time, in the order they were asked for.
+	/// </summary>
 	public IEnumerator DownloadAssetBundle()
 	{
+		m_downloading = true;
+		int ticket = s_downloadTickets++;
+		while (ticket != s_downloadsServed)
+		{
+			yield return null;
+		}
 		WWW www = new WWW(AssetBundleUtil.GetCloudAssetBundleUriRoot() + m_definition.m_name);
 		yield return www;
 		if (string.IsNullOrEmpty(www.error))
@@ -48,13 +60,19 @@ public class AssetBundleLoader
 			IsCached = true;
 		}
 		IsDoneAttemptingToCache = true;
+		m_downloading = false;
+		s_downloadsServed++;
 	}
 
 	/// <summary>
-	/// With verifyHash, a file whose CRC differs from its definition's is not loaded.
+	/// Waits for a download of the bundle under way. With verifyHash, a file whose CRC differs from its definition's is not loaded.
 	/// </summary>
 	public IEnumerator LoadFromCache(bool verifyHash)
 	{
+		while (m_downloading)
+		{
+			yield return null;
+		}
 		bool cached = File.Exists(CachePath);
 		WWW www = new WWW(cached ? Util.FilePathToURI(CachePath) : Util.GetStreamingAssetsDir() + m_definition.m_name);
 		yield return www;

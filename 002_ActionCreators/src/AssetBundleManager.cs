@@ -352,7 +352,7 @@ public class AssetBundleManager
 		{
 			// User prompting if any of bundles are failing to download.
 			// Give user the option to retry or quit.
-			DownloadingPrompt downloadingPrompt = (DownloadingPrompt)UnityEngine.Object.Instantiate(downloadingPromptPrefab);
+			DownloadingPrompt downloadingPrompt = (DownloadingPrompt)UI.CreatePromptAndShow(downloadingPromptPrefab);
 			int maxBundleNameLength = definitionList.Max((AssetBundleDefinition definition) =>
 			{
 				return definition.m_name.Length;
@@ -390,6 +390,7 @@ public class AssetBundleManager
 				yield return null;
 			}
 			Backend.OnBackendConnectionAvailable -= backendConnectionCallback;
+			downloadingPrompt.Close();
 		}
 		
 		#endregion
@@ -410,7 +411,6 @@ public class AssetBundleManager
                                                                          }))
 			{
 				CoroutineKeeper.Instance().StartCoroutine(bundleLoader.DownloadAssetBundle());
-				break;
 			}
 		}
 		
@@ -424,7 +424,7 @@ public class AssetBundleManager
 			                                                                                        {
 			                                                                                            return (definition.m_name == loader.Definition.m_name);
 			}) == true));
-			if ((haveDescriptionMatch == true) || (haveBuiltInMatch == true))
+			if ((haveDescriptionMatch == true) || (haveBuiltInMatch == true) || (shouldDownload == true))
 			{
 				bool verifyHash = false;
 				CoroutineKeeper.Instance().StartCoroutine(loader.LoadFromCache(verifyHash));

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// Card pushing a unit toward the nearest victory tile, using the push stat as its move range.
 /// </summary>
 [AddComponentMenu("AgeOfBooty/Abilities/Cards/Blown Away Card")]
-public class BlownAwayCard : Ability<UnitOnTile_Card, BlownAwayActionCreator, BaseCard, INoStatInfo, IPushInfo>
+public class BlownAwayCard : Ability<UnitOnTile_Card, BlownAwayActionCreator, BaseCard, INoStatInfo, IPushInfo>, IPushInfo
 {
 	public override int GetMoveBase ()
 	{

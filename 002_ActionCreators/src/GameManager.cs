@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs a match in a map scene: on start it builds the map and the mode for what the frontend sent
-/// (or the tutorial the scene holds), then ticks the mode every frame. It also keeps the selection
-/// and answers who is playing.
+/// (or the tutorial the scene holds) and lifts the loading screen, then ticks the mode every frame. It
+/// also keeps the selection and answers who is playing.
 /// </summary>
 public class GameManager : Singleton<GameManager>
 {
@@ -125,6 +125,13 @@ public class GameManager : Singleton<GameManager>
         }
 
         Mode.Initialize();
+
+        // The level is ready: the loading screen goes.
+        SplashScreen splashScreen = UI.GetSplashScreen();
+        if (splashScreen != null)
+        {
+            splashScreen.ActivityFinished(splashScreen.FadeOut);
+        }
     }
 
     private void Update()

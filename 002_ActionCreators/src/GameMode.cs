@@ -116,6 +116,8 @@ public abstract class GameMode
     public virtual void Initialize()
     {
         CardInstance.ResetCardDispenser();
+        // Entity ids go on from the ones the loaded game has given out, so new spawns never reuse one.
+        BaseEntity.ResetDispenserValue(Game.DispenserValueOnLoad);
 
         Teams = new GameTeam[Header.PlayerOrder.Length];
         for (int i = 0; i < Teams.Length; ++i)

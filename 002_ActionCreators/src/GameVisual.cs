@@ -213,11 +213,11 @@ public class GameVisual : MonoBehaviour
 
         BackendGameStatus displayStatus = m_gameHeader.GetDisplayStatus(GameSession.LocalAccountId);
 
-        // For finished games the level comes from the results. This needs a Results entry for the
-        // account; otherwise the current AvatarLevel is used.
+        // For finished games the level comes from the results, which only server games carry;
+        // otherwise the current AvatarLevel is used.
         bool isGameOver = (displayStatus == BackendGameStatus.Ended
             || displayStatus == BackendGameStatus.Surrendered) &&
-            player.AccountId != null && !String.IsNullOrEmpty(player.AccountId.ToString());
+            player.AccountId != null && !String.IsNullOrEmpty(player.AccountId.ToString()) && m_gameHeader.Results != null;
 
         int level = isGameOver ? m_gameHeader.Results.PlayerResultValues[player.AccountId].FinishAvatarLevel : player.AvatarLevel;
 

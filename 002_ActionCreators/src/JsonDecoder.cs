@@ -51,9 +51,7 @@ public class JsonDecoder : NetworkDecoder
 		foreach (object entry in entries)
 		{
 			T item = new T();
-			m_sections.Push((IDictionary<string, object>)entry);
-			item.Decode(this);
-			m_sections.Pop();
+			item.Decode(new JsonDecoder((IDictionary<string, object>)entry));
 			decoded.Add(item);
 		}
 		return decoded.ToArray();

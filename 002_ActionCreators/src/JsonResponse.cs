@@ -19,7 +19,7 @@ public class JsonResponse : HttpResponse
         Payload = null;
         // Payload stays null for any failed request and for a null body; parsing is only tried on
         // success.
-        if (Success && Content != null)
+        if (base.Success && Content != null)
         {
             try
             {

@@ -3,7 +3,7 @@ using ActionTargeters;
 using UnityEngine;
 
 [AddComponentMenu("AgeOfBooty/Abilities/Units/Move")]
-public class MoveUnit : UnitAbility<Tile_Entity, BasicMovement_Entity, IRangeInfo, IMoveInfo>
+public class MoveUnit : UnitAbility<Tile_Entity, BasicMovement_Entity, IRangeInfo, IMoveInfo>, IMoveInfo
 {
     /// <summary>
     /// Before the unit is in play, pairs a spawn with a move onto a victory point. On Hard or above

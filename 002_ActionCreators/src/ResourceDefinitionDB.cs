@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// A database of definition components, one instance per database type, kept across scenes. Load
-/// instantiates the prefab named after the database type from Resources (an empty database when
-/// there is none); asset bundle manifests then merge their definitions in.
+/// instantiates the prefab named after the database type from Resources, else the database prefab
+/// among the loaded assets (an asset bundle's), else an empty database; asset bundle manifests then
+/// merge their definitions in.
 /// </summary>
 public class ResourceDefinitionDB<TDef, TDB> : MonoBehaviour
 	where TDef : Component
@@ -34,6 +35,11 @@ public class ResourceDefinitionDB<TDef, TDB> : MonoBehaviour
 			return;
 		}
 		GameObject prefab = Resources.Load(typeof(TDB).Name) as GameObject;
+		if (prefab == null)
+		{
+			TDB loaded = Resources.FindObjectsOfTypeAll(typeof(TDB)).FirstOrDefault() as TDB;
+			prefab = (loaded != null) ? loaded.gameObject : null;
+		}
 		GameObject database = (prefab != null) ? (GameObject)Object.Instantiate(prefab) : new GameObject(typeof(TDB).Name);
 		m_instance = database.GetComponent<TDB>();
 		if (m_instance == null)

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Card that pushes non-flying units away from the target tile.
 /// </summary>
 [AddComponentMenu("AgeOfBooty/Abilities/Cards/Tidal Wave Card")]
-public class TidalWave : Ability<NoAdjacentUnits_Card, TidalWave_Card, BaseCard, INoStatInfo, IPushInfo>
+public class TidalWave : Ability<NoAdjacentUnits_Card, TidalWave_Card, BaseCard, INoStatInfo, IPushInfo>, IPushInfo
 {
     //ICardStatInfo
     //------------//

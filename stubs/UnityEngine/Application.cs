@@ -103,7 +103,8 @@ namespace UnityEngine
 		public static int graphicsShaderLevel => 30;
 		public static string deviceModel => "Headless";
 		public static string deviceName => Environment.MachineName;
-		public static string deviceUniqueIdentifier => "headless-" + Environment.MachineName;
+		/// <summary>A device is its data folder: two data folders are two devices.</summary>
+		public static string deviceUniqueIdentifier => "headless-" + Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Engine.s_Data))).Substring(0, 16);
 	}
 
 	public struct Resolution

@@ -43,13 +43,16 @@ namespace UnityEngine
 			return AssetFile.As(o, type);
 		}
 		public static void UnloadAsset(Object o) { }
+		/// <summary>The loaded assets (of Resources and of the loaded bundles) of the type.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type) => s_Cache.Values.Concat(AssetBundle.s_Loaded.SelectMany(b => b.m_Loaded.Values))
+			.Select(o => AssetFile.As(o, type)).Where(o => o != null).ToArray();
 		internal static Object Resolve(string path, Type type) => Load(path.StartsWith("Resources/") ? path.Substring(10) : path, type);
 	}
 
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
-		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+		internal readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
 		/// <summary>The bundles loaded so far: a reference another bundle's asset resolves in them, as a dependency does.</summary>
 		internal static readonly List<AssetBundle> s_Loaded = new List<AssetBundle>();
 		string m_First;

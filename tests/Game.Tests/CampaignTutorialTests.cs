@@ -4,6 +4,26 @@ using Xunit;
 public class CampaignTutorialTests
 {
     /// <summary>
+    /// A new profile's Single Player starts the tutorial; its steps take the player through a ship
+    /// moved and a card played to the end turn, and its last button goes back to port, where the
+    /// campaign it was started for opens.
+    /// </summary>
+    [Fact]
+    public void TutorialRunsItsStepsToTheEndAndReturnsToTheCampaign()
+    {
+        Play.Boot("tutorial", entered: false);
+        Play.Click("SinglePlayer");
+        Assert.True(Play.Until(() => Play.Match != null && Play.Match.Mode is TutorialMode && UI.GetSplashScreen() == null));
+        Assert.True(PlayerGameSettingsManager.Instance.Settings.IsFlagSet(PlayerGameSettings.SettingFlags.EnteredTutorial));
+        Play.Click("TapToContinue(Clone)");
+        Play.Run("tap 1 2", "tap 3 2", "wait 2", "tap 1 3", "wait 2");
+        Assert.Contains("team 0 ships: D1Ship_Sloop at (3,2) health 2/2, D1Ship_Cutter at (2,3) health 3/3, D1Ship_ManOWar at (1,4) health 5/5, D1Ship_Sloop at (1,3)", Play.Run("screen"));
+        Play.Click("SubmitTurn", "TutorialDone(Clone)");
+        Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.NumPanelsOnStack > 1));
+        Assert.Equal("Frontend", Application.loadedLevelName);
+    }
+
+    /// <summary>
     /// A scenario's event sequence is kept as encoded strings: Save then Load gives fresh, unplayed
     /// events of the same types and values, and its trigger.
     /// </summary>

@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Collections.Generic;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The program on a device: booted offline, handed the content bundles zipped from CloudAssets as the game
+/// server serves them, and played through the host's commands.
+/// </summary>
+static class Play
+{
+	public static GameManager Match
+	{
+		get { return Singleton<GameManager>.Instance; }
+	}
+
+	/// <summary>
+	/// Starts the program on the device's data folder (a new device unless kept), on the home screen with
+	/// the content loaded; entered says whether the player has been through the tutorial (its overlays and the
+	/// store offer too).
+	/// </summary>
+	public static void Boot(string device, bool keep = false, bool entered = true)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "map-tests", device);
+		if (!keep && Directory.Exists(data))
+		{
+			Directory.Delete(data, true);
+		}
+		EngineHost.Reset();
+		Scenes.Boot(data);
+		Assert.True(Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.CurrentPanel is HomePanel && UI.GetSplashScreen() == null));
+		LoadContent();
+		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.EnteredTutorial, entered);
+		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.AskedToVisitStore, entered);
+		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.FinishedTutorial, entered);
+		Run("wait 1");
+	}
+
+	static void LoadContent()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(root, "002_ActionCreators/CloudAssets")))
+		{
+			root = Path.GetDirectoryName(root);
+		}
+		root = Path.Combine(root, "002_ActionCreators/CloudAssets");
+		var bundles = new List<LoadedAssetBundle>();
+		var sources = (IList<object>)JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(File.ReadAllText(Path.Combine(root, "CloudAssetBundleManifest.json")))["asset_bundles"];
+		foreach (Dictionary<string, object> source in sources)
+		{
+			var definition = new AssetBundleDefinition { m_name = (string)source["name"], m_contentType = (AssetBundleDefinition.ContentType)Enum.Parse(typeof(AssetBundleDefinition.ContentType), (string)source["content_type"]) };
+			var zip = new MemoryStream();
+			using (var stream = new ZipOutputStream(zip) { IsStreamOwner = false })
+			{
+				string folder = Path.Combine(root, definition.m_name);
+				foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f))
+				{
+					stream.PutNextEntry(new ZipEntry(Path.GetRelativePath(folder, file).Replace('\\', '/')));
+					byte[] bytes = File.ReadAllBytes(file);
+					stream.Write(bytes, 0, bytes.Length);
+				}
+			}
+			AssetBundle bundle = AssetBundle.CreateFromMemoryImmediate(zip.ToArray());
+			bundles.Add(new LoadedAssetBundle(definition, bundle, bundle.LoadAll()));
+		}
+		ResourceDefinitionDB<BaseTile, TileDB>.Unload();
+		typeof(AssetBundleManager).GetMethod("InitializeLoadedAssetBundles", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameSession.AssetBundles, new object[] { bundles });
+	}
+
+	/// <summary>
+	/// Runs the commands and returns what the last one printed.
+	/// </summary>
+	public static string Run(params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands)
+		{
+			output = Commands.Run(command);
+		}
+		return output;
+	}
+
+	/// <summary>
+	/// Taps each object once it is on screen.
+	/// </summary>
+	public static void Click(params string[] paths)
+	{
+		foreach (string path in paths)
+		{
+			Assert.True(Until(() => Commands.Run("click " + path) == "" || Step()), "no " + path);
+		}
+	}
+
+	static bool Step()
+	{
+		EngineHost.Step();
+		return false;
+	}
+
+	public static bool Until(Func<bool> condition, int seconds = 60)
+	{
+		return EngineHost.RunUntil(condition, seconds * 30);
+	}
+
+	/// <summary>
+	/// Waits for the current player's turn to be playable.
+	/// </summary>
+	public static void AwaitTurn()
+	{
+		Assert.True(Until(() => Match != null && Match.Mode != null && Match.Mode.CurrentGameState is HumanTurn && !Match.Mode.CurrentGameState.PerformingActions() && !Singleton<UIManager>.Instance.CardDockUI.IsStillDealing()));
+	}
+
+	/// <summary>
+	/// Ends the turn as a player does: end turn, confirm, and hand the device over.
+	/// </summary>
+	public static void EndTurn()
+	{
+		Click("SubmitTurn", "Confirm");
+		Assert.True(Until(() => Match.Mode.GameIsFinished || Match.Mode.CurrentGameState is PassAndPlayEndOfTurnState));
+		if (!Match.Mode.GameIsFinished)
+		{
+			Click("PassAndPlayEndOfTurn(Clone)");
+			AwaitTurn();
+		}
+	}
+
+	/// <summary>
+	/// A ship card of the hand.
+	/// </summary>
+	public static string ShipCard()
+	{
+		return Singleton<UIManager>.Instance.CardDockUI.GetComponentsInChildren<SpawnShip>().First().name;
+	}
+
+	/// <summary>
+	/// A pass-and-play game started from the new game panels, on the first map offered.
+	/// </summary>
+	public static void NewPassAndPlay()
+	{
+		Click("Multiplayer", "PassAndPlay", "Games_Skirmish(Clone)/Next", "Node1/MapListItem(Clone)", "Play");
+		AwaitTurn();
+	}
+}
+
+// The jobs of the map scenes, each from the home screen as the program joins them.
+public class MapTests
+{
+	[Fact]
+	public void PassAndPlayIsSavedEachTurnResumedAfterRestartAndReplayedWhenFinished()
+	{
+		Play.Boot("pass-and-play");
+		Play.NewPassAndPlay();
+		string save = GameSession.GetPassAndPlaySavePath();
+		Play.Run("click " + Play.ShipCard(), "tap 1 3", "wait 2", "tap 1 2", "tap 3 2", "wait 2", "tap 2 3", "tap 3 4", "wait 2");
+		Assert.Contains("team 0 ships: D1Ship_Sloop at (3,2) health 2/2, D1Ship_Cutter at (3,4) health 3/3, D1Ship_ManOWar at (1,4) health 5/5, D1Ship_", Play.Run("screen"));
+		Assert.Contains(" at (1,3)", Play.Run("screen"));
+		Play.EndTurn();
+		Assert.Equal(2, Play.Match.Teams[0].VictoryPoints);
+		Assert.Equal(1, Play.Match.PlayerTeamIndex);
+		DateTime saved = File.GetLastWriteTimeUtc(save);
+		Play.Run("tap 10 2", "tap 8 2", "wait 2", "tap 9 3", "tap 8 4", "wait 2");
+		Play.EndTurn();
+		Assert.True(File.GetLastWriteTimeUtc(save) > saved);
+
+		Play.Boot("pass-and-play", keep: true);
+		Play.Click("Multiplayer", "Play");
+		Play.AwaitTurn();
+		Assert.Equal(0, Play.Match.PlayerTeamIndex);
+		Assert.Contains("D1Ship_Sloop at (8,2) health 2/2", Play.Run("screen"));
+		Play.Run("tap 3 2", "tap 6 2", "wait 2", "tap 8 2", "wait 3");
+		Assert.Contains("D1Ship_Sloop at (8,2) health 1/2", Play.Run("screen"));
+		while (!Play.Match.Mode.GameIsFinished)
+		{
+			Play.EndTurn();
+		}
+		Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance.CurrentPanel is VictoryScreen));
+		Assert.Contains("result: Player2 (team 1) won", Play.Run("screen"));
+
+		Play.Boot("pass-and-play", keep: true);
+		Play.Click("Multiplayer", "001 - Game", "001 - Replay");
+		Assert.True(Play.Until(() => Play.Match != null && Play.Match.Mode is ReplayMatch));
+		Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance.CurrentPanel is VictoryScreen, 300));
+		Assert.Contains("D1Ship_Sloop at (8,2) health 1/2", Play.Run("screen"));
+	}
+
+	[Fact]
+	public void ShortAITestPlaysAIAgainstAIToAWinnerAndWritesItsReport()
+	{
+		Play.Boot("ai-test");
+		AITestMode.InitializeShortAITest();
+		string reports = Path.Combine(Application.temporaryCachePath, "AITest");
+		Assert.True(Play.Until(() => Directory.Exists(reports) && Directory.GetFiles(reports).Any(), 1200));
+		string report = File.ReadAllText(Directory.GetFiles(reports).Single());
+		Assert.Contains("1: Map30, Easy (avatar.captain_biggs) vs Easy (avatar.captain_biggs)", report);
+		Assert.Matches("Winner: P[12]\\. Score: (1[2-9] - \\d+|\\d+ - 1[2-9])", report);
+	}
+}
