@@ -161,9 +161,10 @@ public static class Commands
 		{
 			text.AppendLine("  team " + Array.IndexOf(manager.Teams, team) + " ships:" + string.Join(",", team.Ships.Select(ship => " " + Ship(ship.GetComponent<BaseEntity>()))));
 		}
-		foreach (MonoBehaviour widget in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(w => (w is InGameUIWidget || w is NextGameButton) && w.gameObject.activeInHierarchy))
+		foreach (GameObject button in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>()
+			.Where(w => (w is InGameUIWidget || w is NextGameButton || w is BootyButton && w.transform.root.GetComponent<UIManager>() != null) && w.gameObject.activeInHierarchy).Select(w => w.gameObject).Distinct())
 		{
-			text.AppendLine("  button " + PathOf(widget.gameObject) + LabelText(widget.transform));
+			text.AppendLine("  button " + PathOf(button) + LabelText(button.transform));
 		}
 		if (mode.GameIsFinished)
 		{

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
@@ -19,9 +18,9 @@ static class Play
 	}
 
 	/// <summary>
-	/// Starts the program on the device's data folder (a new device unless kept), on the home screen with
-	/// the content loaded; entered says whether the player has been through the tutorial (its overlays and the
-	/// store offer too).
+	/// Starts the program on the device's data folder (a new device unless kept), on the home screen with the
+	/// content loaded; entered says whether the player has been through the tutorial (its overlays and the store
+	/// offer too).
 	/// </summary>
 	public static void Boot(string device, bool keep = false, bool entered = true)
 	{
@@ -32,14 +31,18 @@ static class Play
 		}
 		EngineHost.Reset();
 		Scenes.Boot(data);
-		Assert.True(Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.CurrentPanel is HomePanel && UI.GetSplashScreen() == null));
 		LoadContent();
+		Assert.True(Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.CurrentPanel is HomePanel && UI.GetSplashScreen() == null));
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.EnteredTutorial, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.AskedToVisitStore, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.FinishedTutorial, entered);
 		Run("wait 1");
 	}
 
+	/// <summary>
+	/// The bundles in the order of the source list, loaded as the asset bundle manager does once downloaded,
+	/// before the player logs in.
+	/// </summary>
 	static void LoadContent()
 	{
 		string root = AppContext.BaseDirectory;
@@ -54,12 +57,12 @@ static class Play
 		{
 			var definition = new AssetBundleDefinition { m_name = (string)source["name"], m_contentType = (AssetBundleDefinition.ContentType)Enum.Parse(typeof(AssetBundleDefinition.ContentType), (string)source["content_type"]) };
 			var zip = new MemoryStream();
-			using (var stream = new ZipOutputStream(zip) { IsStreamOwner = false })
+			using (var stream = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(zip) { IsStreamOwner = false })
 			{
 				string folder = Path.Combine(root, definition.m_name);
 				foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f))
 				{
-					stream.PutNextEntry(new ZipEntry(Path.GetRelativePath(folder, file).Replace('\\', '/')));
+					stream.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetRelativePath(folder, file).Replace('\\', '/')));
 					byte[] bytes = File.ReadAllBytes(file);
 					stream.Write(bytes, 0, bytes.Length);
 				}

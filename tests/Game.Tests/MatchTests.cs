@@ -144,6 +144,19 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void DeckNeedsFiveShipTypesAndTwentyShipCards()
+	{
+		var ships = new[] { "a", "b", "c", "d" }.Select(id => new DeckConfig.CardConfig(new ItemId(id), 4)).ToList();
+		string error;
+		Assert.False(DeckConfig.ValidateShips(ships, out error));
+		ships.Add(new DeckConfig.CardConfig(new ItemId("e"), 3));
+		Assert.False(DeckConfig.ValidateShips(ships, out error));
+		Assert.Contains("at least 20", error);
+		ships[4].NumEquipped = 4;
+		Assert.True(DeckConfig.ValidateShips(ships, out error));
+	}
+
+	[Fact]
 	public void PlayersAlternateAfterTheOpeningTurn()
 	{
 		BackendGameHeader header = m_match.Header;
@@ -154,5 +167,91 @@ public class MatchTests
 			Assert.Equal(turnNumber < 2 ? 0 : (turnNumber - 1) % 2, player);
 			Assert.True(header.IsAccountTurnActive(header.PlayerOrder[player]));
 		}
+	}
+}
+
+// The rules on the game's content: the map builder's board with the deck's ships and cards, in a
+// pass-and-play match played through the host's taps.
+public class MapRulesTests
+{
+	public MapRulesTests()
+	{
+		Play.Boot("rules");
+		BackendGameHeader header = BackendGameHeader.CreateOfflineHeader(new MapId(30));
+		SceneLoader.LaunchGame(new GameDataBundle(GameDefinition.Create(header), header, GameModeEnum.PassAndPlay));
+		Play.AwaitTurn();
+	}
+
+	private static BaseTile Tile(int x, int y)
+	{
+		return Singleton<HexWorld>.Instance.GetTileNode(x, y);
+	}
+
+	/// <summary>
+	/// A card of the deck, taken up as from the hand.
+	/// </summary>
+	private static Card Hold(string itemId)
+	{
+		var instance = new CardInstance(ResourceDefinitionDB<FactionDefinition, FactionDefinitionDB>.Instance().DefaultDeck.GetCardDefinitionFromId(new ItemId(itemId)));
+		instance.m_card = (GameObject)Object.Instantiate(instance.m_prefab);
+		Card card = instance.m_card.GetComponent<Card>();
+		card.m_base.IndexWithinShuffledDeck = instance.SequentialId;
+		Play.Match.Selected = card;
+		return card;
+	}
+
+	[Fact]
+	public void ShipsMoveWithinTheirRangeButNotOntoShipsOrLand()
+	{
+		Play.Run("tap 2 3");
+		var cutter = (Unit)Play.Match.Selected;
+		Assert.True(cutter.CanPerformAbilityOnTile(Tile(5, 3)));
+		Assert.True(cutter.CanPerformAbilityOnTile(Tile(1, 3)));
+		Assert.False(cutter.CanPerformAbilityOnTile(Tile(6, 3)));
+		Assert.False(cutter.CanPerformAbilityOnTile(Tile(1, 2)));
+		Assert.False(cutter.CanPerformAbilityOnTile(Tile(3, 5)));
+		Play.Run("tap 5 3", "wait 2");
+		Assert.Same(cutter.m_base, Tile(5, 3).StaticBlocker);
+		Assert.Null(Tile(2, 3).StaticBlocker);
+	}
+
+	[Fact]
+	public void ShipCardsSpawnOnTheOwnHarborAndUpgradeTilesRaiseTheStatsOfShipsEnteringThem()
+	{
+		Card zephyr = Hold("card.zephyr");
+		Assert.False(zephyr.CanPerformAbilityOnTile(Tile(10, 3)));
+		Assert.False(zephyr.CanPerformAbilityOnTile(Tile(2, 2)));
+		Play.Run("tap 1 3", "wait 2");
+		Assert.Contains("team 0 ships: D1Ship_Sloop at (1,2) health 2/2, D1Ship_Cutter at (2,3) health 3/3, D1Ship_ManOWar at (1,4) health 5/5, D1Ship_Sloop at (1,3)", Play.Run("screen"));
+
+		BaseEntity sloop = Tile(1, 2).StaticBlocker, cutter = Tile(2, 3).StaticBlocker;
+		int damage = sloop.GetStatTotal(BaseObject.Category.Damage), movement = cutter.GetStatTotal(BaseObject.Category.Movement);
+		Play.Run("tap 1 2", "tap 4 2", "wait 2", "tap 2 3", "tap 4 4", "wait 2");
+		Assert.Equal(damage + 1, sloop.GetStatTotal(BaseObject.Category.Damage));
+		Assert.Equal(movement + 1, cutter.GetStatTotal(BaseObject.Category.Movement));
+	}
+
+	[Fact]
+	public void EffectCardsSinkChainAndPushAsTheirRulesSay()
+	{
+		BaseEntity cutter = Tile(9, 3).StaticBlocker, manOWar = Tile(10, 4).StaticBlocker;
+		Hold("card.powder_keg");
+		Play.Run("tap 10 2", "wait 3");
+		Assert.Null(Tile(10, 2).StaticBlocker);
+		Assert.Equal(2, Play.Match.Teams[1].Ships.Count);
+
+		Hold("card.bouncin_bonnie");
+		Play.Run("tap 9 3", "wait 4");
+		Assert.True(cutter.GetComponent<HealthFacet>().Health < 3);
+		Assert.True(manOWar.GetComponent<HealthFacet>().Health < 5);
+
+		Hold("card.facebreaker");
+		Play.Run("tap 9 2", "wait 4");
+		Assert.True(Singleton<HexWorld>.Instance.HexDistance(Tile(9, 2), cutter.Tile) > 1);
+
+		Hold("card.royal_flush");
+		Play.Run("tap 10 4", "wait 4");
+		Assert.NotNull(manOWar.Tile.GetComponent<VictoryPointTile>());
+		Assert.Equal(0, Play.Match.CurrentActionPoints);
 	}
 }

@@ -1,0 +1,89 @@
+using System.IO;
+using Xunit;
+
+// The online boot from the start, against the game-server stand-in on a free loopback port: two starts of one
+// device, and the error paths the game handles.
+public class OnlineBootTests
+{
+	const string DownloadOk = "click DownloadingPromptPrefab(Clone)/OK";
+
+	[Fact]
+	public void FirstStartCreatesAccountAndLoadsContentSecondResumes()
+	{
+		int port = Device.FreePort();
+		GameServer.Server server = new GameServer.Server();
+		server.Start(port, null);
+		try
+		{
+			using (Device device = new Device("online-a", port))
+			{
+				Assert.Contains("16KB total in 6 servings", device.Run("wait 20\nscreen", "[DownloadingPrompt]"));
+				string nick = device.Run(DownloadOk + "\nwait 20\nscreen", "[PlayerCreatedNickPanel]");
+				Assert.Contains("Gold \"500\"", nick);
+				Assert.Contains("[HomePanel]", device.Run("click PlayerCreatedNick(Clone)/OK\nwait 5\nscreen", "[HomePanel]"));
+				// The content: the tutorial map of a new captain with the faction's ships.
+				Assert.Contains("D1Ship_ManOWar", device.Run("click SinglePlayer\nwait 10\nscreen", "[Match]"));
+			}
+			string manifest = File.ReadAllText(Path.Combine(Path.GetTempPath(), "devices", "online-a", "Cache", "DiskCache", "NotRetainedAfterUpdate", "LocalAssetBundleManifest.json"));
+			Assert.Contains("avatar_bloody_mary", manifest);
+
+			using (Device device = new Device("online-a", port, false))
+			{
+				string home = device.Run("wait 20\nscreen", "[HomePanel]");
+				Assert.DoesNotContain("[DownloadingPrompt]", home);
+				Assert.DoesNotContain("[PlayerCreatedNickPanel]", home);
+			}
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void OutdatedAppIsToldAndGoesOffline()
+	{
+		int port = Device.FreePort();
+		GameServer.Server server = new GameServer.Server();
+		server.Start(port, null, "AoBT_9.9.9");
+		try
+		{
+			using (Device device = new Device("online-old", port))
+			{
+				device.Run("wait 20\nscreen", "[DownloadingPrompt]");
+				Assert.Contains("too olde", device.Run(DownloadOk + "\nwait 20\nscreen", "[AlertPrompt]"));
+				string home = device.Run("click AlertPrompt(Clone)/OK\nwait 10\nscreen", "[HomePanel]");
+				Assert.Contains("Gold \"0\"", home);
+			}
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void ForgottenSessionLogsInAgain()
+	{
+		int port = Device.FreePort();
+		GameServer.Server server = new GameServer.Server();
+		server.Start(port, null);
+		try
+		{
+			using (Device device = new Device("online-session", port))
+			{
+				device.Run("wait 20\nscreen", "[DownloadingPrompt]");
+				device.Run(DownloadOk + "\nwait 20\nscreen", "[PlayerCreatedNickPanel]");
+				device.Run("click PlayerCreatedNick(Clone)/OK\nwait 5\nscreen", "[HomePanel]");
+				server.ForgetSessions();
+				string after = device.Run("wait 30\nscreen", "[HomePanel]");
+				Assert.Contains("InvalidSessionOrPlayer", after);
+				Assert.Contains("Gold \"500\"", after);
+			}
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+}
