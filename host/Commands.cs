@@ -1,5 +1,6 @@
-// The touch screen and the display of a device, stood in for by plain text commands:
-// click <object path>, type <object path> <text>, tap <column> <row> (a touch on the map), wait <seconds>, screen, quit.
+// The touch screen and the display of a device, stood in for by plain text commands: click <object path or
+// button label>[#n], type <object path> <text or slider value>, tap <column> <row> (a touch on the map),
+// wait <seconds>, screen, quit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +56,7 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// What a tap on the object sends: NGUI's press, release and click.
+	/// What a tap on the object sends: NGUI's press, release and click, from the event camera that sees it.
 	/// </summary>
 	static string Click(string path)
 	{
@@ -64,6 +65,8 @@ public static class Commands
 		{
 			return "no active object at " + path;
 		}
+		UICamera camera = UICamera.FindCameraForLayer(go.layer);
+		UICamera.currentCamera = camera != null ? camera.GetComponent<Camera>() : null;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -77,6 +80,13 @@ public static class Commands
 		string path = space < 0 ? rest : rest.Substring(0, space);
 		GameObject go = Find(path);
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+		if (slider != null)
+		{
+			slider.sliderValue = float.Parse(rest.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture);
+			EngineHost.Step();
+			return "";
+		}
 		if (input == null)
 		{
 			return "no input at " + path;
@@ -109,7 +119,7 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The active panels and prompts, with the text of their visible labels and their buttons.
+	/// The active panels and prompts, with the text of their visible labels, their buttons (checkboxes ticked [x]) and sliders.
 	/// </summary>
 	static string Screen()
 	{
@@ -122,9 +132,15 @@ public static class Commands
 				foreach (Transform child in Walk(view.transform).Where(t => t.gameObject.activeInHierarchy))
 				{
 					UILabel label = child.GetComponent<UILabel>();
+					UICheckbox checkbox = child.GetComponent<UICheckbox>();
+					UISlider slider = child.GetComponent<UISlider>();
 					if (IsButton(child.gameObject))
 					{
-						text.AppendLine("  button " + PathOf(child.gameObject) + LabelText(child));
+						text.AppendLine("  button " + PathOf(child.gameObject) + LabelText(child) + (checkbox == null ? "" : checkbox.isChecked ? " [x]" : " [ ]"));
+					}
+					else if (slider != null)
+					{
+						text.AppendLine("  slider " + PathOf(child.gameObject) + " " + slider.sliderValue);
 					}
 					else if (label != null && label.enabled && !string.IsNullOrEmpty(label.text) && !IsButton(child.parent.gameObject))
 					{
@@ -216,13 +232,18 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The active object whose path is the given one, or ends with it.
+	/// The active object whose path is the given one, or ends with it; else the active button labelled with it
+	/// (a suffix #n picks the n-th of them).
 	/// </summary>
 	static GameObject Find(string path)
 	{
-		return EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>())
+		int hash = path.LastIndexOf('#'), n;
+		int skip = hash > 0 && int.TryParse(path.Substring(hash + 1), out n) ? n - 1 : 0;
+		path = hash > 0 && int.TryParse(path.Substring(hash + 1), out n) ? path.Substring(0, hash) : path;
+		GameObject[] active = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>())
 			.Select(t => t.gameObject)
-			.Where(g => g.activeInHierarchy)
-			.FirstOrDefault(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path));
+			.Where(g => g.activeInHierarchy).ToArray();
+		return active.Where(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path)).Skip(skip).FirstOrDefault()
+			?? active.Where(g => IsButton(g) && LabelText(g.transform) == " \"" + path + "\"").Skip(skip).FirstOrDefault();
 	}
 }

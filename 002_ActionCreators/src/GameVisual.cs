@@ -441,7 +441,7 @@ public class GameVisual : MonoBehaviour
             {
                 if (AvatarName != null)
                 {
-                    AvatarName.text = definition.DisplayName;
+                    AvatarName.text = LocalizationManager.Instance.GetString(definition.DisplayName);
                     AvatarName.gameObject.SetActive(true);
                 }
             }

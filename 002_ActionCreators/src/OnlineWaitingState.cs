@@ -52,6 +52,7 @@ public class OnlineWaitingState : GameState
             m_onlineTurnEndPanel.ReplayButton.gameObject.SetActive(false);
         }
 
+        GameSession.StartGameRefreshLoop();
         // The coroutine runs on the panel, so destroying the panel in OnStateEnded also stops the
         // polling.
         m_onlineTurnEndPanel.StartCoroutine(LoadNextTurn());

@@ -2,7 +2,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// Celebrates a purchase by listing what it granted; OK pops the panel.
+/// Celebrates a purchase by listing what it granted; OK pops the panel and tells the panel below.
 /// </summary>
 public class SalebrationPanel : Panel
 {
@@ -45,5 +45,6 @@ public class SalebrationPanel : Panel
 	private void OnOKPressed()
 	{
 		AobPanelManager.Instance.PopFlow();
+		AobPanelManager.Instance.BroadcastTop("PoppedBackAfterSuccessfulPurchase");
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the game's HTTP server and its file host, not rebuilt: a plain server on 127.0.0.1 that keeps its
-// state in memory. It serves the settings file (hideout.json), the cloud asset-bundle manifest and bundles zipped
-// from the content folder, and answers the TeldeTor backend calls in the game's own wire format, read and written
-// with the game's encoder classes. This part: start, routing, sessions, settings and bundles.
+// state in memory. It serves the settings file (hideout.json), the news page, the cloud asset-bundle manifest and
+// bundles zipped from the content folder, and answers the TeldeTor backend calls in the game's own wire format, read
+// and written with the game's encoder classes. This part: start, routing, sessions, settings and bundles.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -24,6 +24,8 @@ namespace GameServer
 	{
 		const string kSettingsPath = "/Hideout/game_server/and.live/v2.0.1/hideout.json";
 		const string kBundlePath = "/AssetBundles/and.live:65466/";
+		const string kNewsPath = "/news/";
+		static readonly byte[] s_News = Encoding.UTF8.GetBytes("<html><body>Ahoy! Fair winds on the seas this week.</body></html>");
 
 		/// <summary>
 		/// One call: the account of its session, its JSON body and its query.
@@ -116,6 +118,7 @@ namespace GameServer
 				{ "live_server_address", root },
 				{ "live_sync_server_address", root },
 				{ "asset_bundle_root", root + "/AssetBundles/" },
+				{ "network_uris", new Dictionary<string, object> { { "uri_aob_news_page", root + kNewsPath } } },
 				{ "application_version", new Dictionary<string, object> { { "current_version", currentVersion } } },
 				{ "android_data", new Dictionary<string, object> { { "online_defines_poll_interval_seconds", 5 }, { "asset_bundle_update_interval_seconds", 5 }, { "required_games_to_unlock_craft_panel", 1 } } },
 			});
@@ -196,6 +199,13 @@ namespace GameServer
 				{
 					body = m_Settings;
 					context.Response.Headers["ETag"] = m_ETag;
+				}
+				else if (path == kNewsPath)
+				{
+					string etag = "\"" + Crc(s_News).ToString("x8") + "\"";
+					status = request.Headers["If-None-Match"] == etag ? 304 : 200;
+					body = status == 200 ? s_News : null;
+					context.Response.Headers["ETag"] = etag;
 				}
 				else if (path.StartsWith(kBundlePath))
 				{

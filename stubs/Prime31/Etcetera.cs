@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Etcetera plugin (EtceteraAndroid, EtceteraAndroidManager): native web views and
-// review prompts. Nothing is shown on this device, so no event fires.
+// review prompts. Nothing is shown on this device, so no event fires; what it was asked to show is kept.
 using System;
+using System.Collections.Generic;
 
 public static class EtceteraAndroidManager
 {
@@ -9,12 +10,17 @@ public static class EtceteraAndroidManager
 
 public static class EtceteraAndroid
 {
+	/// <summary>The web view addresses and review prompt messages asked for, in order.</summary>
+	public static readonly List<string> Shown = new List<string>();
+
 	public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore)
 	{
+		Shown.Add(message);
 	}
 
 	public static void inlineWebViewShow(string url, int x, int y, int width, int height)
 	{
+		Shown.Add(url);
 	}
 
 	public static void inlineWebViewClose()

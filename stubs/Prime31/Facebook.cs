@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Facebook plugin (FacebookAndroid, Prime31.Facebook, FacebookManager, P31Error,
 // HTTPVerb). A sign-in service that is never signed in: no session, an empty access token, log-in and
-// reauthorisation end in their failure events, and Graph calls answer with an error and no result.
+// reauthorisation end in their failure events, Graph calls answer with an error and no result, and the share
+// dialogs asked for are kept (nothing is shown).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,8 +41,11 @@ public static class FacebookAndroid
 	{
 	}
 
+	public static readonly List<Dictionary<string, object>> ShareDialogs = new List<Dictionary<string, object>>();
+
 	public static void showFacebookShareDialog(Dictionary<string, object> parameters)
 	{
+		ShareDialogs.Add(parameters);
 	}
 }
 

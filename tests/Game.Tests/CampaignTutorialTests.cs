@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +23,44 @@ public class CampaignTutorialTests
         Play.Click("SubmitTurn", "TutorialDone(Clone)");
         Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.NumPanelsOnStack > 1));
         Assert.Equal("Frontend", Application.loadedLevelName);
+    }
+
+    /// <summary>
+    /// Single Player: a captain, the first scenario of the campaign map and the deck; then turns against the AI
+    /// with a ship card played and the ship moved and firing until the enemy is sunk; the victory screen keeps
+    /// the stars (which open the next scenario), retries the scenario, and its menu returns to the map.
+    /// </summary>
+    [Fact]
+    public void CampaignScenarioIsWonAgainstTheAIWithItsStarsKeptAndTheNextScenarioUnlocked()
+    {
+        Play.Boot("campaign");
+        UnityEngine.Random.seed = 5;
+        foreach (string button in new[] { "SinglePlayer", "Avatars_Select(Clone)/Next", "Campaign_MapPanel(Clone)/Next", "Cards_Config(Clone)/Next", "Cards_Config(Clone)/Next" })
+        {
+            Play.Click(button);
+            Play.Run("wait 1");
+        }
+        Play.AwaitTurn();
+        var match = (CampaignMatch)Play.Match.Mode;
+        Play.Run("click " + Play.ShipCard(), "tap 1 3", "wait 2");
+        Assert.Single(match.HumanPlayer.Ships);
+        while (!match.GameIsFinished)
+        {
+            Play.Click("SubmitTurn", "Confirm");
+            Assert.True(Play.Until(() => match.GameIsFinished || match.CurrentGameState is CampaignHumanTurn && !match.CurrentGameState.PerformingActions()));
+            Play.Fight(match.HumanPlayer, match.AIPlayer);
+        }
+        Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance.CurrentPanel is CampaignVictoryScreen));
+        Assert.Same(match.HumanPlayer, match.Victor);
+        AvatarDefinition biggs = match.HumanPlayer.Avatar;
+        var profile = (PlayerProfile)typeof(GameSession).GetProperty("Profile", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.True(profile.Backend.GetSinglePlayerStarsForScenario(biggs, biggs.SinglePlayerScenarioFiles[0]) > 0);
+        Play.Click("Buttons/Retry");
+        Assert.True(Play.Until(() => Play.Match != null && Play.Match.Mode is CampaignMatch && Play.Match.Mode != match));
+        Play.AwaitTurn();
+        Assert.True(((CampaignMatch)Play.Match.Mode).IsScenarioReloaded);
+        Play.Click("MenuButton(Clone)", "MenuPanel(Clone)/Replay", "Confirm");
+        Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance.CurrentPanel is CampaignMapPanel));
     }
 
     /// <summary>

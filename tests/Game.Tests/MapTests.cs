@@ -36,6 +36,7 @@ static class Play
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.EnteredTutorial, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.AskedToVisitStore, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.FinishedTutorial, entered);
+		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.ShownDeckConfigTutorialOverlay, entered);
 		Run("wait 1");
 	}
 
@@ -132,11 +133,61 @@ static class Play
 	}
 
 	/// <summary>
+	/// A touch on the tile, and the time its action takes.
+	/// </summary>
+	public static void Tap(BaseTile tile)
+	{
+		int width = Singleton<HexWorld>.Instance.MapWidth;
+		Run("tap " + tile.Index % width + " " + tile.Index / width, "wait 3");
+	}
+
+	/// <summary>
+	/// Taps the ship, moves it toward the enemy ship unless that is in range, and fires at it.
+	/// </summary>
+	public static void Charge(BaseEntity ship, BaseEntity enemy)
+	{
+		HexWorld world = Singleton<HexWorld>.Instance;
+		Match.Selected = null;
+		Tap(ship.Tile);
+		Unit unit = ship.GetComponent<Unit>();
+		if (!unit.CanPerformAbilityOnTile(enemy.Tile) && world.Tiles.Any(unit.CanPerformAbilityOnTile))
+		{
+			Tap(world.Tiles.Where(unit.CanPerformAbilityOnTile).OrderBy(tile => world.HexDistance(tile, enemy.Tile)).First());
+			Match.Selected = unit;
+		}
+		Tap(enemy.Tile);
+	}
+
+	/// <summary>
+	/// A turn against the enemy team: a ship card onto the harbor, the damage cards at the enemy's first ship,
+	/// and each ship charging it.
+	/// </summary>
+	public static void Fight(GameTeam team, GameTeam enemy)
+	{
+		Run("click " + ShipCard(), "tap 1 3", "wait 2");
+		foreach (Card card in Singleton<UIManager>.Instance.CardDockUI.GetComponentsInChildren<Card>().Where(card => card.GetComponent<BombCard>() != null || card.GetComponent<RollingThunderCard>() != null))
+		{
+			if (enemy.Ships.Count > 0)
+			{
+				Run("click " + card.name);
+				Tap(enemy.Ships[0].GetComponent<BaseEntity>().Tile);
+			}
+		}
+		foreach (GameObject ship in team.Ships.ToArray())
+		{
+			if (enemy.Ships.Count > 0)
+			{
+				Charge(ship.GetComponent<BaseEntity>(), enemy.Ships[0].GetComponent<BaseEntity>());
+			}
+		}
+	}
+
+	/// <summary>
 	/// A ship card of the hand.
 	/// </summary>
 	public static string ShipCard()
 	{
-		return Singleton<UIManager>.Instance.CardDockUI.GetComponentsInChildren<SpawnShip>().First().name;
+		return Singleton<UIManager>.Instance.CardDockUI.GetComponentsInChildren<SpawnShip>().Select(card => card.name).FirstOrDefault();
 	}
 
 	/// <summary>
