@@ -213,7 +213,16 @@ namespace UnityEngine
 					s_Destroys.Remove(d);
 					DestroyNow(d.Key);
 				}
-			if (s_PendingLevel != null) LoadLevel();
+			if (s_PendingLevel != null)
+			{
+				LoadLevel();
+				// What the loaded scene destroyed while waking is gone before its first frame.
+				foreach (var d in s_Destroys.Where(d => d.Value <= Time.s_Time + 1e-5).ToArray())
+				{
+					s_Destroys.Remove(d);
+					DestroyNow(d.Key);
+				}
+			}
 			if (s_Quit && !s_QuitSent)
 			{
 				s_QuitSent = true;
