@@ -1,6 +1,6 @@
 // The touch screen and the display of a device, stood in for by plain text commands: click <object path or
 // button label>[#n], type <object path> <text or slider value>, tap <column> <row> (a touch on the map),
-// wait <seconds>, screen, quit.
+// drag <object path> <object path> (pressed on one, released over the other), wait <seconds>, screen, quit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +29,8 @@ public static class Commands
 				return Type(rest);
 			case "tap":
 				return Tap(rest);
+			case "drag":
+				return Drag(rest);
 			case "wait":
 				Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
 				return "";
@@ -39,7 +41,7 @@ public static class Commands
 				EngineHost.Step();
 				return "";
 			default:
-				return "unknown command: " + words[0] + " (click, type, tap, wait, screen, quit)";
+				return "unknown command: " + words[0] + " (click, type, tap, drag, wait, screen, quit)";
 		}
 	}
 
@@ -98,6 +100,45 @@ public static class Commands
 	}
 
 	/// <summary>
+	/// What a touch pressed on one object, pulled up and moved over another and released there sends, as NGUI does:
+	/// press, drags, release with the other's collider under the finger, and the drop on it.
+	/// </summary>
+	static string Drag(string rest)
+	{
+		string[] ends = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		GameObject from = Find(ends[0]);
+		GameObject to = ends.Length > 1 ? Find(ends[1]) : null;
+		UICamera.current = from != null ? UICamera.FindCameraForLayer(from.layer) : null;
+		if (UICamera.current == null || to == null)
+		{
+			return "no active object seen by an event camera at " + rest;
+		}
+		UICamera.currentCamera = UICamera.current.GetComponent<Camera>();
+		UICamera.currentTouchID = 0;
+		Vector2 start = UICamera.currentCamera.WorldToScreenPoint(from.transform.position);
+		Vector2 end = UICamera.currentCamera.WorldToScreenPoint(to.transform.position);
+		UICamera.lastTouchPosition = start;
+		UICamera.currentTouch = new UICamera.MouseOrTouch { pos = start, current = from };
+		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineHost.Step();
+		foreach (Vector2 pos in new[] { start + new Vector2(0f, 100f), end })
+		{
+			UICamera.currentTouch.delta = pos - UICamera.currentTouch.pos;
+			UICamera.currentTouch.pos = UICamera.lastTouchPosition = pos;
+			from.SendMessage("OnDrag", UICamera.currentTouch.delta, SendMessageOptions.DontRequireReceiver);
+			EngineHost.Step();
+		}
+		object hit = new RaycastHit();
+		typeof(RaycastHit).GetProperty("collider").SetValue(hit, to.GetComponent<Collider>());
+		UICamera.lastHit = (RaycastHit)hit;
+		UICamera.currentTouch.current = to;
+		from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+		Wait(1f);
+		return "";
+	}
+
+	/// <summary>
 	/// A touch on the map: the tap handler of the game's input handler gets the tile and the ship standing on it,
 	/// as the touch would hit them.
 	/// </summary>
@@ -119,7 +160,8 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The active panels and prompts, with the text of their visible labels, their buttons (checkboxes ticked [x]) and sliders.
+	/// The active panels and prompts, with the text of their visible labels, their buttons (checkboxes ticked [x]), sliders
+	/// and the cards in each drag-and-drop slot.
 	/// </summary>
 	static string Screen()
 	{
@@ -134,7 +176,12 @@ public static class Commands
 					UILabel label = child.GetComponent<UILabel>();
 					UICheckbox checkbox = child.GetComponent<UICheckbox>();
 					UISlider slider = child.GetComponent<UISlider>();
-					if (IsButton(child.gameObject))
+					DragDropItemDeck slot = child.GetComponent<DragDropItemDeck>();
+					if (slot != null && slot.Count > 0)
+					{
+						text.AppendLine("  cards " + PathOf(child.gameObject) + " " + slot.ItemId + " x" + slot.Count);
+					}
+					else if (IsButton(child.gameObject))
 					{
 						text.AppendLine("  button " + PathOf(child.gameObject) + LabelText(child) + (checkbox == null ? "" : checkbox.isChecked ? " [x]" : " [ ]"));
 					}
@@ -142,7 +189,7 @@ public static class Commands
 					{
 						text.AppendLine("  slider " + PathOf(child.gameObject) + " " + slider.sliderValue);
 					}
-					else if (label != null && label.enabled && !string.IsNullOrEmpty(label.text) && !IsButton(child.parent.gameObject))
+					else if (label != null && label.enabled && !string.IsNullOrEmpty(label.text) && !IsButton(child.parent.gameObject) && NGUITools.FindInParents<DragDropItemVisual>(child.gameObject) == null)
 					{
 						text.AppendLine("  \"" + label.text + "\"");
 					}

@@ -242,6 +242,28 @@ public class MapTests
 	}
 
 	[Fact]
+	public void DeckIsBuiltByDragAndDropCheckedByItsRulesAndPlayed()
+	{
+		Play.Boot("deck");
+		Play.Run("click SinglePlayer", "wait 1", "click Avatars_Select(Clone)/Next", "wait 1", "click Campaign_MapPanel(Clone)/Next", "wait 1");
+		Play.Click("Top Right Button", "Scratch", "Cards_Config(Clone)/Next");
+		Assert.Contains("\"You must equip 5 different ship cards!\"", Play.Run("screen"));
+		Play.Click("AlertPrompt(Clone)/OK", "Top Right Button", "Undo");
+		Play.Run("drag InPlay/DragDropItemDeck0000 Cards/Grid", "drag InPlay/DragDropItemDeck0001 Cards/Grid", "drag Cards/Grid/DragDropCarouselDeck0000 InPlay");
+		string deck = Play.Run("screen");
+		Assert.Contains("InPlay/DragDropItemDeck0000 card.zephyr x5", deck);
+		Assert.Contains("InPlay/DragDropItemDeck0001 card.keelhauler x4", deck);
+		Assert.Contains("Grid/DragDropCarouselDeck0000 card.keelhauler x1", deck);
+		Play.Click("Cards_Config(Clone)/Next");
+		Play.Run("wait 1");
+		Play.Click("Cards_Config(Clone)/Next");
+		Play.AwaitTurn();
+		var scenario = (CampaignScenario)typeof(CampaignMatch).GetField("m_scenario", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Play.Match.Mode);
+		Assert.Equal(DeckConfig.ConfigType.Customized, scenario.PlayerDefinitions[0].m_deckConfig.Type);
+		Assert.Equal(4, scenario.PlayerDefinitions[0].m_deckConfig.SelectedCards.Single(card => card.ItemID == "card.keelhauler").NumEquipped);
+	}
+
+	[Fact]
 	public void ShortAITestPlaysAIAgainstAIToAWinnerAndWritesItsReport()
 	{
 		Play.Boot("ai-test");
