@@ -1,6 +1,6 @@
 // The map scenes, built the way the engine would load them: one builder serves every map of MapDescriptionList.
 // It lays the hex map out from the tile kinds of TileDB and adds what a match looks up: spawners, camera, input,
-// game manager, HUD, effects, the panel manager for the end screens, and on the tutorial map its steps.
+// game manager, HUD, effects, the panel manager with its base panel for the end screens, and on the tutorial map its steps.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -78,6 +78,7 @@ public static partial class Scenes
 		{
 			go.SetActive(true);
 		}
+		ui.GetComponentInChildren<AobPanelManager>().CreateAndPushFlow(Resources.Load<Panel>("UI/InGame/InGamePanel"));
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/InGame/Effects"));
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/InGame/UIManager"));
 		new GameObject("GameManager").AddComponent<GameManager>();

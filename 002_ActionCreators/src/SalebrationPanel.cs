@@ -30,7 +30,7 @@ public class SalebrationPanel : Panel
 			{
 				InventoryItemDefinition definition = GameSession.Products.FindItemDefinition(delta.ItemId);
 				string name = (definition != null) ? LocalizationManager.Instance.GetString(definition.DisplayName) : delta.ItemId.ToString();
-				items.AppendLine(string.Format("+{0} {1}", delta.Count, name));
+				items.AppendLine(string.Format("{0:+0;-0} {1}", delta.Count, name));
 			}
 		}
 		m_itemsLabel.text = items.ToString();

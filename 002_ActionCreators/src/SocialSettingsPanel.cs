@@ -52,6 +52,7 @@ public class SocialSettingsPanel : Panel
 	
 	private void UpdateVisuals()
 	{
+		if (!gameObject.activeInHierarchy) return;
         UpdateFacebookButtons();
         UpdateSocialVisuals();
 	}

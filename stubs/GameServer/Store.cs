@@ -51,7 +51,7 @@ namespace GameServer
 		Dictionary<string, object> Apply(Account account, Dictionary<string, int> grant, Dictionary<string, int> cost)
 		{
 			var changes = new Dictionary<string, int>(grant);
-			foreach (var price in cost)
+			foreach (var price in cost.Where(p => p.Value != 0))
 			{
 				changes[price.Key] = changes.GetValueOrDefault(price.Key) - price.Value;
 			}
