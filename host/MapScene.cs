@@ -132,28 +132,8 @@ public static partial class Scenes
 	/// </summary>
 	static GameObject BuildInGamePanelManager()
 	{
-		GameObject root = Inactive("UI Root", null);
-		root.AddComponent<UIRoot>();
-		GameObject camera = Inactive("Camera", root);
-		AobPanelManager manager = camera.AddComponent<AobPanelManager>();
-		TopHeaderPanel header = NGUITools.AddChild(camera, Resources.Load<GameObject>("UI/TopHeaderPanel")).GetComponent<TopHeaderPanel>();
-		foreach (BootyButton button in header.GetComponentsInChildren<BootyButton>(true))
-		{
-			Set(button, "m_buttonTarget", camera);
-		}
-		header.gameObject.SetActive(true);
-		object chrome = Get(manager, "m_childElements");
-		Set(chrome, "HeaderBar", header);
-		Set(chrome, "BackButton", header.transform.Find("Node/Back Button").GetComponent<BootyButton>());
-		Set(chrome, "TopRightButton", header.transform.Find("Node/Top Right Button").GetComponent<BootyButton>());
-		Set(chrome, "GoldLabel", header.transform.Find("Node/Gold/Label").GetComponent<UILabel>());
-		Set(chrome, "GemsLabel", header.transform.Find("Node/Gems/Label").GetComponent<UILabel>());
-		Set(chrome, "BackgroundPoster", Inactive("BackgroundPoster", camera));
-		Set(chrome, "BottomStoreBar", Inactive("BottomStoreBar", camera));
-		Set(Get(manager, "m_defaultOptions"), "ShowTopHeader", false);
-		Views(manager.PanelPrefabs, "UI/Panels/");
-		Views(Get(manager, "m_backOfCardVariants"), "UI/CardBacks/");
-		Inactive("PromptAnchor", camera).AddComponent<PromptAnchor>();
+		GameObject root = BuildPanelManager();
+		Set(Get(root.transform.Find("Camera").GetComponent<AobPanelManager>(), "m_defaultOptions"), "ShowTopHeader", false);
 		return root;
 	}
 }

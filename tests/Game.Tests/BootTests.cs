@@ -9,7 +9,7 @@ public class BootTests
 	[Fact]
 	public void OfflineBootReachesHomeWithGuestProfile()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "boot-tests");
+		string data = Path.Combine(Path.GetTempPath(), "boot-tests-" + System.Environment.ProcessId);
 		if (Directory.Exists(data))
 		{
 			Directory.Delete(data, true);

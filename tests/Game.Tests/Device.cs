@@ -15,9 +15,12 @@ public sealed class Device : IDisposable
 	readonly Process m_process;
 	readonly StringBuilder m_output = new StringBuilder();
 
+	/// <summary>The device's data folder.</summary>
+	public readonly string Data;
+
 	public Device(string name, int port, bool fresh = true)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "devices", name);
+		string data = Data = Path.Combine(Path.GetTempPath(), "devices-" + Environment.ProcessId, name);
 		if (fresh && Directory.Exists(data))
 		{
 			Directory.Delete(data, true);

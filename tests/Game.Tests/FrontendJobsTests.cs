@@ -36,7 +36,7 @@ public class FrontendJobsTests : IDisposable
 	/// The game's state of a process that has not started: no settings file read, no content loaded, no
 	/// session, no device id.
 	/// </summary>
-	static void NewProcess()
+	internal static void NewProcess()
 	{
 		GameSession.AssetBundles = new AssetBundleManager();
 		Set(typeof(AssetBundleLoader), "s_downloadTickets", 0);

@@ -8,7 +8,7 @@ public class InfrastructureTests
 {
 	public InfrastructureTests()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "infra-tests");
+		string data = Path.Combine(Path.GetTempPath(), "infra-tests-" + System.Environment.ProcessId);
 		if (Directory.Exists(data))
 		{
 			Directory.Delete(data, true);

@@ -24,12 +24,15 @@ static class Play
 	/// </summary>
 	public static void Boot(string device, bool keep = false, bool entered = true)
 	{
-		string data = Path.Combine(Path.GetTempPath(), "map-tests", device);
+		string data = Path.Combine(Path.GetTempPath(), "map-tests-" + Environment.ProcessId, device);
 		if (!keep && Directory.Exists(data))
 		{
 			Directory.Delete(data, true);
 		}
 		EngineHost.Reset();
+		EngineHost.Initialize(data);
+		FrontendJobsTests.NewProcess();
+		PlayerGameSettingsManager.Reload();
 		Scenes.Boot(data);
 		LoadContent();
 		Assert.True(Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.CurrentPanel is HomePanel && UI.GetSplashScreen() == null));

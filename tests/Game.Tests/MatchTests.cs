@@ -23,7 +23,7 @@ public class MatchTests
 
 	public MatchTests()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "match-tests");
+		string data = Path.Combine(Path.GetTempPath(), "match-tests-" + System.Environment.ProcessId);
 		EngineHost.Reset();
 		EngineHost.Initialize(data);
 

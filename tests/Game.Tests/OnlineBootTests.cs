@@ -23,9 +23,8 @@ public class OnlineBootTests
 				Assert.Contains("[HomePanel]", device.Run("click PlayerCreatedNick(Clone)/OK\nwait 5\nscreen", "[HomePanel]"));
 				// The content: the tutorial map of a new captain with the faction's ships.
 				Assert.Contains("D1Ship_ManOWar", device.Run("click SinglePlayer\nwait 10\nscreen", "[Match]"));
+				Assert.Contains("avatar_bloody_mary", File.ReadAllText(Path.Combine(device.Data, "Cache", "DiskCache", "NotRetainedAfterUpdate", "LocalAssetBundleManifest.json")));
 			}
-			string manifest = File.ReadAllText(Path.Combine(Path.GetTempPath(), "devices", "online-a", "Cache", "DiskCache", "NotRetainedAfterUpdate", "LocalAssetBundleManifest.json"));
-			Assert.Contains("avatar_bloody_mary", manifest);
 
 			using (Device device = new Device("online-a", port, false))
 			{
