@@ -103,7 +103,21 @@ namespace HTTP
 			}
 		}
 
+		// The frame loop counts it as pending while it runs, as it does a WWW.
 		async Task<Response> SendAsync()
+		{
+			Interlocked.Increment(ref WWW.s_Pending);
+			try
+			{
+				return await SendNowAsync().ConfigureAwait(false);
+			}
+			finally
+			{
+				Interlocked.Decrement(ref WWW.s_Pending);
+			}
+		}
+
+		async Task<Response> SendNowAsync()
 		{
 			var message = new HttpRequestMessage(new HttpMethod(method), uri);
 			if (bytes != null)

@@ -59,10 +59,6 @@ public sealed class Device : IDisposable
 				}
 			}
 			Thread.Sleep(100);
-			if (i % 20 == 19)
-			{
-				m_process.StandardInput.WriteLine("wait 1\nscreen");
-			}
 		}
 		lock (m_output)
 		{

@@ -103,7 +103,6 @@ public class FrontendJobsTests : IDisposable
 				return true;
 			}
 			EngineHost.Step();
-			Thread.Sleep(2);
 		}
 		return false;
 	}

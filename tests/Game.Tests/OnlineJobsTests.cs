@@ -109,7 +109,6 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 				return false;
 			}
 			EngineHost.Step();
-			Thread.Sleep(2);
 		}
 		return true;
 	}
@@ -215,12 +214,12 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 	}
 
 	/// <summary>
-	/// Taps the row of the games list that shows the text until its menu opens, then the menu's button.
+	/// Taps the row of the games list that shows the text (and the status) until its menu opens, then the menu's button.
 	/// </summary>
-	static void TapRow(string text, string button = null)
+	static void TapRow(string text, string button = null, string status = null)
 	{
 		Assert.True(Until(() => Panel is GameListPanel));
-		Assert.True(Until(() => Panel.GetComponentInChildren<GameListDropMenu>() != null || Panel.GetComponentsInChildren<GameVisual>().Any(row => row.GetComponentsInChildren<UILabel>().Any(label => label.text == text) && Tap(PathOf(row.transform)) && Commands.Run("wait 1") == "!")), text + " in " + Screen());
+		Assert.True(Until(() => Panel.GetComponentInChildren<GameListDropMenu>() != null || Panel.GetComponentsInChildren<GameVisual>().Any(row => row.GetComponentsInChildren<UILabel>().Any(label => label.text == text) && (status == null || row.GetComponentsInChildren<UILabel>().Any(label => label.text == status)) && Tap(PathOf(row.transform)) && Commands.Run("wait 1") == "!")), text + " in " + Screen());
 		Assert.True(button == null || Panel.GetComponentsInChildren<Transform>().Any(item => item.name.EndsWith(" - " + button) && Tap(PathOf(item))), button + " in " + Screen());
 	}
 
@@ -289,7 +288,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		for (int answer = 0; answer < 2; answer++)
 		{
 			Singleton<AobPanelManager>.Instance.CreateAndPushFlow(Singleton<AobPanelManager>.Instance.PanelPrefabs.Games_List);
-			TapRow(b.Profile.DisplayName, "Challenge");
+			TapRow(b.Profile.DisplayName, "Challenge", "WINNER!");
 			TapEach("Avatars_Select(Clone)/Next", "AvatarRapSheetVisual(Clone)/Next");
 			Assert.True(Until(() => Panel is GameListPanel && Screen().Contains("CHALLENGE!")));
 			BackendChallenge challenge = Call<BackendGames>(done => Backend.Op.GetGameList(b.SessionId, false, false, done)).Challenges.Single();
