@@ -298,16 +298,6 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The device leaves its account and starts a new one.
-		/// </summary>
-		object DisassociateDevice(Call call)
-		{
-			Account account = NewAccount();
-			m_Devices[Str(call.Body, "device_id")] = account.Id;
-			return Login(account, true);
-		}
-
-		/// <summary>
 		/// Only the social network ids merge: into the caller's account, or (from_session) into the code's account,
 		/// which the device then moves to.
 		/// </summary>
@@ -382,22 +372,6 @@ namespace GameServer
 				call.Account.Profile.SetAccountId(brand, new AccountId(string.Empty));
 			}
 			return new Dictionary<string, object> { { "removed", removed }, { "reason", removed ? "PlayerAssociated" : "PlayerIsNotAssociated" } };
-		}
-
-		/// <summary>
-		/// Moves the network id from the account the code stands for to the caller's.
-		/// </summary>
-		object MoveSocialNetwork(Call call)
-		{
-			string network = Str(call.Body, "network");
-			string id = Str(call.Body, "network_id");
-			if (!m_AssociationTokens.Remove(Str(call.Body, "association_token") ?? string.Empty, out Account other) || Holder(network, id) != other)
-			{
-				return LoginRefused("TokenExpiredOrInvalid");
-			}
-			other.Profile.SetAccountId(Brand(network), new AccountId(string.Empty));
-			call.Account.Profile.SetAccountId(Brand(network), new AccountId(id));
-			return Login(call.Account, false);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's HTTP server (see Server.cs). This part: ladder requests, challenges, games and their
-// turns, results, nudges and game chat. Game headers and players are kept as the JSON the game sends and reads.
+// turns, results and nudges. Game headers and players are kept as the JSON the game sends and reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +34,6 @@ namespace GameServer
 			public string Blob;
 			public DateTimeOffset Updated;
 			public Dictionary<string, object> Header;
-			public readonly List<object> Chat = new List<object>();
 
 			public string[] Order
 			{
@@ -431,26 +430,5 @@ namespace GameServer
 			return new Dictionary<string, object> { { "games", games.ToArray() }, { "ladder_match_requests", ladders.ToArray() }, { "challenge_requests", challenges.ToArray() } };
 		}
 
-		object GameChatMessages(Call call)
-		{
-			Game game = Find(call.Query["game_id"], call.Account);
-			int.TryParse(call.Query["last_message_seen"], out int seen);
-			return new Dictionary<string, object> { { "messages", game.Chat.Skip(seen).ToArray() } };
-		}
-
-		object AddGameChatMessage(Call call)
-		{
-			Game game = Find(Str(call.Body, "game_id"), call.Account);
-			game.Chat.Add(new Dictionary<string, object>
-			{
-				{ "sender_id", call.Account.Id },
-				{ "game_id", game.Id },
-				{ "message", Str(call.Body, "message") ?? string.Empty },
-				{ "created_at", DateTimeOffset.UtcNow.ToString("o") },
-			});
-			game.Header["chat_messages"] = game.Chat.Count;
-			Touch(game);
-			return Empty();
-		}
 	}
 }

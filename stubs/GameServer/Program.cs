@@ -12,7 +12,7 @@ namespace GameServer
 		{
 			int port = 0;
 			string content = null;
-			string version = "AoBT_2.0.1";
+			string version = OnlineDefines.ApplicationVersion.kVersionCurrent;
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				switch (args[i])

@@ -22,7 +22,7 @@ namespace GameServer
 	/// </summary>
 	public partial class Server
 	{
-		const string kSettingsPath = "/Hideout/game_server/and.live/v2.0.1/hideout.json";
+		static readonly string kSettingsPath = new Uri(OnlineDefines.GetUri() + "hideout.json").AbsolutePath;
 		const string kBundlePath = "/AssetBundles/and.live:65466/";
 		const string kNewsPath = "/news/";
 		static readonly byte[] s_News = Encoding.UTF8.GetBytes("<html><body>Ahoy! Fair winds on the seas this week.</body></html>");
@@ -70,12 +70,9 @@ namespace GameServer
 				{ "association_token", (AssociationToken, 1, false) },
 				{ "associate_device_player_token", (AssociateDevicePlayerToken, 1, false) },
 				{ "associate_device", (AssociateDevice, 1, false) },
-				{ "disassociate_device", (DisassociateDevice, 1, false) },
 				{ "merge_players", (MergePlayers, 1, false) },
 				{ "add_social_network", (AddSocialNetwork, 1, false) },
 				{ "remove_social_network", (RemoveSocialNetwork, 1, false) },
-				{ "move_social_network", (MoveSocialNetwork, 1, false) },
-				{ "find_accounts_by_transactions", (c => new Dictionary<string, object> { { "found", false }, { "public_profiles", new object[0] }, { "device_association_tokens", Empty() } }, 1, false) },
 				{ "game_list_available", (c => new Dictionary<string, object> { { "available", c.Account.ListChanged } }, 1, false) },
 				{ "game_list", (GameList, 1, false) },
 				{ "find_ladder_match", (FindLadderMatch, 1, false) },
@@ -88,8 +85,6 @@ namespace GameServer
 				{ "challenge_match", (ChallengeMatch, 1, false) },
 				{ "accept_challenge", (AcceptChallenge, 2, false) },
 				{ "decline_challenge", (DeclineChallenge, 1, false) },
-				{ "game_chat_messages", (GameChatMessages, 1, false) },
-				{ "add_game_chat_message", (AddGameChatMessage, 1, false) },
 				{ "products", (Products, 1, false) },
 				{ "product_update_available", (c => new Dictionary<string, object> { { "update_available", !m_ProductReaders.Contains(c.Token) } }, 1, false) },
 				{ "purchase_product", (PurchaseProduct, 1, false) },
@@ -103,7 +98,7 @@ namespace GameServer
 		/// Builds the settings file and the bundles, then listens in the background. The listener takes any host
 		/// name (the settings host reaches it under its own name) and answers loopback callers only.
 		/// </summary>
-		public void Start(int port, string contentFolder, string currentVersion = "AoBT_2.0.1")
+		public void Start(int port, string contentFolder, string currentVersion = OnlineDefines.ApplicationVersion.kVersionCurrent)
 		{
 			contentFolder = contentFolder ?? FindContent();
 			using (var reader = new StreamReader(typeof(Server).Assembly.GetManifestResourceStream("data.json")))

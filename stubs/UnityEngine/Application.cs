@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static string streamingAssetsPath => Path.Combine(Engine.s_Data, "StreamingAssets");
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool isEditor => false;
-		public static bool genuine => true;
+		public static bool genuine => false;
 		public static bool genuineCheckAvailable => false;
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
