@@ -1,4 +1,3 @@
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -9,13 +8,7 @@ public class BootTests
 	[Fact]
 	public void OfflineBootReachesHomeWithGuestProfile()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "boot-tests-" + System.Environment.ProcessId);
-		if (Directory.Exists(data))
-		{
-			Directory.Delete(data, true);
-		}
-		EngineHost.Reset();
-		Scenes.Boot(data);
+		Play.Start("boot", 0);
 
 		Assert.True(EngineHost.RunUntil(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.CurrentPanel is HomePanel
 			&& UI.GetSplashScreen() == null && !ModalPrompt.AreThereCurrentlyOpenModalPrompts(), 5000));

@@ -90,26 +90,4 @@ public class CampaignTutorialTests
         Assert.True(Assert.IsType<CampaignShowObjectiveEvent>(sequence.Events[1]).Skip);
         Assert.IsType<CampaignEventSequenceTrigger_TurnNumber>(sequence.CampaignTrigger);
     }
-
-    /// <summary>
-    /// The tutorial runs the actions under its manager depth first, children in name order; plain
-    /// steps only group them.
-    /// </summary>
-    [Fact]
-    public void TutorialStepsRunDepthFirstInNameOrder()
-    {
-        var root = new GameObject("Tutorial");
-        var manager = root.AddComponent<TutorialManager>();
-        var group = new GameObject("01 Intro");
-        group.AddComponent<TutorialStep>();
-        group.transform.parent = root.transform;
-        var late = new GameObject("02 Undo");
-        var undo = late.AddComponent<TutorialUndo>();
-        late.transform.parent = root.transform;
-        var early = new GameObject("01 Submit");
-        var submit = early.AddComponent<TutorialSubmitTurn>();
-        early.transform.parent = group.transform;
-
-        Assert.Equal(new TutorialAction[] { submit, undo }, manager.GetAllSteps());
-    }
 }

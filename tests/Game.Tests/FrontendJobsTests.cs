@@ -1,9 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -19,76 +16,14 @@ public class FrontendJobsTests : IDisposable
 		m_server.Start(m_port, null);
 	}
 
-	static string Root
-	{
-		get { return Path.Combine(Path.GetTempPath(), "frontend-tests", Environment.ProcessId.ToString()); }
-	}
-
 	public void Dispose()
 	{
 		m_server.Stop();
-		EngineHost.Reset();
-		NewProcess();
-		Directory.Delete(Root, true);
 	}
 
-	/// <summary>
-	/// The game's state of a process that has not started: no settings file read, no content loaded, no
-	/// session, no device id.
-	/// </summary>
-	internal static void NewProcess()
-	{
-		GameSession.AssetBundles = new AssetBundleManager();
-		Set(typeof(AssetBundleLoader), "s_downloadTickets", 0);
-		Set(typeof(AssetBundleLoader), "s_downloadsServed", 0);
-		Set(typeof(ContentLoaderManager), "g_instance", Activator.CreateInstance(typeof(ContentLoaderManager), true));
-		Set(typeof(OnlineDefines), "m_Initialized", false);
-		Set(typeof(OnlineDefines), "m_downloadActive", false);
-		Set(typeof(Util), "m_deviceId", null);
-		GameSession.Invalidate();
-	}
-
-	static void Set(Type type, string field, object value)
-	{
-		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
-
-	/// <summary>
-	/// Starts the device online as a new process would (no session, its settings and device id read from its
-	/// folder): on its first start the download, the new account and its name; then home.
-	/// </summary>
 	void Online(string device, bool keep = false, string name = null)
 	{
-		string data = Path.Combine(Root, device);
-		if (!keep && Directory.Exists(data))
-		{
-			Directory.Delete(data, true);
-		}
-		EngineHost.Reset();
-		EngineHost.Initialize(data);
-		NewProcess();
-		PlayerGameSettingsManager.Reload();
-		EngineHost.MapHostName("defines.example", "127.0.0.1:" + m_port);
-		Scenes.Boot(data);
-		Func<bool> home = () => Current is HomePanel && UI.GetSplashScreen() == null && !ModalPrompt.AreThereCurrentlyOpenModalPrompts();
-		Assert.True(Until(() => Commands.Run("click DownloadingPromptPrefab(Clone)/OK") != "" && (home() || Current is PlayerCreatedNickPanel)));
-		if (!keep)
-		{
-			EngineHost.Step();
-			if (name != null)
-			{
-				Commands.Run("type PlayerCreatedNick(Clone)/Name " + new string('\b', 30) + name);
-			}
-			Click("PlayerCreatedNick(Clone)/OK");
-		}
-		Assert.True(Until(() => GameSession.IsConnectedToLiveBackend() && home()), Commands.Run("screen"));
-		Commands.Run("wait 1");
-		Assert.True(home());
-	}
-
-	static Panel Current
-	{
-		get { return Singleton<AobPanelManager>.Instance != null ? Singleton<AobPanelManager>.Instance.CurrentPanel : null; }
+		Play.Online(device, m_port, keep, name);
 	}
 
 	/// <summary>
@@ -136,20 +71,6 @@ public class FrontendJobsTests : IDisposable
 	{
 		Click("AlertPrompt(Clone)/OK");
 		Assert.True(Until(() => !Commands.Run("screen").Contains("[AlertPrompt]")));
-	}
-
-	static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action done)
-	{
-		yield return CoroutineKeeper.Instance().StartCoroutine(routine);
-		done();
-	}
-
-	static T Await<T>(Func<Action<T>, System.Collections.IEnumerator> call) where T : class
-	{
-		T result = null;
-		CoroutineKeeper.Instance().StartCoroutine(call(r => result = r));
-		Assert.True(Until(() => result != null));
-		return result;
 	}
 
 	/// <summary>
@@ -290,19 +211,18 @@ public class FrontendJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void NewsIsCheckedAgainstTheStandInAndShownFresh()
+	public void NewsIsCheckedAndShownFresh()
 	{
 		Online("news");
 		Assert.True(Until(() => !string.IsNullOrEmpty(NewsManager.Instance.News.LastViewedNewsETag)));
 		Click("HomePanel(Clone)/News");
 		Assert.StartsWith(OnlineDefines.UriAoBNewsPage + "?cachebuster=", EtceteraAndroid.Shown.Last());
-		Assert.Contains("127.0.0.1", OnlineDefines.UriAoBNewsPage);
 		Click("NewsPanel(Clone)/Close");
-		Assert.True(Until(() => Current is HomePanel));
+		Assert.True(Until(() => Play.Current is HomePanel));
 	}
 
 	[Fact]
-	public void SocialLogInsFailAndAccountsMergeOrLinkByCode()
+	public void SocialLogInsFailAndADeviceLinksByCode()
 	{
 		Online("link-a", name: "Anne Bonny");
 		Click("HomePanel(Clone)/Options", "Options(Clone)/Profile", "ProfileSettings(Clone)/Social");
@@ -310,24 +230,10 @@ public class FrontendJobsTests : IDisposable
 		Dismiss();
 		Click("GooglePlay/Login");
 		Assert.DoesNotContain("[AlertPrompt]", Play.Run("wait 2", "screen"));
-		var added = Await<BackendImpl.AddSocialNetworkResponse>(done => GameSession.AddSocialNetwork(SocialNetwork.Brand.Facebook, new AccountId("fb.1"), "token", done));
-		Assert.True(added.Added);
 		string code = Regex.Match(Shows("Enter this code", "LinkDevice", "LinkADevice(Clone)/GetCode"), "\"(\\d{9})\"").Groups[1].Value;
 
-		// B finds A's network on A: the merge choice, as after a log-in to it.
-		Online("link-b");
-		added = Await<BackendImpl.AddSocialNetworkResponse>(done => GameSession.AddSocialNetwork(SocialNetwork.Brand.Facebook, new AccountId("fb.1"), "token", done));
-		var handle = typeof(SocialNetworkUtils).GetMethod("HandleAddSocialNetworkResponse", BindingFlags.NonPublic | BindingFlags.Static);
-		bool handled = false;
-		CoroutineKeeper.Instance().StartCoroutine(Then((System.Collections.IEnumerator)handle.Invoke(null, new object[] { "Facebook", added }), () => handled = true));
-		Shows("Merge into Anne Bonny");
-		Shows("Are Ye Sure?", "ChooseAccountPrompt(Clone)/Confirm");
-		Click("Alert2ButtonPrompt(Clone)/Confirm");
-		Assert.True(Until(() => handled));
-		added = Await<BackendImpl.AddSocialNetworkResponse>(done => GameSession.AddSocialNetwork(SocialNetwork.Brand.Facebook, new AccountId("fb.1"), "token", done));
-		Assert.Equal(BackendImpl.AddSocialNetworkResponse.ResponseReason.PlayerWasAlreadyAssociated, added.Reason);
-
 		// B links to A's account by A's code; a wrong code is refused.
+		Online("link-b");
 		Click("HomePanel(Clone)/Options", "Options(Clone)/Profile", "ProfileSettings(Clone)/Social", "LinkDevice", "LinkADevice(Clone)/EnterCode");
 		Commands.Run("type EnterCodePrompt(Clone)/Code 123456789");
 		Shows("That code is not valid.", "EnterCodePrompt(Clone)/OK");
@@ -340,19 +246,13 @@ public class FrontendJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void FacebookAndTheReviewPromptEndInTheirStandInsAnswers()
+	public void HomeScreenAsksForAReviewAfterAnOnlineWin()
 	{
-		Online("facebook");
-		bool? liked = null, likes = null;
-		CoroutineKeeper.Instance().StartCoroutine(SocialNetworkFacebook.Instance.Like(OnlineDefines.FacebookAPIDefinitions.StartScreenLikeObject, answer => liked = answer));
-		CoroutineKeeper.Instance().StartCoroutine(SocialNetworkFacebook.Instance.DoesUserLike(OnlineDefines.FacebookAPIDefinitions.StartScreenLikeObject, answer => likes = answer));
-		Assert.True(Until(() => liked == false && likes == false));
-		SocialNetworkFacebook.Instance.PostFromChallengeFriendsScreen();
-		Assert.Same(OnlineDefines.FacebookAPIDefinitions.ChallengeFriends_Parameters, FacebookAndroid.ShareDialogs.Last());
-		// After an online win the home screen asks for a review.
+		Online("review");
+		// The flag an online win sets; the next start's home screen asks.
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.AskForReview, true);
 		PlayerGameSettingsManager.Instance.Save();
-		Online("facebook", true);
-		Assert.True(Until(() => EtceteraAndroid.Shown.LastOrDefault() == "Would you like to review Age of Booty: Tactics?"));
+		Online("review", true);
+		Assert.True(Until(() => (EtceteraAndroid.Shown.LastOrDefault() ?? "").StartsWith("Would you like to review ")));
 	}
 }

@@ -2,80 +2,109 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The program on a device: booted offline, handed the content bundles zipped from CloudAssets as the game
-/// server serves them, and played through the host's commands.
+/// The program on a device, in this process: started as a new process would be, against the game-server stand-in
+/// (in this process, on a free port), and played through the host's commands.
 /// </summary>
 static class Play
 {
+	static GameServer.Server s_server;
+	static int s_port;
+
 	public static GameManager Match
 	{
 		get { return Singleton<GameManager>.Instance; }
 	}
 
-	/// <summary>
-	/// Starts the program on the device's data folder (a new device unless kept), on the home screen with the
-	/// content loaded; entered says whether the player has been through the tutorial (its overlays and the store
-	/// offer too).
-	/// </summary>
-	public static void Boot(string device, bool keep = false, bool entered = true)
+	public static Panel Current
 	{
-		string data = Path.Combine(Path.GetTempPath(), "map-tests-" + Environment.ProcessId, device);
+		get { return Singleton<AobPanelManager>.Instance != null ? Singleton<AobPanelManager>.Instance.CurrentPanel : null; }
+	}
+
+	/// <summary>
+	/// Starts the program on the device's data folder (a new device unless kept) as a new process does: the game's
+	/// statics as before a start (no settings file read, no content, no session, no device id), the device's name
+	/// lookup pointing the settings host at the stand-in on the port (none: offline), then the launch scene.
+	/// </summary>
+	public static void Start(string device, int port, bool keep = false)
+	{
+		if (s_server != null && port != s_port)
+		{
+			// The stand-in of Boot goes, and with it the connections the device kept open to it.
+			s_server.Stop();
+			s_server = null;
+		}
+		string data = Path.Combine(Path.GetTempPath(), "devices-" + Environment.ProcessId, device);
 		if (!keep && Directory.Exists(data))
 		{
 			Directory.Delete(data, true);
 		}
 		EngineHost.Reset();
 		EngineHost.Initialize(data);
-		FrontendJobsTests.NewProcess();
+		GameSession.AssetBundles = new AssetBundleManager();
+		Set(typeof(AssetBundleLoader), "s_downloadTickets", 0);
+		Set(typeof(AssetBundleLoader), "s_downloadsServed", 0);
+		Set(typeof(ContentLoaderManager), "g_instance", Activator.CreateInstance(typeof(ContentLoaderManager), true));
+		Set(typeof(OnlineDefines), "m_Initialized", false);
+		Set(typeof(OnlineDefines), "m_downloadActive", false);
+		Set(typeof(Util), "m_deviceId", null);
+		GameSession.Invalidate();
 		PlayerGameSettingsManager.Reload();
+		if (port != 0)
+		{
+			EngineHost.MapHostName("defines.example", "127.0.0.1:" + port);
+		}
 		Scenes.Boot(data);
-		LoadContent();
-		Assert.True(Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.CurrentPanel is HomePanel && UI.GetSplashScreen() == null));
+	}
+
+	static void Set(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	/// <summary>
+	/// Starts the device online: on its first start the download, and for a new account its name (if given); then home.
+	/// </summary>
+	public static void Online(string device, int port, bool keep = false, string name = null)
+	{
+		Start(device, port, keep);
+		Func<bool> home = () => Current is HomePanel && UI.GetSplashScreen() == null && !ModalPrompt.AreThereCurrentlyOpenModalPrompts();
+		Assert.True(Until(() => Commands.Run("click DownloadingPromptPrefab(Clone)/OK") != "" && (home() || Current is PlayerCreatedNickPanel)));
+		if (Current is PlayerCreatedNickPanel)
+		{
+			EngineHost.Step();
+			if (name != null)
+			{
+				Commands.Run("type PlayerCreatedNick(Clone)/Name " + new string('\b', 30) + name);
+			}
+			Click("PlayerCreatedNick(Clone)/OK");
+		}
+		Assert.True(Until(() => GameSession.IsConnectedToLiveBackend() && home()), Commands.Run("screen"));
+		Run("wait 1");
+		Assert.True(home());
+	}
+
+	/// <summary>
+	/// Starts the device online against this process's stand-in, on the home screen with the content loaded; entered
+	/// says whether the player has been through the tutorial (its overlays and the store offer too).
+	/// </summary>
+	public static void Boot(string device, bool keep = false, bool entered = true)
+	{
+		if (s_server == null)
+		{
+			s_port = Device.FreePort();
+			s_server = new GameServer.Server();
+			s_server.Start(s_port, null);
+		}
+		Online(device, s_port, keep);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.EnteredTutorial, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.AskedToVisitStore, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.FinishedTutorial, entered);
 		PlayerGameSettingsManager.Instance.Settings.SetFlag(PlayerGameSettings.SettingFlags.ShownDeckConfigTutorialOverlay, entered);
 		Run("wait 1");
-	}
-
-	/// <summary>
-	/// The bundles in the order of the source list, loaded as the asset bundle manager does once downloaded,
-	/// before the player logs in.
-	/// </summary>
-	static void LoadContent()
-	{
-		string root = AppContext.BaseDirectory;
-		while (!Directory.Exists(Path.Combine(root, "002_ActionCreators/CloudAssets")))
-		{
-			root = Path.GetDirectoryName(root);
-		}
-		root = Path.Combine(root, "002_ActionCreators/CloudAssets");
-		var bundles = new List<LoadedAssetBundle>();
-		var sources = (IList<object>)JsonFx.Json.JsonReader.Deserialize<Dictionary<string, object>>(File.ReadAllText(Path.Combine(root, "CloudAssetBundleManifest.json")))["asset_bundles"];
-		foreach (Dictionary<string, object> source in sources)
-		{
-			var definition = new AssetBundleDefinition { m_name = (string)source["name"], m_contentType = (AssetBundleDefinition.ContentType)Enum.Parse(typeof(AssetBundleDefinition.ContentType), (string)source["content_type"]) };
-			var zip = new MemoryStream();
-			using (var stream = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(zip) { IsStreamOwner = false })
-			{
-				string folder = Path.Combine(root, definition.m_name);
-				foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f))
-				{
-					stream.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(Path.GetRelativePath(folder, file).Replace('\\', '/')));
-					byte[] bytes = File.ReadAllBytes(file);
-					stream.Write(bytes, 0, bytes.Length);
-				}
-			}
-			AssetBundle bundle = AssetBundle.CreateFromMemoryImmediate(zip.ToArray());
-			bundles.Add(new LoadedAssetBundle(definition, bundle, bundle.LoadAll()));
-		}
-		ResourceDefinitionDB<BaseTile, TileDB>.Unload();
-		typeof(AssetBundleManager).GetMethod("InitializeLoadedAssetBundles", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameSession.AssetBundles, new object[] { bundles });
 	}
 
 	/// <summary>

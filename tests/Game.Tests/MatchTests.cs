@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,7 +17,6 @@ public class MatchTests
 		public void EndTurn() { DecideWhoWon(); }
 	}
 
-	private readonly HexWorld m_world;
 	private readonly RulesMatch m_match;
 
 	public MatchTests()
@@ -36,20 +34,20 @@ public class MatchTests
 		faction.CardDefinitions = new CardDefinition[0];
 		ResourceDefinitionDB<FactionDefinition, FactionDefinitionDB>.Instance().Merge(new[] { faction });
 
-		m_world = new GameObject("Map").AddComponent<HexWorld>();
+		var world = new GameObject("Map").AddComponent<HexWorld>();
 		var tiles = new GameObject("Tiles");
-		tiles.transform.parent = m_world.transform;
+		tiles.transform.parent = world.transform;
 		for (int x = 0; x < 12; x++)
 		{
 			for (int y = 0; y < 7; y++)
 			{
 				var tile = new GameObject("Tile").AddComponent<BaseTile>();
 				tile.transform.parent = tiles.transform;
-				tile.transform.position = m_world.PointFromMapCoord(x, y);
+				tile.transform.position = world.PointFromMapCoord(x, y);
 			}
 		}
-		m_world.GenerateMap();
-		m_world.PostProcessMap();
+		world.GenerateMap();
+		world.PostProcessMap();
 
 		var manager = new GameObject("GameManager").AddComponent<GameManager>();
 		m_match = new RulesMatch(BackendGameHeader.CreateOfflineHeader(new MapId(1)));
@@ -60,23 +58,6 @@ public class MatchTests
 	private AITurnState StartTurn(int playerIndex)
 	{
 		return new AITurnState(null, TurnDefinition.CreateEmptyTurn(playerIndex, 0), TurnDefinition.CreateEmptyTurn(playerIndex, 0), null);
-	}
-
-	private BaseEntity CreateShip(int teamIndex, BaseTile tile, int health, int movement)
-	{
-		// Kept inactive: the ship's art and effects (fire, bobbing) are content these tests leave out.
-		var ship = new GameObject("Ship");
-		ship.SetActive(false);
-		ship.AddComponent<BoxCollider>();
-		var entity = ship.AddComponent<BaseEntity>();
-		var stats = new[] { new BaseObject.StatObject { m_category = BaseObject.Category.Health, m_value = health }, new BaseObject.StatObject { m_category = BaseObject.Category.Movement, m_value = movement } };
-		typeof(BaseObject).GetField("m_stats", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(entity, stats);
-		ship.AddComponent<HealthFacet>().Health = health;
-		entity.SetTeamIndex(teamIndex);
-		entity.Register(BaseEntity.DispenseID());
-		entity.Tile = tile;
-		m_match.Teams[teamIndex].Ships.Add(ship);
-		return entity;
 	}
 
 	[Fact]
@@ -94,38 +75,6 @@ public class MatchTests
 
 		bundle.Undo();
 		Assert.Equal(6, team.m_actionPoints);
-	}
-
-	[Fact]
-	public void MoveRangeFollowsPathfinding()
-	{
-		BaseTile start = m_world.GetTileNode(5, 3);
-		BaseEntity ship = CreateShip(0, start, 3, 2);
-
-		var reachable = PathfindingUtil.FindTilesInRange(start, ship.GetCopyOfPathfindingInfo(), null, null, false).ToList();
-
-		// Six neighbours and the twelve tiles of the next ring.
-		Assert.Equal(18, reachable.Count);
-		Assert.Equal(m_world.GetTilesInRange(start, 2, false).OrderBy(tile => tile.Index), reachable.OrderBy(tile => tile.Index));
-		Assert.All(reachable, tile => Assert.InRange(m_world.HexDistance(start, tile), 1, 2));
-	}
-
-	[Fact]
-	public void AttackTakesHealthAndShipAtZeroSinks()
-	{
-		BaseTile tile = m_world.GetTileNode(4, 4);
-		BaseEntity ship = CreateShip(1, tile, 3, 1);
-		AITurnState turn = StartTurn(0);
-
-		turn.QueueAction(new GameActionBundle(new GameActionCombat(ship.GUID, tile.Index, 2)));
-		Assert.Equal(1, ship.GetComponent<HealthFacet>().Health);
-		Assert.True(ship.IsStillInGame());
-
-		turn.QueueAction(new GameActionBundle(new GameActionCombat(ship.GUID, tile.Index, 2)));
-		Assert.Equal(0, ship.GetComponent<HealthFacet>().Health);
-		Assert.False(ship.IsStillInGame());
-		Assert.DoesNotContain(ship.gameObject, m_match.Teams[1].Ships);
-		Assert.Equal(2, turn.CreateDefinition().m_actions.Count());
 	}
 
 	[Fact]

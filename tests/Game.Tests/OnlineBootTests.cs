@@ -44,7 +44,7 @@ public class OnlineBootTests
 	{
 		int port = Device.FreePort();
 		GameServer.Server server = new GameServer.Server();
-		server.Start(port, null, "AoBT_9.9.9");
+		server.Start(port, null, OnlineDefines.ApplicationVersion.kVersionCurrent + ".1");
 		try
 		{
 			using (Device device = new Device("online-old", port))

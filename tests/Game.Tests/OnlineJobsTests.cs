@@ -1,9 +1,9 @@
 using System;
 using System.Collections;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +12,7 @@ using Xunit;
 public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 {
 	/// <summary>
-	/// The stand-in and account A's start, shared by the tests; the game's statics are left as a new program's after.
+	/// The stand-in and account A's start, shared by the tests.
 	/// </summary>
 	public sealed class Online : IDisposable
 	{
@@ -22,14 +22,12 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		public Online()
 		{
 			Server.Start(Port, null);
-			Start(Port, true);
+			Start(Port, false);
 		}
 
 		public void Dispose()
 		{
-			Reset();
 			Server.Stop();
-			Directory.Delete(Path.Combine(Path.GetTempPath(), "online-jobs-" + Port), true);
 		}
 	}
 
@@ -43,41 +41,11 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 	}
 
 	/// <summary>
-	/// The game's statics as a new program has them: no session, settings, downloads or content.
+	/// A start of account A's device (its first start unless kept), as a player who has seen the tutorials.
 	/// </summary>
-	static void Reset()
+	static void Start(int port, bool keep)
 	{
-		foreach (string field in new[] { "m_Initialized", "m_downloadActive" })
-		{
-			typeof(OnlineDefines).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		}
-		GameSession.Invalidate();
-		GameSession.AssetBundles.Invalidate();
-		ResourceDefinitionDB<BaseTile, TileDB>.Unload();
-		EngineHost.Reset();
-	}
-
-	/// <summary>
-	/// A start of the device: the download prompt and the new captain's name on a first start, then home.
-	/// </summary>
-	static void Start(int port, bool fresh)
-	{
-		string data = Path.Combine(Path.GetTempPath(), "online-jobs-" + port);
-		Reset();
-		if (fresh && Directory.Exists(data))
-		{
-			Directory.Delete(data, true);
-		}
-		EngineHost.MapHostName("defines.example", "127.0.0.1:" + port);
-		Scenes.Boot(data);
-		if (fresh)
-		{
-			TapEach("DownloadingPromptPrefab(Clone)/OK");
-			Assert.True(Until(() => Panel is PlayerCreatedNickPanel));
-			Commands.Run("wait 1");
-			TapEach("PlayerCreatedNick(Clone)/OK");
-		}
-		Assert.True(Until(() => Panel is HomePanel && UI.GetSplashScreen() == null && !ModalPrompt.AreThereCurrentlyOpenModalPrompts()), Screen());
+		Play.Online("online-jobs", port, keep);
 		PlayerGameSettingsManager.Instance.Settings.MarkAllTutorialContentSeen();
 	}
 
@@ -165,9 +133,9 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 	}
 
 	/// <summary>
-	/// The game as the player's client keeps it, with one more (empty) turn, sent as B or through GameSession as A.
+	/// The game as B's client keeps it, with one more (empty) turn, sent as B.
 	/// </summary>
-	static BackendGameResponse Turn(BackendGameResponse game, BackendAuthResponse b, BackendAchievementProgress progress = null)
+	static BackendGameResponse Turn(BackendGameResponse game, BackendAuthResponse b)
 	{
 		GameDefinition definition = new GameDefinition(game.Blob);
 		if (definition.Turns.Count == 0)
@@ -175,12 +143,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 			definition.Turns.Add(TurnDefinition.CreateEmptyTurn(0, 0));
 		}
 		definition.Turns.Add(TurnDefinition.CreateEmptyTurn(GameMode.CurrentPlayerIndexFromTurnNumber(definition.Turns.Count, 2), 0));
-		progress = progress ?? new BackendAchievementProgress();
-		if (b == null)
-		{
-			return Wait<BackendGameResponse>(done => GameSession.UpdateGame(definition, game.GameHeader, GameSession.CreateBackendPlayerFromProfile(), BackendGameStatus.Open, progress, done));
-		}
-		return Call<BackendGameResponse>(done => Backend.Op.UpdateGame(definition, game.GameHeader, Player(b), BackendGameStatus.Open, progress, b.SessionId, false, done));
+		return Call<BackendGameResponse>(done => Backend.Op.UpdateGame(definition, game.GameHeader, Player(b), BackendGameStatus.Open, new BackendAchievementProgress(), b.SessionId, false, done));
 	}
 
 	static GameManager Match
@@ -196,11 +159,6 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		Assert.True(Until(() => Match != null && Match.Mode != null && Match.Mode.CurrentGameState is HumanTurn && !Match.Mode.CurrentGameState.PerformingActions()), Screen());
 		TapEach("SubmitTurn", "Alert2ButtonPrompt(Clone)/Confirm");
 		Assert.True(Until(() => Match.Mode.CurrentGameState is OnlineWaitingState), Screen());
-	}
-
-	static BackendGameResponse GetGame(GameId game)
-	{
-		return Call<BackendGameResponse>(done => Backend.Op.GetGame(GameSession.SessionId, game, DateTimeOffset.MinValue, false, done));
 	}
 
 	static BackendGames GameListA()
@@ -328,20 +286,37 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 	}
 
 	[Fact]
-	public void AchievementProgressSentWithATurnIsRewardedAndShownInThePanel()
+	public void AchievementEarnedInAPlayedTurnIsRewardedAndShownInThePanel()
 	{
 		BackendAuthResponse b = LoginB();
-		BackendGameResponse turnB = Turn(Ranked(b), b);
-		GameSession.Achievements.UnreportedProgress["SLOOP_RACE"] = 100;
-		BackendGameResponse turnA = Turn(GetGame(turnB.GameHeader.GameId), null, new BackendAchievementProgress(null, GameSession.Achievements.UnreportedProgress));
-		BackendAchievementRewards.EarnedAchievement earned = turnA.AchievementRewards.Achievements.Single();
-		Assert.Equal("SLOOP_RACE", earned.Name);
-		Assert.Equal(25, earned.Rewards.Single(reward => reward.Name == "gold").Quantity);
+		Assert.False(Call<BackendLadderMatch>(done => Backend.Op.FindLadderMatch(Player(b), BackendGameType.DefaultAsync, b.SessionId, false, done)).Found);
+		UnityEngine.Random.seed = 1;
+		Assert.Equal(BackendGameError.ErrorReason.None, Wait<BackendGameError>(done => GameSession.CreateLadderGame(BackendGameType.DefaultAsync, done)).Reason);
+		Play.AwaitTurn();
+		Func<int> gold = () => int.Parse(Regex.Match(Screen(), "Gold \"(\\d+)\"").Groups[1].Value);
+		int before = gold();
+		// A sloop set sail from the harbor and onto a victory point in its first turn.
+		Play.Run("click " + Singleton<UIManager>.Instance.CardDockUI.GetComponentsInChildren<Card>().First(card => card.Info.GetDisplayName() == "Zephyr").name, "tap 1 3", "wait 2", "tap 1 3", "tap 3 4", "wait 2");
+		EndTurn();
+		Assert.True(Until(() => gold() == before + 25), Screen());
+		Assert.Empty(GameSession.Achievements.UnreportedProgress);
 		Assert.Equal(100, GameSession.Achievements.GetProgress("SLOOP_RACE"));
 		Singleton<AobPanelManager>.Instance.CreateAndPushFlow(Singleton<AobPanelManager>.Instance.PanelPrefabs.Profile_Achievements);
 		Assert.True(Until(() => Panel is AchievementsPanel));
 		AchievementVisual row = Panel.GetComponentsInChildren<AchievementVisual>().Single(visual => visual.NameLabel.text == "Sloop Race");
 		Assert.Equal(1f, row.ProgressSlider.sliderValue);
+	}
+
+	[Fact]
+	public void PushNotificationArrivingClearsTheAccountsNotificationsOnTheServer()
+	{
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, trace, type) => { if (type != LogType.Log) errors.Add(text); });
+		GameSession.ReceiveRemoteNotification(new Dictionary<string, object>());
+		Commands.Run("wait 2");
+		Application.RegisterLogCallback(null);
+		Assert.True(GameSession.IsConnectedToLiveBackend());
+		Assert.DoesNotContain(errors, text => text.Contains("ClearNotifications"));
 	}
 
 	[Fact]
@@ -353,15 +328,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		BackendImpl.UpdateDeckConfigResponse saved = Wait<BackendImpl.UpdateDeckConfigResponse>(done => GameSession.UpdateDeckConfig(avatar, deck, done));
 		Assert.True(saved.ProfileUpdated, saved.Reason);
 		DiskCache.DeleteCacheFile<PlayerProfile>(GameSession.LocalAccountId, DiskCache.Category.NotRetainedAfterUpdate);
-		Start(m_online.Port, false);
+		Start(m_online.Port, true);
 		Assert.True(Until(() => deck.Equals(GameSession.CreateBackendPlayerFromProfile().DeckConfig)));
-	}
-
-	[Fact]
-	public void PushRegistrationFailsAndTheGameGoesOnOnline()
-	{
-		Assert.Equal(string.Empty, GameSession.NotificationDeviceToken);
-		Assert.True(GameSession.IsValid() && GameSession.IsConnectedToLiveBackend());
-		Assert.True(Call<JsonResponse>(done => Backend.Op.ClearNotifications(GameSession.SessionId, false, done)).Success);
 	}
 }

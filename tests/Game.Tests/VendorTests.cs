@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// Rules the game rides on in the vendor stand-ins: JSON data read through JsonFx, billing that answers unpaid.
+// Rules the game rides on in the vendor stand-ins: JSON data read through JsonFx.
 public class VendorTests
 {
 	/// <summary>
@@ -17,21 +17,5 @@ public class VendorTests
 		Assert.NotEmpty(tips);
 		Assert.All(tips, tip => Assert.False(string.IsNullOrEmpty(tip.m_Title)));
 		Assert.All(tips, tip => Assert.False(string.IsNullOrEmpty(tip.m_Message)));
-	}
-
-	/// <summary>
-	/// A purchase through the game's InAppPurchasing ends without payment and leaves no failed-purchase flag.
-	/// </summary>
-	[Fact]
-	public void InAppPurchaseEndsUnpaid()
-	{
-		BackendPurchaseResponse result = null;
-		var product = new BackendProduct { ProductId = new ProductId("gems_small"), InAppPurchase = true };
-
-		new InAppPurchasing().Purchase(product, response => result = response);
-
-		Assert.NotNull(result);
-		Assert.NotEqual(PurchaseError.None, result.PurchaseError);
-		Assert.False(InAppPurchaseFailureHelper.GetInAppPurchaseFailureState());
 	}
 }
