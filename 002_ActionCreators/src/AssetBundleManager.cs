@@ -353,6 +353,7 @@ public class AssetBundleManager
 			// User prompting if any of bundles are failing to download.
 			// Give user the option to retry or quit.
 			DownloadingPrompt downloadingPrompt = (DownloadingPrompt)UI.CreatePromptAndShow(downloadingPromptPrefab);
+			downloadingPrompt.SetCancelButtonActive(true);
 			int maxBundleNameLength = definitionList.Max((AssetBundleDefinition definition) =>
 			{
 				return definition.m_name.Length;

@@ -18,8 +18,13 @@ public class GameOverState : GameState
             {
                 SceneLoader.LaunchGame(new GameDataBundle(mode.Game, mode.Header, GameModeEnum.Replay));
             });
-            // Fanfare only for online results, which carry rewards.
-            victoryScreen.Initialize(mode.Header, mode.Header.Results != null, null);
+            // Fanfare only for online results, which carry rewards. The buttons show once the
+            // animations are done, and the next-game refresh runs on the shown button.
+            victoryScreen.Initialize(mode.Header, mode.Header.Results != null, delegate
+            {
+                victoryScreen.NextGameButton.SetButtonState(GameSession.NumActiveGamesAvailable() > 0 ? NextGameButton.NextGameButtonState.NextGame : NextGameButton.NextGameButtonState.Checking);
+                NextGame.PretendToRefreshNextGameButton(victoryScreen.NextGameButton);
+            });
         });
     }
 }

@@ -228,8 +228,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A turn of the player whose turn it is, or the acknowledgement of a finished game; anything else is
-		/// refused.
+		/// A turn of the player whose turn it is (the scores before it kept as the previous ones), or the
+		/// acknowledgement of a finished game; anything else is refused.
 		/// </summary>
 		object UpdateGame(Call call)
 		{
@@ -250,7 +250,8 @@ namespace GameServer
 			{
 				throw new Refusal("NotYourTurn");
 			}
-			foreach (string key in new[] { "turn", "game_status", "winner_id", "acked", "player_meta_data", "mutable_values", "previous_mutable_values" })
+			game.Header["previous_mutable_values"] = game.Header["mutable_values"];
+			foreach (string key in new[] { "turn", "game_status", "winner_id", "acked", "player_meta_data", "mutable_values" })
 			{
 				if (sent.ContainsKey(key))
 				{

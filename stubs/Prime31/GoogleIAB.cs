@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google in-app billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase,
-// GoogleSkuInfo). A store with no catalogue: billing starts, queries list no products and only the
-// purchases a test has set with SetPurchaseForTest, and every purchase fails through purchaseFailedEvent.
+// GoogleSkuInfo). A store that never pays: billing starts, queries list the products asked about (their ids) and no
+// purchases, and every purchase fails through purchaseFailedEvent.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,11 +44,6 @@ public static class GoogleIABManager
 		purchaseFailedEvent?.Invoke(message, response);
 	}
 
-	internal static void ConsumePurchaseSucceeded(GooglePurchase purchase)
-	{
-		consumePurchaseSucceededEvent?.Invoke(purchase);
-	}
-
 	internal static void ConsumePurchaseFailed(string message)
 	{
 		consumePurchaseFailedEvent?.Invoke(message);
@@ -60,8 +55,6 @@ public static class GoogleIAB
 	/// <summary>Billing response code for a product the store does not offer.</summary>
 	const int kItemUnavailable = 4;
 
-	static readonly List<GooglePurchase> s_owned = new List<GooglePurchase>();
-
 	public static void init(string publicKey)
 	{
 		GoogleIABManager.BillingSupported();
@@ -69,7 +62,7 @@ public static class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		GoogleIABManager.QueryInventorySucceeded(s_owned.Where(p => skus.Contains(p.productId)).ToList(), new List<GoogleSkuInfo>());
+		GoogleIABManager.QueryInventorySucceeded(new List<GooglePurchase>(), skus.Select(sku => new GoogleSkuInfo { productId = sku }).ToList());
 	}
 
 	public static void purchaseProduct(string sku)
@@ -79,19 +72,6 @@ public static class GoogleIAB
 
 	public static void consumeProduct(string sku)
 	{
-		var purchase = s_owned.FirstOrDefault(p => p.productId == sku);
-		if (purchase == null)
-		{
-			GoogleIABManager.ConsumePurchaseFailed(sku);
-			return;
-		}
-		s_owned.Remove(purchase);
-		GoogleIABManager.ConsumePurchaseSucceeded(purchase);
-	}
-
-	/// <summary>Only for tests: the account now owns this purchase (the game never calls this).</summary>
-	public static void SetPurchaseForTest(GooglePurchase purchase)
-	{
-		s_owned.Add(purchase);
+		GoogleIABManager.ConsumePurchaseFailed(sku);
 	}
 }

@@ -95,12 +95,12 @@ public class FrontendJobsTests : IDisposable
 		Dismiss();
 		Shows("You do not meet the prerequisites", "Man-O-War", "MetroElement_Card(Clone)", "PurchaseCostTypeSelector(Clone)/Gold");
 		Dismiss();
-		Shows("No products defined in the store", "Back Button", "Gold and Gems");
-		// Real money, as a gem pack of the currency page buys it: billing answers unpaid.
-		BackendPurchaseResponse paid = null;
-		GameSession.Products.Purchase(new ProductId("gem_pack.small"), 1, VirtualCurrency.gold, response => paid = response, "T_STORE_PURCHASING_LOADING");
-		Assert.True(Until(() => paid != null));
-		Assert.Equal(PurchaseError.ProductListUnavailable, paid.PurchaseError);
+		// Real money: the currency page lists the gem pack, and buying it ends unpaid in the game's failure prompts.
+		Shows("Hold tight", "Back Button", "Gold and Gems", "MetroElement_Currency(Clone)");
+		Shows("resolved", "AlertPrompt(Clone)/OK");
+		string unpaid = Shows("No money was charged", "AlertPrompt(Clone)/OK");
+		Assert.Contains("Gold \"440\"", unpaid);
+		Assert.Contains("Gems \"15\"", unpaid);
 		// A purchase that failed after payment leaves its flag; the next start hands the store's receipts in and clears it.
 		InAppPurchaseFailureHelper.SetInAppPurchaseFailureState(true);
 		Online("store", true);

@@ -269,7 +269,10 @@ public class MapTests
 		Play.Boot("pass-and-play", keep: true);
 		Play.Click("Multiplayer", "001 - Game", "001 - Replay");
 		Assert.True(Play.Until(() => Play.Match != null && Play.Match.Mode is ReplayMatch));
-		Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance.CurrentPanel is VictoryScreen, 300));
+		// Each replayed turn spends from the points it began with.
+		int lowest = 0;
+		Assert.True(Play.Until(() => { lowest = Math.Min(lowest, Play.Match.CurrentActionPoints); return Singleton<AobPanelManager>.Instance.CurrentPanel is VictoryScreen; }, 300));
+		Assert.Equal(0, lowest);
 		Assert.Contains("D1Ship_Sloop at (8,2) health 1/2", Play.Run("screen"));
 	}
 

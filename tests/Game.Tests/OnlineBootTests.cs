@@ -32,6 +32,13 @@ public class OnlineBootTests
 				Assert.DoesNotContain("[DownloadingPrompt]", home);
 				Assert.DoesNotContain("[PlayerCreatedNickPanel]", home);
 			}
+
+			// The prompt's Cancel: the start goes on with what is cached, to the home screen.
+			using (Device device = new Device("online-cancel", port))
+			{
+				Assert.Contains("DownloadingPromptPrefab(Clone)/Cancel \"Cancel\"", device.Run("wait 20\nscreen", "[DownloadingPrompt]"));
+				device.Run("click DownloadingPromptPrefab(Clone)/Cancel\nwait 5", "Action=HomePanel");
+			}
 		}
 		finally
 		{

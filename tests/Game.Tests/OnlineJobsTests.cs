@@ -218,11 +218,15 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		Assert.Equal(BackendGameError.ErrorReason.None, Wait<BackendGameError>(done => GameSession.CreateLadderGame(BackendGameType.DefaultAsync, done)).Reason);
 		EndTurn();
 		GameId id = Match.Mode.Header.GameId;
-		BackendGameResponse turnB = Turn(Call<BackendGameResponse>(done => Backend.Op.GetGame(b.SessionId, id, DateTimeOffset.MinValue, false, done)), b);
+		BackendGameResponse gameB = Call<BackendGameResponse>(done => Backend.Op.GetGame(b.SessionId, id, DateTimeOffset.MinValue, false, done));
+		gameB.GameHeader.MutableValues[b.AccountId].Score = 3;
+		BackendGameResponse turnB = Turn(gameB, b);
 		Assert.True(turnB.Success);
 		Assert.False(Turn(turnB, b).Success);
 		EndTurn();
 		Assert.Equal(4, Match.Mode.Game.Turns.Count);
+		// The header the games list shows during A's turn keeps the scores before it: B's 3.
+		Assert.Equal(3, Call<BackendGameResponse>(done => Backend.Op.GetGame(GameSession.SessionId, id, DateTimeOffset.MinValue, false, done)).GameHeader.PreviousMutableValues[b.AccountId].Score);
 		Assert.True(Wait<BackendImpl.NudgeOpponentResponse>(done => GameSession.NudgeOpponent(Player(b), done)).Nudged);
 
 		Assert.True(Call<BackendGameResponse>(done => Backend.Op.SurrenderGame(id, new BackendAchievementProgress(), b.SessionId, false, done)).Success);
@@ -232,6 +236,14 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		TapRow(b.Profile.DisplayName, "View");
 		Assert.True(Until(() => Panel is VictoryScreen && Screen().Contains("Surrendered!")));
 		TapEach("Buttons/Home");
+		Assert.True(Until(() => Panel is GameListPanel));
+		// With a game waiting for A, the victory screen's Next Game goes into it.
+		GameId next = Turn(Ranked(b), b).GameHeader.GameId;
+		GameListA();
+		TapRow(b.Profile.DisplayName, "View", "WINNER!");
+		TapEach("Buttons/Next");
+		Assert.True(Until(() => Match != null && Match.Mode != null && Match.Mode.Header.GameId == next), Screen());
+		TapEach("MenuButton(Clone)", "MenuPanel(Clone)/Exit");
 		Assert.True(Until(() => Panel is GameListPanel));
 	}
 
