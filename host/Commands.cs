@@ -67,6 +67,10 @@ public static class Commands
 		{
 			return "no active object at " + path;
 		}
+		if (!Touchable(go))
+		{
+			return "collider switched off at " + path;
+		}
 		UICamera camera = UICamera.FindCameraForLayer(go.layer);
 		UICamera.currentCamera = camera != null ? camera.GetComponent<Camera>() : null;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -112,6 +116,10 @@ public static class Commands
 		if (UICamera.current == null || to == null)
 		{
 			return "no active object seen by an event camera at " + rest;
+		}
+		if (!Touchable(from) || !Touchable(to))
+		{
+			return "collider switched off at " + rest;
 		}
 		UICamera.currentCamera = UICamera.current.GetComponent<Camera>();
 		UICamera.currentTouchID = 0;
@@ -160,7 +168,7 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// The active panels and prompts, with the text of their visible labels, their buttons (checkboxes ticked [x]), sliders
+	/// The active panels, prompts and toasts, with the text of their visible labels, their buttons (checkboxes ticked [x]), sliders
 	/// and the cards in each drag-and-drop slot.
 	/// </summary>
 	static string Screen()
@@ -243,12 +251,21 @@ public static class Commands
 
 	static bool IsView(MonoBehaviour behaviour)
 	{
-		return behaviour is Panel || behaviour is Prompt || behaviour is SplashScreen;
+		return behaviour is Panel || behaviour is Prompt || behaviour is SplashScreen || behaviour is AchievementNotificationWindow;
 	}
 
 	static bool IsButton(GameObject go)
 	{
-		return go.GetComponent<UIButtonMessage>() != null || go.GetComponent<BootyButton>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIImageButton>() != null;
+		return go.GetComponent<UIButtonMessage>() != null || go.GetComponent<BootyButton>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIImageButton>() != null || go.GetComponent<InGameUIWidget>() != null || go.GetComponent<NextGameButton>() != null;
+	}
+
+	/// <summary>
+	/// A touch never hits a switched-off collider.
+	/// </summary>
+	static bool Touchable(GameObject go)
+	{
+		Collider collider = go.GetComponent<Collider>();
+		return collider == null || collider.enabled;
 	}
 
 	static string LabelText(Transform button)

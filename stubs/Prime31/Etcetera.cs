@@ -1,5 +1,6 @@
 // Stand-in for Prime31's Etcetera plugin (EtceteraAndroid, EtceteraAndroidManager): native web views and
-// review prompts. Nothing is shown on this device, so no event fires; what it was asked to show is kept.
+// review prompts. No native view opens here, so no event fires; what it was asked to show is kept and printed
+// on the display.
 using System;
 using System.Collections.Generic;
 
@@ -16,11 +17,13 @@ public static class EtceteraAndroid
 	public static void askForReview(int launchesUntilPrompt, int hoursUntilFirstPrompt, int hoursBetweenPrompts, string title, string message, bool isAmazonAppStore)
 	{
 		Shown.Add(message);
+		Console.WriteLine("[review prompt] \"" + title + "\" \"" + message + "\"");
 	}
 
 	public static void inlineWebViewShow(string url, int x, int y, int width, int height)
 	{
 		Shown.Add(url);
+		Console.WriteLine("[web view] " + url);
 	}
 
 	public static void inlineWebViewClose()

@@ -43,7 +43,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { AsyncOperation op = new AsyncOperation(); Engine.RequestLevel(name, 0, false, op); return op; }
 		public static AsyncOperation LoadLevelAsync(int index) { AsyncOperation op = new AsyncOperation(); Engine.RequestLevel(null, index, false, op); return op; }
 		public static void Quit() => Engine.s_Quit = true;
-		public static void OpenURL(string url) => OpenedURLs.Add(url);
+		public static void OpenURL(string url) { OpenedURLs.Add(url); Console.WriteLine("[page opened] " + url); }
 		public static void RegisterLogCallback(LogCallback handler) => s_LogCallback = handler;
 
 		internal static void Reset()

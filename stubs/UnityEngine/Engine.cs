@@ -241,7 +241,8 @@ namespace UnityEngine
 			s_Level = index;
 			s_LevelName = s_Scenes[index].name;
 			Time.s_LevelLoad = Time.s_Time;
-			s_Scenes[index].builder?.Invoke();
+			try { s_Scenes[index].builder?.Invoke(); }
+			catch (Exception e) { Debug.LogException(e); }
 			if (op != null) op.m_Done = true;
 			Broadcast("OnLevelWasLoaded", index);
 		}

@@ -8,7 +8,7 @@ public class CampaignTutorialTests
     /// <summary>
     /// A new profile's Single Player starts the tutorial; its steps take the player through a ship
     /// moved and a card played to the end turn, and its last button goes back to port, where the
-    /// campaign it was started for opens.
+    /// campaign it was started for opens with its next scenario locked.
     /// </summary>
     [Fact]
     public void TutorialRunsItsStepsToTheEndAndReturnsToTheCampaign()
@@ -20,9 +20,11 @@ public class CampaignTutorialTests
         Play.Click("TapToContinue(Clone)");
         Play.Run("tap 1 2", "tap 3 2", "wait 2", "tap 1 3", "wait 2");
         Assert.Contains("team 0 ships: D1Ship_Sloop at (3,2) health 2/2, D1Ship_Cutter at (2,3) health 3/3, D1Ship_ManOWar at (1,4) health 5/5, D1Ship_Sloop at (1,3)", Play.Run("screen"));
-        Play.Click("SubmitTurn", "TutorialDone(Clone)");
+        Play.Click("SubmitTurn", "Back to port");
         Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.NumPanelsOnStack > 1));
         Assert.Equal("Frontend", Application.loadedLevelName);
+        Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance.CurrentPanel is CampaignMapPanel));
+        Assert.Equal("collider switched off at Point2/BiggsMapPoint(Clone)", Play.Run("click Point2/BiggsMapPoint(Clone)"));
     }
 
     /// <summary>

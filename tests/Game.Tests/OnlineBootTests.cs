@@ -17,7 +17,9 @@ public class OnlineBootTests
 		{
 			using (Device device = new Device("online-a", port))
 			{
-				Assert.Contains("16KB total in 6 servings", device.Run("wait 20\nscreen", "[DownloadingPrompt]"));
+				string prompt = device.Run("wait 20\nscreen", "[DownloadingPrompt]");
+				Assert.Contains("15KB total in 6 servings", prompt);
+				Assert.DoesNotContain("LOADING_QUIP", prompt);
 				string nick = device.Run(DownloadOk + "\nwait 20\nscreen", "[PlayerCreatedNickPanel]");
 				Assert.Contains("Gold \"500\"", nick);
 				Assert.Contains("[HomePanel]", device.Run("click PlayerCreatedNick(Clone)/OK\nwait 5\nscreen", "[HomePanel]"));

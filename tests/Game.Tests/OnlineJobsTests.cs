@@ -312,6 +312,10 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 		EndTurn();
 		Assert.True(Until(() => gold() == before + 25), Screen());
 		Assert.Empty(GameSession.Achievements.UnreportedProgress);
+		// The toast shows once the game is back in the frontend, whose loop shows what was earned.
+		TapEach("OnlineTurnEnd(Clone)/Menu");
+		Assert.True(Until(() => Screen().Contains("[AchievementNotificationWindow]")), Screen());
+		Assert.Contains("\"Sloop Race\"" + Environment.NewLine + "  \"25\"", Screen());
 		Assert.Equal(100, GameSession.Achievements.GetProgress("SLOOP_RACE"));
 		Singleton<AobPanelManager>.Instance.CreateAndPushFlow(Singleton<AobPanelManager>.Instance.PanelPrefabs.Profile_Achievements);
 		Assert.True(Until(() => Panel is AchievementsPanel));
