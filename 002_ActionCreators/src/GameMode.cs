@@ -61,15 +61,16 @@ public abstract class GameMode
     }
 
     /// <summary>
-    /// The team acting now: the player of the current turn state, else the player whose turn the
-    /// turn number gives.
+    /// The team acting now: the player of the current turn state or of a replay still playing, else
+    /// the player whose turn the turn number gives.
     /// </summary>
     public virtual int PlayerTeamIndex
     {
         get
         {
             PlayerTurn playerTurn = CurrentGameState as PlayerTurn;
-            return playerTurn != null ? playerTurn.TeamIndex : CurrentPlayerIndexFromTurnNumber(m_turnNumber, Teams.Length);
+            ReplayTurn replayTurn = CurrentGameState as ReplayTurn;
+            return playerTurn != null ? playerTurn.TeamIndex : replayTurn != null && replayTurn.PerformingActions() ? replayTurn.TeamIndex : CurrentPlayerIndexFromTurnNumber(m_turnNumber, Teams.Length);
         }
     }
 

@@ -12,6 +12,11 @@ public class ReplayTurn : GameTurn
     {
     }
 
+    public int TeamIndex
+    {
+        get { return m_turn.m_playerIndex; }
+    }
+
     public bool Paused
     {
         get { return ((TransitionAnimator)m_turnAnimator).Paused; }

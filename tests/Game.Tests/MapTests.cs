@@ -254,6 +254,9 @@ public class MapTests
 
 		Play.Boot("pass-and-play", keep: true);
 		Play.Click("Multiplayer", "Play");
+		// The start replay shows the last turn as Player2's, with the points it ended on.
+		Assert.True(Play.Until(() => Play.Match != null && Play.Match.Mode != null && Play.Match.Mode.CurrentGameState is ReplayTurn));
+		Assert.Contains("turn of Player2 (team 1)" + Environment.NewLine + "  action points 4,", Play.Run("screen"));
 		Play.AwaitTurn();
 		Assert.Equal(0, Play.Match.PlayerTeamIndex);
 		Assert.Contains("D1Ship_Sloop at (8,2) health 2/2", Play.Run("screen"));
