@@ -231,6 +231,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 
 		Assert.True(Call<BackendGameResponse>(done => Backend.Op.SurrenderGame(id, new BackendAchievementProgress(), b.SessionId, false, done)).Success);
 		Assert.True(Until(() => Panel is VictoryScreen && Screen().Contains("Surrendered!")), Screen());
+		Assert.DoesNotContain("Back Button", Screen());
 		Assert.False(Wait<BackendGameResponse>(done => GameSession.SurrenderGame(id, new BackendAchievementProgress(), done)).Success);
 		TapEach("Buttons/Home");
 		TapRow(b.Profile.DisplayName, "View");
