@@ -60,24 +60,31 @@ public static class Commands
 	/// <summary>
 	/// What a tap on the object sends: NGUI's press, release and click, from the event camera that sees it.
 	/// </summary>
-	static string Click(string path)
+	static string Click(string path, GameObject go = null)
 	{
-		GameObject go = Find(path);
+		go = go ?? Find(path);
 		if (go == null)
 		{
 			return "no active object at " + path;
 		}
-		if (!Touchable(go))
+		ModalPrompt prompt = Over(go);
+		if (prompt == null && !Touchable(go))
 		{
 			return "collider switched off at " + path;
 		}
+		if (prompt != null && Background(prompt) == null)
+		{
+			// A touch comes in a later frame than the prompt, after its Start has added the background.
+			EngineHost.Step();
+		}
+		go = prompt == null ? go : Background(prompt);
 		UICamera camera = UICamera.FindCameraForLayer(go.layer);
 		UICamera.currentCamera = camera != null ? camera.GetComponent<Camera>() : null;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		EngineHost.Step();
-		return "";
+		return prompt == null ? "" : "behind a prompt at " + PathOf(prompt.gameObject);
 	}
 
 	static string Type(string rest)
@@ -116,6 +123,11 @@ public static class Commands
 		if (UICamera.current == null || to == null)
 		{
 			return "no active object seen by an event camera at " + rest;
+		}
+		ModalPrompt prompt = Over(from) ?? Over(to);
+		if (prompt != null)
+		{
+			return "behind a prompt at " + PathOf(prompt.gameObject);
 		}
 		if (!Touchable(from) || !Touchable(to))
 		{
@@ -157,6 +169,10 @@ public static class Commands
 		if (tile == null)
 		{
 			return "no tile at " + rest;
+		}
+		if (Over(tile.gameObject) != null)
+		{
+			return Click(rest, tile.gameObject);
 		}
 		var handler = (GameState.HandleTapDelegate)typeof(InputHandler).GetField("m_handleTapEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Singleton<InputHandler>.Instance);
 		if (handler != null)
@@ -257,6 +273,20 @@ public static class Commands
 	static bool IsButton(GameObject go)
 	{
 		return go.GetComponent<UIButtonMessage>() != null || go.GetComponent<BootyButton>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIImageButton>() != null || go.GetComponent<InGameUIWidget>() != null || go.GetComponent<NextGameButton>() != null;
+	}
+
+	/// <summary>
+	/// The newest open modal prompt, if the object is not inside it: a touch on the object lands on the prompt's modal background.
+	/// </summary>
+	static ModalPrompt Over(GameObject go)
+	{
+		ModalPrompt prompt = ((List<ModalPrompt>)typeof(ModalPrompt).GetField("OpenModalPrompts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).LastOrDefault();
+		return prompt != null && !go.transform.IsChildOf(prompt.transform) ? prompt : null;
+	}
+
+	static GameObject Background(ModalPrompt prompt)
+	{
+		return (GameObject)typeof(ModalPrompt).GetField("m_modalBackground", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(prompt);
 	}
 
 	/// <summary>

@@ -202,7 +202,8 @@ public class FrontendJobsTests : IDisposable
 		Online("help");
 		Click("HomePanel(Clone)/Options", "Options(Clone)/Help");
 		Shows("Previous", "Help(Clone)/GameBasics", "TutorialOverlays(Clone)/Next");
-		Shows("Select a ship", "TutorialOverlays(Clone)/Close", "Help(Clone)/HowToPlay", "Moving and fighting with ships");
+		Assert.Equal("behind a prompt at UI Root/Camera/PromptAnchor/TutorialOverlays(Clone)", Commands.Run("click Help(Clone)/HowToPlay"));
+		Shows("Select a ship", "Help(Clone)/HowToPlay", "Moving and fighting with ships");
 		Shows("Top corner", "Back Button", "Back Button", "Help(Clone)/CardLegend");
 		Shows("skill points", "Back Button", "Help(Clone)/LeagueHelp");
 		Shows("play the tutorial", "Back Button", "Help(Clone)/Tutorial");

@@ -286,6 +286,7 @@ public class MapTests
 		Play.Run("click SinglePlayer", "wait 1", "click Avatars_Select(Clone)/Next", "wait 1", "click Campaign_MapPanel(Clone)/Next", "wait 1");
 		Play.Click("Top Right Button", "Scratch", "Cards_Config(Clone)/Next");
 		Assert.Contains("\"You must equip 5 different ship cards!\"", Play.Run("screen"));
+		Play.Run("wait 1");
 		Play.Click("AlertPrompt(Clone)/OK", "Top Right Button", "Undo");
 		Play.Run("drag InPlay/DragDropItemDeck0000 Cards/Grid", "drag InPlay/DragDropItemDeck0001 Cards/Grid", "drag Cards/Grid/DragDropCarouselDeck0000 InPlay");
 		string deck = Play.Run("screen");
