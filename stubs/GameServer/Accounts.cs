@@ -16,10 +16,8 @@ namespace GameServer
 		sealed class Account
 		{
 			public BackendPublicProfile Profile;
-			public readonly HashSet<string> Acks = new HashSet<string>();
 			public readonly HashSet<string> Coupons = new HashSet<string>();
 			public readonly Dictionary<string, DateTimeOffset> Nudged = new Dictionary<string, DateTimeOffset>();
-			public int Notifications;
 			public int PreviousRank;
 			public bool ListChanged = true;
 

@@ -263,10 +263,6 @@ namespace GameServer
 			{
 				Finish(game);
 			}
-			else if (game.Current != me)
-			{
-				m_Accounts[game.Current].Notifications++;
-			}
 			Touch(game);
 			return Reply(game, call);
 		}
@@ -353,7 +349,6 @@ namespace GameServer
 				return new Dictionary<string, object> { { "nudged", false }, { "reason", "TooSoon" }, { "time_for_nudge", last.AddHours(1).ToString("o") } };
 			}
 			call.Account.Nudged[id] = now;
-			opponent.Notifications++;
 			return new Dictionary<string, object> { { "nudged", true }, { "reason", null } };
 		}
 

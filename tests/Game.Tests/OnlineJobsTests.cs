@@ -325,7 +325,7 @@ public class OnlineJobsTests : IClassFixture<OnlineJobsTests.Online>
 	}
 
 	[Fact]
-	public void PushNotificationArrivingClearsTheAccountsNotificationsOnTheServer()
+	public void PushNotificationArrivingSendsClearNotificationsToTheServer()
 	{
 		List<string> errors = new List<string>();
 		Application.RegisterLogCallback((text, trace, type) => { if (type != LogType.Log) errors.Add(text); });
