@@ -149,8 +149,8 @@ public static class AIUtils
     }
 
     /// <summary>
-    /// Returns int.MaxValue when the team has no spawn tiles. Unreachable spawn tiles are stored as
-    /// -1 and so win the minimum.
+    /// Returns int.MaxValue when the team has no spawn tiles. Unreachable spawn tiles count as
+    /// int.MaxValue and so never win the minimum.
     /// </summary>
     public static int GetShortestDistanceToNearestSpawnTile(int teamIndex, MovementType type, BaseTile tile)
     {
@@ -159,7 +159,7 @@ public static class AIUtils
         List<BaseTile> spawnTiles = m_spawnTiles[(int)teamIndex];
         for (int i = 0; i < spawnTiles.Count; i++)
         {
-            int currentDistance = m_movementTables[type][tile.Index][spawnTiles[i].Index];
+            int currentDistance = GetSafeDistanceBetweenTiles(type, tile, spawnTiles[i]);
 
             if (currentDistance < shortestDistance)
             {
@@ -447,7 +447,7 @@ public static class AIUtils
         {
             return false;
         }
-        return AIUtils.GetDistanceBetweenTiles(AIUtils.GetMovementType(entity.GetCopyOfPathfindingInfo()), entity.Tile, tile) <= entity.GetStatTotal(BaseObject.Category.Movement);
+        return AIUtils.GetSafeDistanceBetweenTiles(AIUtils.GetMovementType(entity.GetCopyOfPathfindingInfo()), entity.Tile, tile) <= entity.GetStatTotal(BaseObject.Category.Movement);
     }
 
     public static BackendPlayer.AIType GetDifficulty()

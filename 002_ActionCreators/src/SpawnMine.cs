@@ -69,7 +69,7 @@ public class SpawnMine : Ability<MineSpawnTargeter, SpawnShipActionCreator_Card,
         bool foundEnemy = false;
         foreach (BaseEntity entity in AIUtils.GetAllShips())
         {
-            bool isNearEnough = AIUtils.GetDistanceBetweenTiles(AIUtils.GetMovementType(entity.GetCopyOfPathfindingInfo()), entity.Tile, tile) <= entity.GetStatTotal(BaseObject.Category.Movement);
+            bool isNearEnough = AIUtils.GetSafeDistanceBetweenTiles(AIUtils.GetMovementType(entity.GetCopyOfPathfindingInfo()), entity.Tile, tile) <= entity.GetStatTotal(BaseObject.Category.Movement);
             if (isNearEnough)
             {
                 if (entity.Team == Singleton<GameManager>.Instance.PlayerTeam)
