@@ -98,7 +98,9 @@ namespace ActionCreators
                     if(startEnt == null)
                     {
                         startEnt = endEnt;
-                        endTile = startTile;
+                        BaseTile emptyTile = startTile;
+                        startTile = endTile;
+                        endTile = emptyTile;
                     }
                     //if the end isn't an empty tile, try again on the start tile, or give up
                     if(m_movedEntities.Contains(startEnt) || !endTile.IsValidEndTile(startEnt.GetCopyOfPathfindingInfo()))
