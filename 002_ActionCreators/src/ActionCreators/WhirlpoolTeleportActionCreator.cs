@@ -58,6 +58,7 @@ namespace ActionCreators
             if (validTeamTiles.Count == 0)
             {
                 Debug.LogError("Error, the whirlpool will not work correctly if this map contains no spawn tiles belonging to the affected ship's team!!!");
+                originalLocation.AddOccupant(targetShip);
                 return null;
             }
             
