@@ -10,13 +10,12 @@ public abstract class ActionExecutor_BaseEntity : ActionExecutor
   private BetterList<GameObject> m_projectiles = new BetterList<GameObject>();
 
   /// <summary>
-  /// Walks up to the owning entity; the root transform is not checked, so m_base stays null with no
-  /// entity below it.
+  /// Walks up to the owning entity, checking every transform up to and including the root.
   /// </summary>
   public virtual void Start()
   {
     for (Transform currentTransform = this.gameObject.transform;
-         currentTransform.parent != null;
+         currentTransform != null;
          currentTransform = currentTransform.parent)
     {
       m_base = currentTransform.gameObject.GetComponent<BaseEntity>();
