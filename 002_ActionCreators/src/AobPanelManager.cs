@@ -641,12 +641,13 @@ public class AobPanelManager : Singleton<AobPanelManager>
 			yield return StartCoroutine(HandleNetworkCallFailed(errorState, beError));
 		}
 		GameSession.GetSessionState(out var state, out var _);
-		// Resets to OK only when the current state is no worse than the one just handled, or after
-		// an invalid session. A worse error that arrived meanwhile stays set, so the next Update
-		// picks it up.
-		if (state <= m_currentUISessionState || m_currentUISessionState == GameSession.SessionState.SessionInvalid)
+		// The UI state always returns to OK. The session state resets to OK only when the current
+		// state is no worse than the one just handled, or after an invalid session. A worse error
+		// that arrived meanwhile stays set, so the next Update picks it up.
+		GameSession.SessionState handledState = m_currentUISessionState;
+		m_currentUISessionState = GameSession.SessionState.OK;
+		if (state <= handledState || handledState == GameSession.SessionState.SessionInvalid)
 		{
-			m_currentUISessionState = GameSession.SessionState.OK;
 			GameSession.SetSessionState(GameSession.SessionState.OK, BackendError.None);
 		}
 		if (attemptReauth)
