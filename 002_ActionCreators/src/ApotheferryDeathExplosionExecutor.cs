@@ -174,6 +174,7 @@ public class ApotheferryDeathExplosionExecutor : ActionExecutor_BaseEntity
         // cannot spawn projectiles for actions that are already finished.
         StopAllCoroutines();
         CompleteAdditionalActions();
+        m_actionCompleted = true;
         m_combatActions = null;
         m_healActions = null;
     }

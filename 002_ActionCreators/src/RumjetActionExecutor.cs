@@ -122,6 +122,7 @@ public class RumjetActionExecutor : ActionExecutor_BaseEntity
 
         if (m_rumjetAction != null && !m_rumjetAction.VisualActionCompleted) { m_rumjetAction.PerformVisualAction(); }
         CompleteAdditionalActions();
+        m_actionCompleted = true;
         m_rumjetAction = null;
         m_target = null;
     }
