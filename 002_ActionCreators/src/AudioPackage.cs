@@ -140,7 +140,7 @@ public class AudioPackage : MonoBehaviour {
 				m_waitingToPlay = false;
 				// The group stored at PlayIndexed is played here, so m_whatToPlayAfterDelay is
 				// only read while m_waitingToPlay is true.
-				m_whatToPlayAfterDelay.Play(m_audioSource, m_randomPlayer);
+				Play(m_whatToPlayAfterDelay);
 			}
 		}
 
@@ -176,12 +176,12 @@ public class AudioPackage : MonoBehaviour {
 		m_timeFadedOutSoFar = 0;
 		m_hasBegunFadingOut = false;
 		float delayModifier = Random.value;
-		// Example: min 0.5, max 2, Random.value 0.4 gives 0.4*2-0.5 = 0.3 s delay; any result at
+		// Example: min 0.5, max 2, Random.value 0.4 gives 0.5+0.4*(2-0.5) = 1.1 s delay; any result at
 		// or below zero plays at once.
-		m_randomStartDelay = (delayModifier * m_maxRandomStartDelay) - (m_minRandomStartDelay);
+		m_randomStartDelay = m_minRandomStartDelay + (delayModifier * (m_maxRandomStartDelay - m_minRandomStartDelay));
 		if (m_randomStartDelay <= 0)
 		{
-			m_audioGroups[index].Play(m_audioSource, m_randomPlayer);
+			Play(m_audioGroups[index]);
 		}
 		else
 		{
