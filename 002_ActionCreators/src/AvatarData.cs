@@ -253,9 +253,8 @@ class AvatarData
 	public static int GetMaxLevel()
 	{
 	    LoadTable();
-		// With 20 level entries this returns 21, one more than the highest level GetLevelForXp can
-		// return.
-		return MinLevel + Levels.Length;
+		// With 20 level entries this returns 20, the highest level GetLevelForXp can return.
+		return MinLevel + Levels.Length - 1;
 	}
 
 	/// <summary>
