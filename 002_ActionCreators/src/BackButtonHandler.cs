@@ -35,7 +35,7 @@ public class BackButtonHandler : MonoBehaviour
 				// this object itself.
 				if (bootyButton != null && bootyButton.gameObject.activeInHierarchy && !ModalPrompt.AreThereCurrentlyOpenModalPrompts())
 				{
-					UIButtonMessage component = GetComponent<UIButtonMessage>();
+					UIButtonMessage component = bootyButton.GetComponent<UIButtonMessage>();
 					if (component != null)
 					{
 						component.SendMessage("OnClick");
