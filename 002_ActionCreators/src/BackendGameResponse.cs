@@ -30,7 +30,7 @@ public class BackendGameResponse : BackendGameResponseBase
         if(((IValidatable)this.GameHeader).Valid()) {
           if(this.GameHeader.HasCompatibleBlobVersion) {
             string blob = decoder.ReadString("game_data");
-            if(this.GameHeader.MightHaveBloatedBlob) {
+            if(null != blob && this.GameHeader.MightHaveBloatedBlob) {
               // The blob may arrive URL-encoded, with '/', '+' and '=' as %2F, %2B and %3D. It is
               // decoded back before the Base64 conversion.
               if( blob.Contains("%2F") ||
@@ -40,7 +40,13 @@ public class BackendGameResponse : BackendGameResponseBase
               }
             }
             // FromBase64String throws FormatException on malformed input.
-            this.Blob = System.Convert.FromBase64String(blob);
+            try {
+              this.Blob = System.Convert.FromBase64String(blob);
+            } catch (FormatException) {
+              SetError(BackendError.ParsingFailed, null);
+            } catch (ArgumentNullException) {
+              SetError(BackendError.ParsingFailed, null);
+            }
           } else {
             SetError(BackendError.WrongVersion, null);
           }
