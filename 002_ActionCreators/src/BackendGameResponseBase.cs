@@ -24,8 +24,8 @@ public class BackendGameResponseBase : BackendResponse, IValidatable, IDecodable
     {
         bool valid =
                 (OK_UpToDate == Outcome ||
-                 (OK == Outcome && GameHeader.Valid()) ||
-                 !string.IsNullOrEmpty(Outcome));
+                 (OK == Outcome && null != GameHeader && GameHeader.Valid())) &&
+                 !string.IsNullOrEmpty(Outcome);
 
         return valid;
     }
