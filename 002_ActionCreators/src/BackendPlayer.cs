@@ -145,11 +145,12 @@ public class BackendPlayer : IEncodable, IValidatable, IDecodable, IFullyEncodab
 
     public BackendPlayer Clone()
     {
-        // Status and Outcome are not copied, so a clone always starts as Active and Won, the first
-        // value of each enum.
+        // Status and Outcome are copied along with the other fields.
         BackendPlayer clone = new BackendPlayer
         {
             AccountId = AccountId,
+            Status = Status,
+            Outcome = Outcome,
             DisplayName = DisplayName,
             DeckConfig = DeckConfig.SafeClone<DeckConfig>(),
             AvatarId = AvatarId,
