@@ -123,6 +123,8 @@ public class BackendProduct : IValidatable, IDecodable, IVersioned
         }
         clone.GoldCost = GoldCost;
         clone.GemCost = GemCost;
+        clone.OriginalGoldCost = OriginalGoldCost;
+        clone.OriginalGemCost = OriginalGemCost;
         if (null == Tags)
         {
             clone.Tags = null;
