@@ -63,6 +63,7 @@ public class BackendPublicProfile : BackendResponse, IEncodable, IValidatable, I
     /// the profile keeps the field defaults.
     /// </summary>
     public BackendPublicProfile(string responseText, BackendError error) : base(responseText, error, BackendPublicProfile.EXPECTED_VERSION) {
+        Groups = new Dictionary<string, string>();
         if(Success && Payload != null) {
             Decode(new JsonDecoder(Payload));
         }
@@ -634,15 +635,18 @@ public class BackendPurchaseResponse : BackendResponse, IValidatable, IDecodable
     }
 
     BackendPurchaseResponse(BackendPurchaseResponse cloneFrom) {
-        // This requires ItemsGranted and ItemTotals to be non-null. Count() throws on a null
-        // array.
-        ItemsGranted = new BackendItemDelta[cloneFrom.ItemsGranted.Count()];
-        for (int i = 0; i < cloneFrom.ItemsGranted.Count(); i++) {
-            ItemsGranted[i] = cloneFrom.ItemsGranted[i].Clone();
+        // A null ItemsGranted or ItemTotals stays null in the copy.
+        if (cloneFrom.ItemsGranted != null) {
+            ItemsGranted = new BackendItemDelta[cloneFrom.ItemsGranted.Count()];
+            for (int i = 0; i < cloneFrom.ItemsGranted.Count(); i++) {
+                ItemsGranted[i] = cloneFrom.ItemsGranted[i].Clone();
+            }
         }
-        ItemTotals = new BackendItem[cloneFrom.ItemTotals.Count()];
-        for (int i = 0; i < cloneFrom.ItemTotals.Count(); i++) {
-            ItemTotals[i] = cloneFrom.ItemTotals[i].Clone();
+        if (cloneFrom.ItemTotals != null) {
+            ItemTotals = new BackendItem[cloneFrom.ItemTotals.Count()];
+            for (int i = 0; i < cloneFrom.ItemTotals.Count(); i++) {
+                ItemTotals[i] = cloneFrom.ItemTotals[i].Clone();
+            }
         }
         PurchaseError = cloneFrom.PurchaseError;
         // The profile is deep-copied through its own Clone.
