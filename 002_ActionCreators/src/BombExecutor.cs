@@ -36,9 +36,8 @@ public class BombExecutor : ActionExecutor
 		if (m_vfxAction != null)
 		{
 			tile = Singleton<HexWorld>.Instance.Tiles[m_vfxAction.m_tileIndex];
-			// The effect for a plain VFX action is placed at this executor's own transform, and
-			// the tile is used only for its rotation.
-			position = transform.position;
+			// The effect for a plain VFX action is placed at the target tile, using its rotation.
+			position = tile.transform.position;
 		}
 		if (m_combatAction != null)
 		{
