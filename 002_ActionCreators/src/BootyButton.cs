@@ -128,7 +128,7 @@ public class BootyButton : MonoBehaviour
 		// creates nothing.
 		if (m_badge == null && showBadge)
 		{
-			UIBadge badgePrefab = m_template.ButtonSettings.Badge;
+			UIBadge badgePrefab = m_template != null ? m_template.ButtonSettings.Badge : null;
 			// An override badge wins over the template badge whenever one is set.
 			if (badgePrefab == null || m_overrideSettings.Badge != null)
 			{
@@ -143,7 +143,7 @@ public class BootyButton : MonoBehaviour
 				{
 					parent = m_buttonTransform;
 				}
-				// This dereferences m_template, so showing a badge needs a template assigned.
+				// A template is optional here; without one only the override badge is used.
 				m_badge = NGUITools.AddChild(parent.gameObject, badgePrefab.gameObject).GetComponent<UIBadge>();
 			}
 		}
