@@ -5,6 +5,7 @@ public class CampaignEventState : AITurnState
 {
 	private readonly CampaignEventSequence m_campaignEventSequence;
 	private CampaignEvent m_currentCampaignEvent = null;
+	private bool m_sequenceFinished = false;
 	
 	public CampaignEventState(CampaignEventSequence campaignEventSequence, 
 							  CampaignScenario scenario, 
@@ -26,7 +27,7 @@ public class CampaignEventState : AITurnState
 		// Also counts as busy while a finished event is still held. That stops the state from
 		// ending before the completion branch has run.
 		return m_campaignEventSequence.Events.Any(entry => !entry.Complete) ||
-			   null != m_currentCampaignEvent;
+			   null != m_currentCampaignEvent || !m_sequenceFinished;
 	}
 	
 	public override void Initialize()
@@ -71,8 +72,9 @@ public class CampaignEventState : AITurnState
 					//May be a script event with no visuals; update animator to allow console finish up processing.
 					m_turnAnimator.Update();
 				}
-				else if (null != m_currentCampaignEvent)
+				else if (!m_sequenceFinished)
 				{
+					m_sequenceFinished = true;
 					//store AP for play state, once event is complete.
 					Singleton<GameManager>.Instance.PlayerTeam.m_actionPoints = m_campaignEventSequence.LeftoverActionPoints;
 					// Points are restored before the AI starts thinking, so its planning sees the
