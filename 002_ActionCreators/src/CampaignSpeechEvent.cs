@@ -110,6 +110,13 @@ public class CampaignSpeechEvent : CampaignEvent
                 m_index = m_localizedMessage.Length;
             }
         }
+        else
+        {
+            PlayerInfo info = Singleton<UIManager>.Instance.GetPlayerInfo(PlayerIndex);
+            info.Bubble.Hide();
+            info.SetAvatarHighlight(false);
+            Complete = true;
+        }
     }
 
     public override void Encode(NetworkEncoder encoder)
