@@ -144,9 +144,12 @@ public class DeckInstance
             }
             else if (m_reshuffle)
             {
-                // If no card was used, the new deck is empty of fresh cards, index stays past the
-                // end and the loop never ends.
+                // If no card was used, there is nothing to reshuffle and the hand stays short.
                 CardInstance[] cardsToShuffle = m_cards.Where(card => card.m_used).ToArray();
+                if (cardsToShuffle.Length == 0)
+                {
+                    break;
+                }
 				foreach(var c in cardsToShuffle)
 				{
 					c.m_used = false;
