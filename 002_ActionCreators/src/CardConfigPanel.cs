@@ -110,11 +110,15 @@ public class CardConfigPanel : Panel
         var cards = GetOwnedCardsOfAppropriateType();
 
         // Remove the current cards in play from the total available cards.
-        foreach (var card in currentDeck)
+        foreach (var card in currentDeck.ToList())
         {
             DeckConfig.CardConfig availableCardToSubstract = null;
             if (cards.TryGetValue(card.Id, out availableCardToSubstract))
             {
+                if (card.NumEquipped > availableCardToSubstract.NumEquipped)
+                {
+                    currentDeck[currentDeck.IndexOf(card)] = new DeckConfig.CardConfig(card.Id, availableCardToSubstract.NumEquipped);
+                }
                 // Takes the in-play copies from the owned count without going below zero; an owned
                 // entry that reaches zero is dropped so the carousel shows no empty stack.
                 availableCardToSubstract.NumEquipped = Mathf.Clamp(availableCardToSubstract.NumEquipped - card.NumEquipped, 0, availableCardToSubstract.NumEquipped);
@@ -126,6 +130,7 @@ public class CardConfigPanel : Panel
             else
             {
                 //If the card was not found in the top carousel, then we shouldn't add it to the inPlay container.
+                currentDeck.Remove(card);
             }
         }
         
