@@ -160,7 +160,7 @@ public class CombineMeshes : MonoBehaviour {
 				continue;
 			}
 
-			for (int j = 0; j < region.meshRenderers[i].materials.Length; j++)
+			for (int j = 0; j < region.meshFilters[i].mesh.subMeshCount; j++)
 			{
 				Material fromSourceMaterial = region.meshRenderers[i].materials[j];
 				foundIndex = indexFromMaterialName[fromSourceMaterial.name];
