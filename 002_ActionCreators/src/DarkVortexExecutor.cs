@@ -227,6 +227,10 @@ public class DarkVortexExecutor : ActionExecutor
             m_movingEntityTotal++;
         }
 
+        // Nothing moves, so no tween will call back; complete straight away
+        if (m_movingEntityTotal == 0)
+            FinishVortex();
+
         // Set off hit reactions next
         StartCoroutine("SetOffHitReactions");
     }
