@@ -57,6 +57,8 @@ public static class DebugEx
         // once instead of recursing. The counter is raised before reporting and lowered after.
         if (sm_DetectRentry > 0) return;
         sm_DetectRentry++;
+        try
+        {
 
         if (condition == false)
         {
@@ -76,8 +78,11 @@ public static class DebugEx
                 OnError();
             }
         }
-
+        }
+        finally
+        {
         sm_DetectRentry--;
+        }
     }
 
     [Conditional("BUILD_CONFIGURATION_DEVELOPER")]
@@ -85,6 +90,8 @@ public static class DebugEx
     {
         if (sm_DetectRentry > 0) return;
         sm_DetectRentry++;
+        try
+        {
 
         if (condition == false)
         {
@@ -99,8 +106,11 @@ public static class DebugEx
 			// Failed asserts pause the editor after reporting. AssertWarning only reports.
 			UnityEngine.Debug.Break();
         }
-
+        }
+        finally
+        {
         sm_DetectRentry--;
+        }
     }
 
     [Conditional("BUILD_CONFIGURATION_DEVELOPER")]
@@ -108,6 +118,8 @@ public static class DebugEx
     {
         if (sm_DetectRentry > 0) return;
         sm_DetectRentry++;
+        try
+        {
 
         if (condition == false)
         {
@@ -136,8 +148,11 @@ public static class DebugEx
             }
 			UnityEngine.Debug.Break();
         }
-
+        }
+        finally
+        {
         sm_DetectRentry--;
+        }
     }
 
     /// <summary>
