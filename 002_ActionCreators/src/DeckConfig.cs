@@ -135,7 +135,7 @@ public class DeckConfig : IEncodable, IValidatable, IDecodable, IFullyEncodable,
 		{
 			newCards.Add(card.Clone());
 		}
-		return new DeckConfig(FactionItemID, newCards);
+		return new DeckConfig(FactionItemID, newCards) { Type = Type };
 	}
 
 	/// <summary>
@@ -222,6 +222,16 @@ public class DeckConfig : IEncodable, IValidatable, IDecodable, IFullyEncodable,
 			CardConfig otherCard = other.SelectedCards.Find(config=>(config.Id == card.Id));
 			
 			if(otherCard == null || !card.Equals(otherCard))
+			{
+				return false;
+			}
+		}
+		
+		foreach(CardConfig otherCard in other.SelectedCards)
+		{
+			CardConfig card = SelectedCards.Find(config=>(config.Id == otherCard.Id));
+			
+			if(card == null || !otherCard.Equals(card))
 			{
 				return false;
 			}
