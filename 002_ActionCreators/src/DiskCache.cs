@@ -282,7 +282,7 @@ public static class DiskCache
 		
 		string savePath = GetStandardFilePath(accountId, key, category);
 		bool isPaddingTooSmall = false;
-		using (FileStream fileStream = File.OpenWrite(savePath))
+		using (FileStream fileStream = File.Create(savePath))
 		{
 			WriteCurrentBuildVersion(fileStream);
 			using (CryptoStream cryptoStream = Encryption.CreateCryptoStreamWriter(fileStream, key))
