@@ -127,10 +127,10 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 			if (null == dragDropItemDeck)
 			{
 				dragDropItemDeck = CreateDeck();
-				// Index must already lie within the list, so this cannot append at the end.
-				m_List.Insert(index, dragDropItemDeck);
 				if (null != dragDropItemDeck)
 				{
+					// Index must already lie within the list, so this cannot append at the end.
+					m_List.Insert(index, dragDropItemDeck);
 					dragDropItemDeck.Initialize(definition);
 					Reposition();
 				}
@@ -148,11 +148,11 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 			if (null == dragDropItemDeck)
 			{
 				dragDropItemDeck = CreateDeck();
-				if (owned && AddOwnedToFront)
+				if (null != dragDropItemDeck && owned && AddOwnedToFront)
 				{
 					m_List.Insert(0, dragDropItemDeck);
 				}
-				else
+				else if (null != dragDropItemDeck)
 				{
 					m_List.Add(dragDropItemDeck);
 				}
@@ -165,9 +165,9 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 			if (null != dragDropItemDeck)
 			{
 				dragDropItemDeck.AddItem(owned);
+				// Set only when a deck exists.
+				dragDropItemDeck.m_DisableUnowned = !owned;
 			}
-			// Runs even when CreateDeck returned null, so a null from it throws here.
-			dragDropItemDeck.m_DisableUnowned = !owned;
 		}
 	}
 
