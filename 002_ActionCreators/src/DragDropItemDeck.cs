@@ -189,11 +189,10 @@ public class DragDropItemDeck : MonoBehaviour
         // Only slots outside the carousel report entering and leaving it.
         if ((null != m_DraggedItem) && (m_Container != m_ConfigPanelCarousel))
         {
-            Vector3 posDiff = transform.position - m_ConfigPanelCarousel.transform.position;
+            Vector3 posDiff = m_DraggedItem.transform.position - m_ConfigPanelCarousel.transform.position;
             float carouselDistance = posDiff.magnitude;
 
-            // The slot's distance to the carousel is measured, not the dragged item's, with a 512
-            // unit radius.
+            // The dragged item's distance to the carousel is measured, with a 512 unit radius.
             if (carouselDistance < 512)
             {
                 if (!m_CarouselInRange)
