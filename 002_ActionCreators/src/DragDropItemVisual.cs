@@ -55,7 +55,10 @@ public class DragDropItemVisual : MonoBehaviour
 			Cost.text = info.FindActionPoints().ToString();
 		}
 
-        m_unowned.gameObject.SetActive(false);
+        if (null != m_unowned)
+        {
+            m_unowned.gameObject.SetActive(false);
+        }
 	}
 
 	/// <summary>
