@@ -80,7 +80,7 @@ public class EffectAudioManager : Singleton<EffectAudioManager>
 			AudioSource target = list[0];
 			if (target != null)
 			{
-				List<AudioSource> foundSources = list.FindAll(audio => audio.clip == target.audio.clip);
+				List<AudioSource> foundSources = list.FindAll(audio => audio.clip == target.clip);
 
 				CheckAudioClipAvail(foundSources);
 				CheckLoopedAudio(list.Except(foundSources).ToList());
