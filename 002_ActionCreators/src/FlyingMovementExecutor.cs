@@ -50,8 +50,11 @@ public class FlyingMovementExecutor : MoveExecutor
 
     public override void SkipToEnd()
     {
+        // Read before base.SkipToEnd clears m_moveAction.
+        BaseTile destination = HexWorld.Instance.Tiles[m_moveAction.m_destination];
         base.SkipToEnd();
         // Both tweens share one name, so this stops the rise and the landing together.
         iTween.StopByName(m_flyingTransform.gameObject, "verticalMovement");        
+        m_base.SetVerticalOffsetPosition(destination);
     }
 }
