@@ -278,7 +278,14 @@ public class GameActionBundle : GameActionObjectBase
   {
     if (this.LogicallyComplete && !this.VisuallyComplete)
     {
-      this.SkipToVisualEnd();
+      if (this.m_animator != null)
+      {
+        this.m_animator.SkipToEnd();
+      }
+      else
+      {
+        this.SkipToVisualEnd();
+      }
     }
     for (int i = this.m_actions.Count - 1; i >= 0; i--)
     {
@@ -488,10 +495,14 @@ public class GameActionBundle : GameActionObjectBase
 
     /// <summary>
     /// Starts execution first if the camera wait is still pending, so the executor has actions to
-    /// skip through. Assumes an executor exists.
+    /// skip through. Does nothing without an executor, since its visuals were already applied.
     /// </summary>
     public void SkipToEnd()
     {
+      if (this.m_executor == null)
+      {
+        return;
+      }
       if (!this.m_executionStarted)
       {
         this.BeginExecution();
