@@ -51,9 +51,9 @@ public class GameActionExpire : GameAction, IEntityAction
     ExpireComponent expire = this.m_expire;
     expire.m_numTurns -= this.m_expireAmount;
     this.ActionCompleted = true;
-    // Only an exact hit on zero expires the entity; a count that is already below zero never
-    // expires.
-    if (this.m_expire.m_numTurns == 0)
+    // The entity expires when this action takes its count from above zero to zero or below; a
+    // count that was already at or below zero never expires again.
+    if (this.m_expire.m_numTurns <= 0 && this.m_expire.m_numTurns + this.m_expireAmount > 0)
     {
       entityFromID.Tile = null;
       this.m_didExpire = true;
@@ -68,7 +68,7 @@ public class GameActionExpire : GameAction, IEntityAction
 
   public override void PerformVisualAction()
   {
-    if (this.m_expire.m_numTurns == 0)
+    if (this.m_expire.m_numTurns <= 0 && this.m_expire.m_numTurns + this.m_expireAmount > 0)
     {
       this.m_expire.gameObject.SetActive(false);
     }
@@ -90,9 +90,9 @@ public class GameActionExpire : GameAction, IEntityAction
 
   public override void UndoLogicalAction()
   {
-    // Tile restoration depends on the count still being zero, so it must happen before the count
+    // Tile restoration depends on the count still being at or below zero, so it must happen before the count
     // is raised back.
-    if (this.m_expire.m_numTurns == 0)
+    if (this.m_expire.m_numTurns <= 0 && this.m_expire.m_numTurns + this.m_expireAmount > 0)
     {
       this.m_expire.m_base.Tile = this.m_tile;
     }
