@@ -829,9 +829,9 @@ public class GameListPanel : Panel
 				visual.DropMenu.transform.localPosition = Vector3.down * visual.ExpansionAmount + Vector3.forward * 200f;
 			}
 			float num = 0f;
-			// The last row is never repositioned, and each row's offset includes the expansion of
-			// every earlier row, including the one being animated.
-			for (int j = 0; j < sortedGames.Count - 1; j++)
+			// Each row's offset includes the expansion of every earlier row, including the one
+			// being animated.
+			for (int j = 0; j < sortedGames.Count; j++)
 			{
 				Transform transform = sortedGames[j];
 				if (j > visualIndex)
