@@ -892,7 +892,7 @@ public static class GameSession
 						needToSetDisplayName = true;
 					}
 
-					if (response.Profile.AvatarId != cachedProfile.Backend.AvatarId)
+					if ((null != cachedProfile.Backend.AvatarId) && (response.Profile.AvatarId != cachedProfile.Backend.AvatarId))
 					{
 						response.Profile.AvatarId = cachedProfile.Backend.AvatarId;
 						needToSetDisplayName = true;
