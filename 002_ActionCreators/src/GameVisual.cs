@@ -209,7 +209,7 @@ public class GameVisual : MonoBehaviour
     {
         playerVisual.Initialize();
 
-        AvatarDefinition avatarDef = ResourceDefinitionDB<AvatarDefinition, AvatarDefinitionDB>.Instance().FindById(player.AvatarId);
+        AvatarDefinition avatarDef = GetAvatarDefinitionOrUnknownAvatar(player.AvatarId);
 
         BackendGameStatus displayStatus = m_gameHeader.GetDisplayStatus(GameSession.LocalAccountId);
 
