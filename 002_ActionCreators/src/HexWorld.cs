@@ -353,7 +353,7 @@ public class HexWorld : Singleton<HexWorld>
 
     public void EditorRotateTileNode(BaseTile node)
     {
-        node.transform.Rotate(Vector3.up, -60f * Mathf.Deg2Rad);
+        node.transform.Rotate(Vector3.up, -60f);
     }
 
     public static Vector2 GetHexDirectionIndexOffset(HexDirection direction, int keyTileX)
