@@ -15,6 +15,7 @@ public class HitReactComponent : MonoBehaviour
 	Animation		m_animation;
 	
 	bool			m_hitReacting = false;
+	int				m_hitReactSerial = 0;
 	
 	// Properties
 	public bool		IsHitReacting	{ get { return m_hitReacting; } }
@@ -59,6 +60,7 @@ public class HitReactComponent : MonoBehaviour
 		if (m_animation != null && m_clip != null)
 		{
 			m_animation.Play( m_clip.name );
+			m_hitReactSerial++;
 			// The flag clears after the clip's length in seconds, not when the animation actually
 			// stops, so an early Stop leaves it true until the timer ends.
 			StartCoroutine(WaitForAnimation(m_clip.length));
@@ -77,8 +79,10 @@ public class HitReactComponent : MonoBehaviour
 
 	private IEnumerator WaitForAnimation(float seconds)
 	{
+		int serial = m_hitReactSerial;
 		yield return new WaitForSeconds(seconds);
-		FinishHitReacting();
+		if (serial == m_hitReactSerial)
+			FinishHitReacting();
 	}//End WaitForAnimation().
 	
 	
@@ -107,8 +111,9 @@ public class HitReactComponent : MonoBehaviour
 			m_animation.Stop( m_clip.name );
 		}
 
-		// Coroutines started by HitReact are not stopped here, so a pending WaitForAnimation will
-		// still clear the flag again later.
+		// Coroutines started by HitReact are not stopped here, but a pending WaitForAnimation
+		// no longer clears the flag once this has run.
+		m_hitReactSerial++;
 		m_hitReacting = false;
 	}//End StopHitReacting().
 
