@@ -89,7 +89,7 @@ public class InterstitialManager : MonoBehaviour
             OnlineDefines.InterstitialDesc newMeat = null;
             if (highPriorityAvailable)
             {
-                newMeat = freshMeat[0];
+                newMeat = freshMeat[freshMeat.Count - 1];
             }
             else
             {
