@@ -291,7 +291,7 @@ public class LocalizationManager : MonoBehaviour
 					string locKey = pair.Key.ToLower();
 					mStringTable[locKey] = pair.Value;
 					
-					ScanStringForParseTokens(locKey, pair.Value);
+					mStringTable[locKey] = ScanStringForParseTokens(locKey, pair.Value);
 				}
 			}
 			else
