@@ -90,6 +90,9 @@ public class Loop_Player : MonoBehaviour {
 		// Registered so the settings manager can push later volume changes through SetVolume.
 		PlayerGameSettingsManager.Instance.GameAudio = this;
 		SetVolume( PlayerGameSettingsManager.Instance.Settings.GameVolume );
+		if(start != null && fadeInTimeStart > 0){start.audio.volume = 0;}
+		if(loop != null && fadeInTimeLoop > 0){loop.audio.volume = 0;}
+		if(end != null && fadeInTimeEnd > 0){end.audio.volume = 0;}
 
 		Play ();
 	}
