@@ -78,6 +78,11 @@ public class MusicManager : Singleton<MusicManager>
         {
             m_stack.Peek().CleanUp();
             m_stack.Pop();
+            while (m_stack.Peek().Done)
+            {
+                m_stack.Peek().CleanUp();
+                m_stack.Pop();
+            }
             m_stack.Peek().Start();
         }
     }
@@ -363,10 +368,10 @@ public class MusicManager : Singleton<MusicManager>
         public void RemovePanel()
         {
             --m_panelDepth;
-            // With Fade set the module is only done when FadeOut ends, and a fade is started on
-            // every removal, even if panels remain.
+            // With Fade set the module is only done when FadeOut ends, and a fade is started only
+            // once no panels remain.
             m_done = m_panelDepth <= 0;
-            if ( m_info.Fade )
+            if ( m_done && m_info.Fade )
             {
                 m_done = false;
                 m_musicCoroutineHolder.StartCoroutine(FadeOut());
