@@ -18,10 +18,10 @@ public class NewsPanel : Panel
 		Vector3 vector2 = UICamera.currentCamera.WorldToScreenPoint(array[3]);
 		float density = PlatformSettingsManager.GetCurrentPlatformSettings().Density;
 		float num = vector.x / density;
-		float num2 = vector.y / density;
+		float num2 = ((float)Screen.height - vector.y) / density;
 		// Example: corners at x 100 and 500 with density 2 give x 50 and width 200.
 		float width = vector2.x / density - num;
-		float height = vector2.y / density - num2;
+		float height = (vector.y - vector2.y) / density;
 		EtceteraAndroid.inlineWebViewShow(empty, (int)num, (int)num2, (int)width, (int)height);
 	}
 
