@@ -8,7 +8,7 @@ public static class NextGame
 	/// </summary>
 	public static void PretendToRefreshNextGameButton(NextGameButton button)
 	{
-		button.StopCoroutine("PretendToRefreshNextGameButtonCoroutine");
+		button.StopAllCoroutines();
 		button.StartCoroutine(PretendToRefreshNextGameButtonCoroutine(button));
 	}
 
