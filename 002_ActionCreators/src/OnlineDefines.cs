@@ -850,6 +850,7 @@ public static class OnlineDefines
 		{
 			m_WebRequest.Start<JsonResponse> ("GET", query, null, null, HTTPGetTimeoutSeconds, delegate(string responseText, BackendError error) {
 				JsonResponse response = new JsonResponse (responseText, error);
+				try {
 				if (response.Success)
 				{
 					JsonReader reader = new JsonReader (response.Content);
@@ -995,7 +996,9 @@ public static class OnlineDefines
 				else
 				{
 				}
-				m_downloadActive = false;
+				} finally {
+					m_downloadActive = false;
+				}
 				return response;
 			});
 			while (m_downloadActive)
