@@ -175,7 +175,7 @@ public class PassAndPlayMatchBuilder : MatchBuilder
 		if (m_currentAvatar == avatarDefinition)
 			m_currentDeckConfig = m_settings.m_deckConfigs[m_currentPlayerIndex];
 		else
-			m_currentDeckConfig = GameSession.Profile.GetDeckConfigForAvatar(m_currentAvatar);
+			m_currentDeckConfig = GameSession.Profile.GetDeckConfigForAvatar(avatarDefinition);
 
 		m_currentAvatar = avatarDefinition;
 
