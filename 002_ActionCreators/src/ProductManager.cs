@@ -703,10 +703,11 @@ public class ProductManager {
 
 					if (response.Recipes != null)
 					{
-						// Unlike the product tables, the recipe tables are never cleared here.
-						// Entries from earlier refreshes stay, and each refresh appends recipes to
-						// m_partialRecipesToRecipes again, so a recipe can appear more than once
-						// in a list and inflate RecipeCount.
+						// Like the product tables, the recipe tables are rebuilt from scratch when
+						// the response carries a recipe list.
+						m_itemsToRecipe.Clear();
+						m_partialRecipesToRecipes.Clear();
+						m_productIdToRecipe.Clear();
 						m_recipeGoldCosts = response.RecipeGoldCosts;
 					
 						// process recipe list
