@@ -77,7 +77,7 @@ public abstract class ScenarioObjective : IEncodable, IDecodable, IFullyEncodabl
 
         // The hint names the rating one above the current award and its turn limit.
         int starsToGet = GetStarsAwarded() + 1;
-        int turnNumber = (3 == starsToGet) ? TurnsFor3Stars : TurnsFor2Stars;
+        int turnNumber = (1 == starsToGet) ? TurnsFor1Star : (3 == starsToGet) ? TurnsFor3Stars : TurnsFor2Stars;
         hint = LocalizationManager.Instance.GetString(HintMessageFormat);
         hint = string.Format(hint, starsToGet, turnNumber);
 
