@@ -18,6 +18,7 @@ public class SinkingComponent : BaseBehaviour<BaseEntity> {
 	private GameObject m_additionalSinkingParticleSystem = null;
 	
 	private bool m_sank = false;
+	private IEnumerator m_waitRoutine = null;
 	
 	// =================================================
 	//		TRIVIAL PROPERTIES
@@ -28,7 +29,7 @@ public class SinkingComponent : BaseBehaviour<BaseEntity> {
 	}
 	
 	public bool IsSinking {
-		get { return m_animation.IsPlaying(m_clip.name); }
+		get { return m_clip != null && m_animation.IsPlaying(m_clip.name); }
 	}
 	#endregion
 	
@@ -36,7 +37,7 @@ public class SinkingComponent : BaseBehaviour<BaseEntity> {
 	
 	/// <summary>
 	/// The clip is registered by name, which IsSinking and Sink both rely on. IsSinking throws if
-	/// either the animation or the clip is missing.
+	/// the animation is missing, and is false without a clip.
 	/// </summary>
 	void Start() {
 		m_animation = GetComponent<MeshManager>().GetAnimationComponent();
@@ -84,7 +85,8 @@ public class SinkingComponent : BaseBehaviour<BaseEntity> {
 		if(m_animation != null && m_clip != null) {
 			m_animation.Play(m_clip.name);
 			// This waits the full clip length before the sinking is finished.
-			StartCoroutine(WaitForAnimation(m_clip.length));
+			m_waitRoutine = WaitForAnimation(m_clip.length);
+			StartCoroutine(m_waitRoutine);
 		}
 		else {
 			FinishSinking();
@@ -97,9 +99,9 @@ public class SinkingComponent : BaseBehaviour<BaseEntity> {
 	}
 		
 	void FinishSinking() {
-		// IsSank becomes true only when there is no animation, or when the clip still reports
+		// IsSank becomes true only when there is no animation or clip, or when the clip still reports
 		// playing at the moment of the call.
-		if(m_animation == null || m_animation.IsPlaying(m_clip.name)) {			
+		if(m_animation == null || m_clip == null || m_animation.IsPlaying(m_clip.name)) {			
 			m_sank = true;
 		}
 
@@ -151,7 +153,13 @@ public class SinkingComponent : BaseBehaviour<BaseEntity> {
 			bobber.SetWakeEmission(true);
 		}
 		
+		if(m_waitRoutine != null) {
+			StopCoroutine(m_waitRoutine);
+			m_waitRoutine = null;
+		}
+		
 		if(m_animation != null && m_clip != null) {
+			m_animation.Stop(m_clip.name);
 			m_animation.gameObject.SampleAnimation(m_clip, 0.0f);
 		}
 		
