@@ -174,7 +174,7 @@ public static class SocialNetworkUtils
 
 			success = SocialNetworkGooglePlay.Instance.Active();
 		}
-		else if ( GameSession.Profile.Backend.GooglePlayAccountId != SocialNetworkGooglePlay.Instance.GetAccountId() )
+		else if ( null != GameSession.Profile && null != GameSession.Profile.Backend && GameSession.Profile.Backend.GooglePlayAccountId != SocialNetworkGooglePlay.Instance.GetAccountId() )
 		{
 			// if the ids don't match, then the google play connection should be cleared
 			PlayerGameSettingsManager.Instance.Settings.IsGooglePlayActive = false;
