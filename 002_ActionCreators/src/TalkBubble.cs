@@ -41,6 +41,7 @@ public class TalkBubble : MonoBehaviour
         // Show all of the disabled child widgets
         gameObject.SetActive(true);
 
+        StopAllCoroutines();
         SetAlpha(1);
 
         m_text.text = message;
