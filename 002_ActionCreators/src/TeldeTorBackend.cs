@@ -216,9 +216,9 @@ public class TeldeTorBackend : BackendImpl
                 webHeaders.AddHeader("x-certain-timestamp", unixTimestamp.ToString());
                 webHeaders.AddHeader("x-certain-app-id", m_AppId.ToString());
 
-                // The session is passed through here as well, so whether a token line is signed
-                // depends only on whether session is null, not on the header type.
-                string computedSignatureNoToken = ComputeSignature(webHeaders, resourceWithParameters, unixTimestamp, httpVerb, session);
+                // No session is passed here, so no token line is signed, matching the headers
+                // that are sent for this header type.
+                string computedSignatureNoToken = ComputeSignature(webHeaders, resourceWithParameters, unixTimestamp, httpVerb, null);
                 webHeaders.AddHeader("certain-auth", string.Format("{0}:{1}",
                     m_AccessKey, computedSignatureNoToken));
                 break;
@@ -1844,7 +1844,7 @@ public class TeldeTorBackend : BackendImpl
         string productIdStr = productId.ToString();
         // Everything after the last '.' is treated as a suffix. For "pack01.3" with gold,
         // product_id is "pack01" and cost_name is "gold.3". If there is no '.', index is -1:
-        // Substring(0, -1) in the non-recipe branch throws ArgumentOutOfRangeException, and
+        // the non-recipe branch keeps the whole id as product_id, and
         // cost_name carries the whole id.
         int index = productIdStr.LastIndexOf('.');
 
@@ -1857,7 +1857,7 @@ public class TeldeTorBackend : BackendImpl
         }
         else
         {
-            productParams["product_id"] = productIdStr.Substring(0, index);
+            productParams["product_id"] = index >= 0 ? productIdStr.Substring(0, index) : productIdStr;
         }
 
         productParams["quantity"] = quantity;
