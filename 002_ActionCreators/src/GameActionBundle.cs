@@ -128,6 +128,7 @@ public class GameActionBundle : GameActionObjectBase
       else
       {
         this.Valid = false;
+        break;
       }
     }
   }

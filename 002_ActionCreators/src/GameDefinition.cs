@@ -94,7 +94,10 @@ public class GameDefinition
 				Turns = new List<TurnDefinition>();
 				for (int turnNumber = 0; turnNumber < turnCount; ++turnNumber)
 				{
-					Turns.Add(new TurnDefinition(version,br));
+					TurnDefinition turn = new TurnDefinition(version,br);
+					Turns.Add(turn);
+					if (!turn.Valid)
+						break;
 				}
 			}
 			else

@@ -43,7 +43,8 @@ public class TurnDefinition
 
         var bundleGroupCount = reader.ReadInt32();
         var actions = new List<IEnumerable<GameActionBundle>>();
-        for (int i = 0; i < bundleGroupCount; i++)
+        var streamBroken = false;
+        for (int i = 0; i < bundleGroupCount && !streamBroken; i++)
         {
             var bundleCount = reader.ReadInt32();
             var bundles = new List<GameActionBundle>();
@@ -56,9 +57,9 @@ public class TurnDefinition
                 }
                 else
                 {
-                    // An invalid bundle stops this group's loop but the outer loop still reads the
-                    // next group count, so later reads start wherever the bad bundle left the
-                    // stream.
+                    // An invalid bundle left its action data unread, so nothing after it can be
+                    // read in the right place: reading stops and the turn is invalid.
+                    streamBroken = true;
                     break;
                 }
             }
@@ -68,7 +69,7 @@ public class TurnDefinition
 
         // Count limits are checked only after the whole stream is read, so an oversized count is
         // read in full before being rejected.
-        Valid = Validate(log: true);
+        Valid = !streamBroken && Validate(log: true);
         if (!Valid)
         {
             // On failure every field is reset; m_actions becomes null, which WriteToStream,
