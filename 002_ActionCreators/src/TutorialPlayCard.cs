@@ -8,8 +8,8 @@ public class TutorialPlayCard : TutorialTileTap
     {
         var instance = m_tutorialState.Cards[m_cardIndex];
         var prefab = Instantiate(instance.m_prefab) as GameObject;
-        // The instance records this step's object as its card, not the spawned prefab.
-        instance.m_card = gameObject;
+        // The instance records the spawned prefab as its card.
+        instance.m_card = prefab;
 
         //assign the selected card so it follows the mouse
         var card = prefab.GetComponent<Card>();
