@@ -48,9 +48,9 @@ public class TutorialState : HumanTurn
         PlayerIndex = 0; //the first player index is whoever the tutorial begins as
 
         InGameUIWidget.DeregisterUICallbacks();
-        // Only the single-tap validator is cleared, so a double-tap validator carries over into
-        // the next step.
+        // Both validators are cleared so each step registers its own.
         m_tapValidator = null;
+        m_doubleTapValidator = null;
 
         // Panning stays off unless a tap step turns it back on.
         Singleton<GameManager>.Instance.GlobeCam.AllowCameraPanning = false;
