@@ -6,7 +6,7 @@ public abstract class TutorialUnitTargeter : TutorialAction
     /// <summary>
     /// Null until the spawner has reported its spawn action.
     /// </summary>
-    protected BaseEntity m_entity { get { return m_spawnAction.m_spawnedEntity; } }
+    protected BaseEntity m_entity { get { return m_spawnAction == null ? null : m_spawnAction.m_spawnedEntity; } }
 
     private GameActionSpawn m_spawnAction;
 
