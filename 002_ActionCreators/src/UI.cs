@@ -165,10 +165,10 @@ public static class UI
   /// </summary>
   public static System.Collections.IEnumerator BlockingAlert(string title, string body, System.Action dismissCallback = null)
   {
-    // This never forwards dismissCallback. The coroutine only ends once the alert's own dismiss
-    // callback sets closed.
+    // The alert's own dismiss callback calls dismissCallback and sets closed. The coroutine only
+    // ends once closed is set.
     bool closed = false;
-    Alert(title, body, () => closed = true);
+    Alert(title, body, () => { closed = true; if (dismissCallback != null) dismissCallback(); });
     while (!closed)
     {
       yield return null;
