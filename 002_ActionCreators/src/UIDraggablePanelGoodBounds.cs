@@ -389,7 +389,7 @@ public class UIDraggablePanelGoodBounds : MonoBehaviour
 
 		// work out lock positions.
 		m_rangeTriggerPosition[MAX] = pos;
-		m_rangeLockPosition[MAX] = m_rangeTriggerPosition[MAX] + (maxDragOut * yModifier);
+		m_rangeLockPosition[MAX] = m_rangeTriggerPosition[MAX] + maxDragOut;
 
 		if (AllowPagination == true)
 		{
@@ -410,7 +410,7 @@ public class UIDraggablePanelGoodBounds : MonoBehaviour
 			m_rangeTriggerPosition[MIN] = m_rangeTriggerPosition[MAX];
 		}
 
-		m_rangeLockPosition[MIN] = m_rangeTriggerPosition[MIN] - (maxDragOut * yModifier);
+		m_rangeLockPosition[MIN] = m_rangeTriggerPosition[MIN] - maxDragOut;
 
 		if (AllowPagination == false)
 		{
@@ -429,8 +429,7 @@ public class UIDraggablePanelGoodBounds : MonoBehaviour
 		}
 		else
 		{
-			// With pagination on and no pages given, m_tweenPositions stays unset and Update will
-			// throw.
+			// With pagination on and no pages given, the start position is the only lock point.
 			if (totalPagesNumber > 0)
 			{
 				// create lock positions based on clip size.
@@ -439,6 +438,11 @@ public class UIDraggablePanelGoodBounds : MonoBehaviour
 				{
 					m_tweenPositions[i-1] = GetPositionForPageNumber(i);
 				}
+			}
+			else
+			{
+				m_tweenPositions = new float[1];
+				m_tweenPositions[0] = m_rangeTriggerPosition[MAX];
 			}
 			
 			// PopulateTables uses pretty grids so we need instant positioning.
