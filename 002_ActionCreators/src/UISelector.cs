@@ -28,9 +28,9 @@ public class UISelector : MonoBehaviour
 
     public void GoToCell(int cellNumber)
     {
-        // The range check accepts 1 to childCount, so cell 0 can never be reached here. The offset
+        // The range check accepts 0 to childCount minus 1. The offset
         // moves the panel opposite to the direction of travel.
-        if (cellNumber > 0 && cellNumber <= m_UIGrid.transform.childCount && cellNumber != m_currentCellPosition)
+        if (cellNumber >= 0 && cellNumber < m_UIGrid.transform.childCount && cellNumber != m_currentCellPosition)
         {
             m_affectedPanel.MoveRelative(new Vector3(m_UIGrid.cellWidth * -(cellNumber - m_currentCellPosition), 0, 0));
             m_currentCellPosition = cellNumber;
