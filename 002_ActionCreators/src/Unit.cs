@@ -191,7 +191,6 @@ public class Unit : Selectable<BaseEntity>
     private void UpdateHighlightTiles(bool enabled) 
     {
         this.m_highlightEnabled = enabled;
-        this.m_highlightEnabled = false;
         this.OnTileChanged(m_base.Tile); // force the highlight tiles to trigger their enable/disable based on the outcome of the above evaluation.
 
         for (int i = 0; i < m_unitHighlights.Length; ++i)
