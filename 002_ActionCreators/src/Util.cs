@@ -73,7 +73,7 @@ public static class Util
 	/// <returns>The mono used size.</returns>
 	public static long mono_gc_get_used_size()
 	{
-		return GC.GetGeneration(false);
+		return GC.GetTotalMemory(false);
 	}
 
 	/// <summary>
@@ -82,7 +82,7 @@ public static class Util
 	/// <returns>The mono heap size.</returns>
 	public static long mono_gc_get_heap_size()
 	{
-		return GC.MaxGeneration;
+		return Profiler.GetMonoHeapSize();
 	}
 
 	/// <summary>

@@ -107,6 +107,11 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier => "headless-" + Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Engine.s_Data))).Substring(0, 16);
 	}
 
+	public static class Profiler
+	{
+		public static uint GetMonoHeapSize() => (uint)Math.Max(GC.GetGCMemoryInfo().HeapSizeBytes, GC.GetTotalMemory(false));
+	}
+
 	public struct Resolution
 	{
 		public int width, height, refreshRate;
