@@ -147,6 +147,10 @@ public class VictoryScreen : Panel
 		{
 			Singleton<UIManager>.Instance.ScreenBlocker.gameObject.SetActive(false);
 			CoroutineKeeper.Instance().StopCoroutine(m_animateEnumerator);
+			if (m_statsEnumerator != null)
+			{
+				CoroutineKeeper.Instance().StopCoroutine(m_statsEnumerator);
+			}
 			// Stops the child coroutines started on this panel, such as RackEmUp and
 			// IntroduceStat, since stopping the outer enumerator does not stop them.
 			StopAllCoroutines();
@@ -175,9 +179,10 @@ public class VictoryScreen : Panel
 		if(isOnlineMatch)
 		{
 			m_onlineMatchObjects.SetActive( true );
-			// Started on CoroutineKeeper rather than this panel, so StopAllCoroutines in
-			// InterruptAnimation does not stop it.
-			yield return CoroutineKeeper.Instance().StartCoroutine(AnimateStats(gameHeader, instant));
+			// Started on CoroutineKeeper so it outlives this panel being deactivated under a
+			// fanfare panel; InterruptAnimation stops it by its enumerator.
+			m_statsEnumerator = AnimateStats(gameHeader, instant);
+			yield return CoroutineKeeper.Instance().StartCoroutine(m_statsEnumerator);
 		}
 		else
 		{
@@ -555,6 +560,7 @@ public class VictoryScreen : Panel
     private BackendGameHeader m_gameHeader;
     private Action m_onAnimationsComplete;
     private IEnumerator m_animateEnumerator;
+    private IEnumerator m_statsEnumerator;
     private bool m_levelUpShown;
     private bool m_leagueUpShown;
 
