@@ -20,6 +20,8 @@ public class CampaignTutorialTests
         Play.Click("TapToContinue(Clone)");
         Play.Run("tap 1 2", "tap 3 2", "wait 2", "tap 1 3", "wait 2");
         Assert.Contains("team 0 ships: D1Ship_Sloop at (3,2) health 2/2, D1Ship_Cutter at (2,3) health 3/3, D1Ship_ManOWar at (1,4) health 5/5, D1Ship_Sloop at (1,3)", Play.Run("screen"));
+        // The card played is put away.
+        Assert.DoesNotContain(Object.FindObjectsOfType(typeof(Card)), card => ((Card)card).transform.parent == Singleton<UIManager>.Instance.CardReplay.transform);
         Play.Click("SubmitTurn", "Back to port");
         Assert.True(Play.Until(() => Singleton<AobPanelManager>.Instance != null && Singleton<AobPanelManager>.Instance.NumPanelsOnStack > 1));
         Assert.Equal("Frontend", Application.loadedLevelName);

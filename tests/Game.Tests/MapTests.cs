@@ -51,6 +51,8 @@ static class Play
 		Set(typeof(OnlineDefines), "m_Initialized", false);
 		Set(typeof(OnlineDefines), "m_downloadActive", false);
 		Set(typeof(Util), "m_deviceId", null);
+		Set(typeof(GameSession), "forceOfflineAtNextConnectionAttempt", false);
+		GameSession.SetSessionState(GameSession.SessionState.OK, BackendError.None);
 		GameSession.Invalidate();
 		PlayerGameSettingsManager.Reload();
 		if (port != 0)
@@ -223,11 +225,14 @@ static class Play
 	}
 
 	/// <summary>
-	/// A pass-and-play game started from the new game panels, on the first map offered.
+	/// A pass-and-play game started from the new game panels, after the given taps on the first (such as a seat's
+	/// captain), on the first map offered.
 	/// </summary>
-	public static void NewPassAndPlay()
+	public static void NewPassAndPlay(params string[] choices)
 	{
-		Click("Multiplayer", "PassAndPlay", "Games_Skirmish(Clone)/Next", "Node1/MapListItem(Clone)", "Play");
+		Click("Multiplayer", "PassAndPlay");
+		Click(choices);
+		Click("Games_Skirmish(Clone)/Next", "Node1/MapListItem(Clone)", "Play");
 		AwaitTurn();
 	}
 }
@@ -239,8 +244,24 @@ public class MapTests
 	public void PassAndPlayIsSavedEachTurnResumedAfterRestartAndReplayedWhenFinished()
 	{
 		Play.Boot("pass-and-play");
-		Play.NewPassAndPlay();
+		// Bloody Mary chosen for the second seat brings her own deck, not the one customised for its former captain.
+		AvatarDefinition biggs = AvatarDefinitionDB.Instance().FindById(new ItemId("avatar.captain_biggs"));
+		DeckConfig deck = DeckConfig.BuildDefaultDeckConfig(biggs);
+		deck.Type = DeckConfig.ConfigType.Customized;
+		deck.SelectedCards.Single(card => card.ItemID == "card.keelhauler").NumEquipped = 4;
+		bool stored = false;
+		GameSession.UpdateDeckConfig(biggs, deck, response => stored = response.ProfileUpdated);
+		Assert.True(Play.Until(() => stored));
+		Play.Boot("pass-and-play", keep: true);
+		Play.NewPassAndPlay("Captain2", "Bloody Mary", "AvatarRapSheetVisual(Clone)/Next");
+		Assert.Equal(5, Play.Match.Teams[1].Deck.DeckConfig.SelectedCards.Single(card => card.ItemID == "card.keelhauler").NumEquipped);
 		string save = GameSession.GetPassAndPlaySavePath();
+		// The turn's ships show their tile highlights.
+		var highlights = typeof(Unit).GetField("m_unitHighlights", BindingFlags.Instance | BindingFlags.NonPublic);
+		Assert.Contains(Play.Match.Teams[0].Ships, ship => ((GameObject[])highlights.GetValue(ship.GetComponent<Unit>())).Any(highlight => highlight.activeSelf));
+		// A move undone in the frame it is made is taken back.
+		Play.Run("tap 2 3", "tap 3 4", "click Undo", "wait 2");
+		Assert.Contains("D1Ship_Cutter at (2,3)", Play.Run("screen"));
 		Play.Run("click " + Play.ShipCard(), "tap 1 3", "wait 2", "tap 1 2", "tap 3 2", "wait 2", "tap 2 3", "tap 3 4", "wait 2");
 		Assert.Contains("team 0 ships: D1Ship_Sloop at (3,2) health 2/2, D1Ship_Cutter at (3,4) health 3/3, D1Ship_ManOWar at (1,4) health 5/5, D1Ship_", Play.Run("screen"));
 		Assert.Contains(" at (1,3)", Play.Run("screen"));

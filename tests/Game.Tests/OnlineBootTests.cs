@@ -94,4 +94,18 @@ public class OnlineBootTests
 			server.Stop();
 		}
 	}
+
+	/// <summary>
+	/// A session lost while a failed call's alert is open is told, and handled, once that alert is closed.
+	/// </summary>
+	[Fact]
+	public void SessionLostDuringANetworkAlertIsHandledAfterIt()
+	{
+		Play.Boot("session-error");
+		GameSession.SetSessionState(GameSession.SessionState.NetworkCallFailed, BackendError.BackendServerUnresponsive);
+		Assert.True(Play.Until(() => ModalPrompt.AreThereCurrentlyOpenModalPrompts()));
+		GameSession.EscalateSessionState(GameSession.SessionState.SessionInvalid, BackendError.InvalidSessionOrPlayer);
+		Play.Click("AlertPrompt(Clone)/OK");
+		Assert.True(Play.Until(() => Commands.Run("screen").Contains("logged out by the server")));
+	}
 }
