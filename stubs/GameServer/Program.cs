@@ -1,5 +1,5 @@
 // Stand-in for the game's HTTP server (see Server.cs): the console program. --port N (required),
-// --content <folder> (default: 002_ActionCreators/CloudAssets found upward), --version <current_version>;
+// --content <folder> (default: CloudAssets found upward), --version <current_version>;
 // then stdin lines: forget-sessions, quit.
 using System;
 using System.Threading;

@@ -143,7 +143,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// 002_ActionCreators/CloudAssets above the working folder or the program's folder.
+		/// CloudAssets above the working folder or the program's folder.
 		/// </summary>
 		public static string FindContent()
 		{
@@ -151,14 +151,14 @@ namespace GameServer
 			{
 				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
 				{
-					string path = Path.Combine(dir.FullName, "002_ActionCreators", "CloudAssets");
+					string path = Path.Combine(dir.FullName, "CloudAssets");
 					if (Directory.Exists(path))
 					{
 						return path;
 					}
 				}
 			}
-			return Path.Combine(Directory.GetCurrentDirectory(), "002_ActionCreators", "CloudAssets");
+			return Path.Combine(Directory.GetCurrentDirectory(), "CloudAssets");
 		}
 
 		async Task Listen()
