@@ -139,19 +139,19 @@ public class AvatarRapSheet : MonoBehaviour
       onPurchaseComplete = () => OnFlowPopped();
     }
 
-    bool userHasPlayerCampaign = false;
-    bool userHasComingSoonCampaign = false;
-    bool userHasUpsellCampaign = false;
-    bool userHasPreorderCampaign = false;
-    BackendProduct product = CampaignMatchBuiler.GetCampaignProduct(avatarDefinition, out userHasPlayerCampaign, out userHasComingSoonCampaign, out userHasUpsellCampaign, out userHasPreorderCampaign);
+    bool campaignOwned = false;
+    bool campaignAvailable = false;
+    bool campaignComingSoon = false;
+    bool campaignPreOrdered = false;
+    BackendProduct product = CampaignMatchBuiler.GetCampaignProduct(avatarDefinition, out campaignOwned, out campaignAvailable, out campaignComingSoon, out campaignPreOrdered);
 
-    if (userHasPlayerCampaign == true)
+    if (campaignOwned == true)
     {
       SinglePlayerComingSoon.SetActive(false);
       SinglePlayerUpsell.gameObject.SetActive(false);
       MultiplayerLocked.SetActive(false);
 
-      if (userHasPreorderCampaign == false)
+      if (campaignPreOrdered == false)
       {
         SinglePlayerPreOrder.SetActive(false);
         SinglePlayerProgress.gameObject.SetActive(true);
@@ -163,14 +163,14 @@ public class AvatarRapSheet : MonoBehaviour
         SinglePlayerStars.text = string.Format( "{0} / {1}", stars, max );
       }
     }
-    else if (userHasComingSoonCampaign == true)
+    else if (campaignAvailable == true)
     {
       SinglePlayerComingSoon.SetActive(false);
       SinglePlayerProgress.SetActive(false);
       SinglePlayerPreOrder.SetActive(false);
       MultiplayerLocked.SetActive(false);
     }
-    else if (userHasUpsellCampaign == true)
+    else if (campaignComingSoon == true)
     {
       SinglePlayerUpsell.SetActive(false);
       SinglePlayerProgress.SetActive(false);
@@ -208,7 +208,7 @@ public class AvatarRapSheet : MonoBehaviour
     
     if (m_singlePlayerUpAvatarDifficultyVisualList != null)
     {
-        if (userHasComingSoonCampaign || userHasPlayerCampaign)
+        if (campaignAvailable || campaignOwned)
         {
           foreach (AvatarDifficultyVisual difficultyVisual in m_singlePlayerUpAvatarDifficultyVisualList)
           {

@@ -945,9 +945,9 @@ public static class GameSession
 					{
 						foreach (var avatar in ResourceDefinitionDB<AvatarDefinition, AvatarDefinitionDB>.Instance().DefinitionList)
 						{
-							bool isCampaignMap, isMarch, isApril, isSummer;
-							CampaignMatchBuiler.GetCampaignProduct(avatar, out isCampaignMap, out isMarch, out isApril, out isSummer);
-							if (isCampaignMap)
+							bool campaignOwned, campaignAvailable, campaignComingSoon, campaignPreOrdered;
+							CampaignMatchBuiler.GetCampaignProduct(avatar, out campaignOwned, out campaignAvailable, out campaignComingSoon, out campaignPreOrdered);
+							if (campaignOwned)
 							{
 								if (!ViewedCampaignMapsManager.Instance.ViewedCampaignMapInfo.HasAvatarMapBeenViewed(avatar.DisplayName))
 								{

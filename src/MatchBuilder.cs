@@ -51,16 +51,16 @@ public abstract class MatchBuilder
 
 	public static string GetMutiplayerLocked(AvatarDefinition avatarDefinition)
 	{
-		bool unlocked;
-		bool isLoaded;
-		GameSession.Products.GetAvatarUsageStatus(avatarDefinition, out unlocked, out isLoaded);
-		// The unlock text is built only when the status call sets isLoaded; otherwise the result
-		// is empty.
-		if (isLoaded)
+		bool unowned;
+		bool locked;
+		GameSession.Products.GetAvatarUsageStatus(avatarDefinition, out unowned, out locked);
+		// The unlock text is built only for a locked captain (unowned and not for sale); otherwise
+		// the result is empty.
+		if (locked)
 		{
-			string @string = LocalizationManager.Instance.GetString(avatarDefinition.UnlockCaptainDescription);
-			string arg = LocalizationManager.Instance.GetString(avatarDefinition.DisplayName);
-			return string.Format(@string, arg);
+			string unlockFormat = LocalizationManager.Instance.GetString(avatarDefinition.UnlockCaptainDescription);
+			string captainName = LocalizationManager.Instance.GetString(avatarDefinition.DisplayName);
+			return string.Format(unlockFormat, captainName);
 		}
 		return string.Empty;
 	}
@@ -140,12 +140,12 @@ public abstract class MatchBuilder
 
 	protected virtual void InitializeAvatarListVisual(AvatarDefinition avatarDefinition, AvatarListVisual avatarListVisual)
 	{
-		bool unlocked;
-		bool isLoaded;
-		GameSession.Products.GetAvatarUsageStatus(avatarDefinition, out unlocked, out isLoaded);
-		avatarListVisual.Initialize(avatarDefinition, isLoaded, unlocked, AvatarSelectionScreen_OnNext);
-		// Visuals are shown as locked when the status call sets isLoaded.
-		if (isLoaded)
+		bool unowned;
+		bool locked;
+		GameSession.Products.GetAvatarUsageStatus(avatarDefinition, out unowned, out locked);
+		avatarListVisual.Initialize(avatarDefinition, locked, unowned, AvatarSelectionScreen_OnNext);
+		// Visuals are shown as locked for a locked captain (unowned and not for sale).
+		if (locked)
 		{
 			avatarListVisual.ShowAsLocked();
 		}
