@@ -306,7 +306,7 @@ public class BackendProduct : IValidatable, IDecodable, IVersioned
     /// <summary>
     /// When the products are fetched, if the gold and gem costs are gone, preserve their costs here so we can display the original costs when they're on sale.
     /// Note it's likely that we don't get both gold and gem costs, and we need to use either one, which is why we have a double-check with recipe/gold.
-    /// If we don't do this for even one product (the few that use both, we're in trouble. See MKT-1321)
+    /// If we don't do this for even one product (the few that use both), we're in trouble.
     /// </summary>
 	public void SetupOriginalCosts()
     {

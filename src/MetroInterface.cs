@@ -256,7 +256,7 @@ public class MetroInterface : MonoBehaviour
         MetroElement metroElement = (NGUITools.AddChild(m_dragPanel.gameObject, MetroElementPrefab.gameObject)).GetComponent<MetroElement>();
 
 
-        //check to see if this is a card, if so set the action to double click to page to card back #1462
+        //check to see if this is a card, if so set the action to double click to page to card back
         var productId = backendElement.GetProductId();
         var backendProduct = productId != null ? GameSession.Products.FindProduct(productId) : null;
         var isCard = backendProduct != null && BackendItem.GetItemTypeFromId(backendProduct.AssociatedItemId) == BackendItemType.Card;

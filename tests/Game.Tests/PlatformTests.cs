@@ -1,8 +1,8 @@
 using ALROREN;
 using Xunit;
 
-// Source mends that change what a job computes.
-public class MendTests
+// The platform a device is taken for, which picks its settings.
+public class PlatformTests
 {
 	/// <summary>
 	/// The platform names ALROREN.Platform switches on stand for the settings table's platforms, so
