@@ -275,12 +275,12 @@ public class AobPanelManager : Singleton<AobPanelManager>
 			// Options are applied before onFlowCreated, so the callback can change the header or
 			// buttons and keep its changes.
 			OnTopPanelChanged();
-			T component = CurrentPanel.GetComponent<T>();
-			onFlowCreated(component);
+			T panel = CurrentPanel.GetComponent<T>();
+			onFlowCreated(panel);
 			DisableInput();
 		};
-		PanelConfigOptionsContainer component2 = contentObjectPrefab.GetComponent<PanelConfigOptionsContainer>();
-		if (component2 != null && component2.Options.RequireOnline)
+		PanelConfigOptionsContainer configOptions = contentObjectPrefab.GetComponent<PanelConfigOptionsContainer>();
+		if (configOptions != null && configOptions.Options.RequireOnline)
 		{
 			if (onFlowNotCreated == null)
 			{

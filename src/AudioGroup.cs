@@ -67,9 +67,9 @@ public class AudioGroup
 		if ((bool)audioSource)
 		{
 			// An empty m_clipList makes the index out of range.
-			int num = UnityEngine.Random.Range(0, m_clipList.Length);
-			m_lastOne = num;
-			audioSource.clip = m_clipList[num];
+			int clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
+			m_lastOne = clipIndex;
+			audioSource.clip = m_clipList[clipIndex];
 			randomPlayer.Play();
 		}
 	}
@@ -78,15 +78,15 @@ public class AudioGroup
 	{
 		if ((bool)audioSource)
 		{
-			int num = UnityEngine.Random.Range(0, m_clipList.Length);
+			int clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
 			// Redraws until the index differs from the last one; a single-clip list skips the loop
 			// and repeats.
-			while (num == m_lastOne && m_clipList.Length > 1)
+			while (clipIndex == m_lastOne && m_clipList.Length > 1)
 			{
-				num = UnityEngine.Random.Range(0, m_clipList.Length);
+				clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
 			}
-			m_lastOne = num;
-			audioSource.clip = m_clipList[num];
+			m_lastOne = clipIndex;
+			audioSource.clip = m_clipList[clipIndex];
 			randomPlayer.Play();
 		}
 	}
@@ -111,22 +111,22 @@ public class AudioGroup
 	{
 		if ((bool)audioSource)
 		{
-			int num = UnityEngine.Random.Range(0, m_clipList.Length);
+			int clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
 			// Skips clips already played this round and the last played one, so the first clip of
 			// a new round never repeats the previous clip.
-			while ((num == m_lastOne && m_clipList.Length > 1) || m_alreadyPlayedList.Contains(num))
+			while ((clipIndex == m_lastOne && m_clipList.Length > 1) || m_alreadyPlayedList.Contains(clipIndex))
 			{
-				num = UnityEngine.Random.Range(0, m_clipList.Length);
+				clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
 			}
-			m_lastOne = num;
-			m_alreadyPlayedList.Add(num);
+			m_lastOne = clipIndex;
+			m_alreadyPlayedList.Add(clipIndex);
 			// Once every clip has played the round resets. Example with 3 clips: after the third
 			// pick the list empties.
 			if (m_alreadyPlayedList.Count == m_clipList.Length)
 			{
 				m_alreadyPlayedList.Clear();
 			}
-			audioSource.clip = m_clipList[num];
+			audioSource.clip = m_clipList[clipIndex];
 			randomPlayer.Play();
 		}
 	}

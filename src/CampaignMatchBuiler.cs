@@ -63,16 +63,16 @@ public class CampaignMatchBuiler : MatchBuilder
 	/// </summary>
 	public static string GetScenarioId(AvatarDefinition avatarDefinition, CampaignScenario campaignScenario)
 	{
-		int num = 0;
+		int scenarioIndex = 0;
 		if (avatarDefinition.SinglePlayerScenarioFiles != null)
 		{
-			num = Util.IndexOf(avatarDefinition.SinglePlayerScenarioFiles, (CampaignScenario entry) => entry == campaignScenario);
+			scenarioIndex = Util.IndexOf(avatarDefinition.SinglePlayerScenarioFiles, (CampaignScenario entry) => entry == campaignScenario);
 			// A scenario not found in the list, or a null list, falls back to index 0, so it
 			// shares an id with the first scenario.
-			num = Mathf.Max(num, 0);
+			scenarioIndex = Mathf.Max(scenarioIndex, 0);
 		}
-		string text = avatarDefinition.ItemId + "_" + num;
-		return text.Replace('.', '_');
+		string scenarioId = avatarDefinition.ItemId + "_" + scenarioIndex;
+		return scenarioId.Replace('.', '_');
 	}
 
 	/// <summary>
@@ -116,8 +116,8 @@ public class CampaignMatchBuiler : MatchBuilder
 	protected override void InitializeAvatarSelectionCarousel(Carousel carousel, AvatarListVisual avatarListVisualPrefab)
 	{
 		base.InitializeAvatarSelectionCarousel(carousel, avatarListVisualPrefab);
-		int num = 0;
-		int num2 = 0;
+		int earnedStars = 0;
+		int maxStars = 0;
 		foreach (AvatarDefinition definition in ResourceDefinitionDB<AvatarDefinition, AvatarDefinitionDB>.Instance().DefinitionList)
 		{
 			bool campaignOwned;
@@ -129,13 +129,13 @@ public class CampaignMatchBuiler : MatchBuilder
 			{
 				if (definition.SinglePlayerScenarioFiles != null)
 				{
-					num += GameSession.Profile.Backend.GetTotalStars(definition);
-					num2 += definition.SinglePlayerScenarioFiles.Count * 3;
+					earnedStars += GameSession.Profile.Backend.GetTotalStars(definition);
+					maxStars += definition.SinglePlayerScenarioFiles.Count * 3;
 				}
 			}
 		}
 		m_avatarSelectionPanel.CampaignStarsGroup.SetActive(true);
-		m_avatarSelectionPanel.CampaignStarsLabel.text = string.Format("{0} / {1}", num, num2);
+		m_avatarSelectionPanel.CampaignStarsLabel.text = string.Format("{0} / {1}", earnedStars, maxStars);
 	}
 
 	protected override void InitializeAvatarListVisual(AvatarDefinition avatarDefinition, AvatarListVisual avatarListVisual)
@@ -162,12 +162,12 @@ public class CampaignMatchBuiler : MatchBuilder
 		}
 		// The "new" banner shows only for an owned campaign with zero stars whose map has never
 		// been viewed.
-		bool flag = true;
+		bool showNewBanner = true;
 		if (!campaignOwned || (campaignComingSoon && campaignPreOrdered) || GameSession.Profile.Backend.GetTotalStars(avatarDefinition) > 0)
 		{
-			flag = false;
+			showNewBanner = false;
 		}
-		avatarListVisual.ShowNewBanner(flag && !ViewedCampaignMapsManager.Instance.ViewedCampaignMapInfo.HasAvatarMapBeenViewed(avatarDefinition.DisplayName));
+		avatarListVisual.ShowNewBanner(showNewBanner && !ViewedCampaignMapsManager.Instance.ViewedCampaignMapInfo.HasAvatarMapBeenViewed(avatarDefinition.DisplayName));
 	}
 
 	/// <summary>
@@ -197,13 +197,13 @@ public class CampaignMatchBuiler : MatchBuilder
 					mapPoint.Initialize(avatarDefinition, OnClickPoint, OnDoubleClickPoint);
 					// A point counts as unlocked only when every earlier scenario in the file list
 					// has at least one star. The first scenario is always unlocked.
-					int num = Util.IndexOf(avatarDefinition.SinglePlayerScenarioFiles, (CampaignScenario scenario) => scenario == mapPoint.Scenario);
-					bool flag = true;
-					for (int i = 0; i < num; i++)
+					int scenarioIndex = Util.IndexOf(avatarDefinition.SinglePlayerScenarioFiles, (CampaignScenario scenario) => scenario == mapPoint.Scenario);
+					bool unlocked = true;
+					for (int i = 0; i < scenarioIndex; i++)
 					{
 						if (GameSession.Profile.Backend.GetSinglePlayerStarsForScenario(avatarDefinition, avatarDefinition.SinglePlayerScenarioFiles[i]) < 1)
 						{
-							flag = false;
+							unlocked = false;
 							break;
 						}
 					}
@@ -217,7 +217,7 @@ public class CampaignMatchBuiler : MatchBuilder
 					}
 					else
 					{
-						mapPoint.PointState = ((!flag) ? CampaignMapPoint.MapPointState.Inactive : CampaignMapPoint.MapPointState.NotHighlighted);
+						mapPoint.PointState = ((!unlocked) ? CampaignMapPoint.MapPointState.Inactive : CampaignMapPoint.MapPointState.NotHighlighted);
 					}
 					// When returning from a match, that scenario is preselected; otherwise the
 					// first map point is.

@@ -43,14 +43,14 @@ public class CampaignPlayCardEvent : CampaignEvent
 		// object is destroyed at the end.
 		CardInstance cardInstance = Singleton<GameManager>.Instance.PlayerTeam.Deck.AddCard(cardDefinitionFromId);
 		GameObject gameObject = Object.Instantiate(cardInstance.m_prefab) as GameObject;
-		BaseCard component = gameObject.GetComponent<BaseCard>();
-		component.IndexWithinShuffledDeck = cardInstance.SequentialId;
-		IPrimaryAbility interfaceAsComponent = Util.GetInterfaceAsComponent<IPrimaryAbility>(gameObject);
-		interfaceAsComponent.Selectable.Select();
+		BaseCard baseCard = gameObject.GetComponent<BaseCard>();
+		baseCard.IndexWithinShuffledDeck = cardInstance.SequentialId;
+		IPrimaryAbility primaryAbility = Util.GetInterfaceAsComponent<IPrimaryAbility>(gameObject);
+		primaryAbility.Selectable.Select();
 		// When m_alwaysPlay is set, the tile check is bypassed.
-		if (interfaceAsComponent.Selectable.CanPerformAbilityOnTile(baseTile) || m_alwaysPlay)
+		if (primaryAbility.Selectable.CanPerformAbilityOnTile(baseTile) || m_alwaysPlay)
 		{
-			m_gameActionBundle = interfaceAsComponent.PerformAction(baseTile);
+			m_gameActionBundle = primaryAbility.PerformAction(baseTile);
 			if (m_hideCard)
 			{
 				// Rebuilding the bundle from its actions alone is how HideCard is applied.
@@ -65,10 +65,10 @@ public class CampaignPlayCardEvent : CampaignEvent
 					GameActionSpawn gameActionSpawn = action as GameActionSpawn;
 					if (gameActionSpawn != null)
 					{
-						ExpireAbility component2 = gameActionSpawn.m_spawnedEntity.GetComponent<ExpireAbility>();
-						if (null != component2)
+						ExpireAbility expireAbility = gameActionSpawn.m_spawnedEntity.GetComponent<ExpireAbility>();
+						if (null != expireAbility)
 						{
-							Object.Destroy(component2);
+							Object.Destroy(expireAbility);
 						}
 					}
 				}
@@ -81,7 +81,7 @@ public class CampaignPlayCardEvent : CampaignEvent
 			cardInstance.m_used = true;
 			Complete = true;
 		}
-		interfaceAsComponent.Selectable.Deselect();
+		primaryAbility.Selectable.Deselect();
 		Object.Destroy(gameObject);
 	}
 

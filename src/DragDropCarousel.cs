@@ -181,26 +181,26 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 				int indexOfChild = GetIndexOfChild(GetDeckClosestToObject(m_HoveringItem.gameObject));
 				if (indexOfChild != -1)
 				{
-					Vector3 vector = m_HoveringItem.transform.position - base.transform.position;
+					Vector3 hoverOffset = m_HoveringItem.transform.position - base.transform.position;
 					// Spread shrinks as the card moves vertically away: 512 units off gives 1 -
 					// 0.25 = 0.75, 2048 or more gives 0.
-					float num = 1f - Mathf.Abs(vector.y / 2048f);
+					float spreadFactor = 1f - Mathf.Abs(hoverOffset.y / 2048f);
 					for (int i = 0; i < indexOfChild && i < m_List.Count; i++)
 					{
 						// Stacks left of the insertion point go back to their grid slots.
 						m_List[i].transform.localPosition = Vector3.right * GridX * i;
 					}
-					Vector3 a = Vector3.zero;
-					float d = 0f;
+					Vector3 offset = Vector3.zero;
+					float shift = 0f;
 					for (int j = indexOfChild; j < m_List.Count; j++)
 					{
 						if (null != m_List[j].m_DisplayedItem)
 						{
-							a = m_List[j].transform.position - m_HoveringItem.transform.position;
-							d = Vector3.Dot(a.normalized, Vector3.right) * Mathf.Max(num, 0f);
+							offset = m_List[j].transform.position - m_HoveringItem.transform.position;
+							shift = Vector3.Dot(offset.normalized, Vector3.right) * Mathf.Max(spreadFactor, 0f);
 							// Stacks right of the insertion point shift by up to one GridX to open
 							// a gap under the hovering card.
-							m_List[j].transform.localPosition = Vector3.right * d * (GridX * 1f) + Vector3.right * GridX * j;
+							m_List[j].transform.localPosition = Vector3.right * shift * (GridX * 1f) + Vector3.right * GridX * j;
 						}
 					}
 				}
@@ -247,24 +247,24 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 			localPosition.y += clipRange.y;
 			localPosition = transform.parent.TransformPoint(localPosition);
 			Vector3 position = go.transform.position;
-			Vector3 b = transform.InverseTransformPoint(position);
-			Vector3 b2 = transform.InverseTransformPoint(localPosition);
-			Vector3 a = b - b2;
+			Vector3 targetLocal = transform.InverseTransformPoint(position);
+			Vector3 centerLocal = transform.InverseTransformPoint(localPosition);
+			Vector3 offset = targetLocal - centerLocal;
 			if (m_DraggablePanel.scale.x == 0f)
 			{
-				a.x = 0f;
+				offset.x = 0f;
 			}
 			if (m_DraggablePanel.scale.y == 0f)
 			{
-				a.y = 0f;
+				offset.y = 0f;
 			}
 			if (m_DraggablePanel.scale.z == 0f)
 			{
-				a.z = 0f;
+				offset.z = 0f;
 			}
 			// Doubled offset: at a 2x panel scale the spring ends with the stack centred.
-			a.Scale(Vector3.one * 2f);
-			SpringPanel.Begin(m_DraggablePanel.transform.gameObject, transform.localPosition - a, m_CenterOnChild.springStrength);
+			offset.Scale(Vector3.one * 2f);
+			SpringPanel.Begin(m_DraggablePanel.transform.gameObject, transform.localPosition - offset, m_CenterOnChild.springStrength);
 		}
 	}
 
@@ -331,22 +331,22 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 	private GameObject GetDeckClosestToObject(GameObject go)
 	{
 		// Distances at or above 9999 are never picked.
-		float num = 9999f;
+		float closestDistance = 9999f;
 		GameObject result = null;
 		Vector3 position = go.transform.position;
-		Vector3 zero = Vector3.zero;
-		Vector3 zero2 = Vector3.zero;
+		Vector3 deckPosition = Vector3.zero;
+		Vector3 offsetFromObject = Vector3.zero;
 		for (int i = 0; i < m_List.Count; i++)
 		{
-			zero = m_List[i].transform.position;
-			zero2 = zero - position;
-			float magnitude = zero2.magnitude;
+			deckPosition = m_List[i].transform.position;
+			offsetFromObject = deckPosition - position;
+			float magnitude = offsetFromObject.magnitude;
 			// Only stacks to the right of the object count, so the result is the insertion target;
 			// null if none is right of it.
-			if (magnitude < num && zero2.x > 0f)
+			if (magnitude < closestDistance && offsetFromObject.x > 0f)
 			{
 				result = m_List[i].gameObject;
-				num = magnitude;
+				closestDistance = magnitude;
 			}
 		}
 		return result;

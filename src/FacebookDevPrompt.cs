@@ -25,10 +25,10 @@ public class FacebookDevPrompt : ModalPrompt
 		if (clipboard.Contains("login_success.html") && clipboard.Contains("access_token") && clipboard.Contains("expires_in"))
 		{
 			// 13 skips "access_token" plus the following separator character.
-			int num = clipboard.IndexOf("access_token") + 13;
+			int tokenStart = clipboard.IndexOf("access_token") + 13;
 			// The length stops one character before "expires_in", dropping the separator before
 			// it.
-			clipboard = clipboard.Substring(num, clipboard.IndexOf("expires_in") - 1 - num);
+			clipboard = clipboard.Substring(tokenStart, clipboard.IndexOf("expires_in") - 1 - tokenStart);
 		}
 		SetPanelEnabled(false, this);
 		// GotAccessTokenCallback must be set; it is called without a null check.

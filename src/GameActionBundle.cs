@@ -106,8 +106,8 @@ public class GameActionBundle : GameActionObjectBase
     this.ExecutorID = reader.ReadInt32();
     this.m_actions = new List<GameAction>();
     this.Valid = true;
-    int num = reader.ReadInt32();
-    for (int i = 0; i < num; i++)
+    int actionCount = reader.ReadInt32();
+    for (int i = 0; i < actionCount; i++)
     {
       uint key = reader.ReadUInt32();
       // An unknown type CRC leaves its action data unread, so the reader is misaligned for
@@ -348,8 +348,8 @@ public class GameActionBundle : GameActionObjectBase
       case ActionExecutorType.Card:
         {
           CardInstance cardInstanceFromID = CardInstance.GetCardInstanceFromID(this.ExecutorID);
-          GameObject gameObject2 = NGUITools.AddChild(Singleton<UIManager>.Instance.CardDealOrigin.gameObject, cardInstanceFromID.m_prefab);
-          actionExecutor = gameObject2.GetActionExecutorFromGameObject(this.CRCActionExecutorToken);
+          GameObject cardObject = NGUITools.AddChild(Singleton<UIManager>.Instance.CardDealOrigin.gameObject, cardInstanceFromID.m_prefab);
+          actionExecutor = cardObject.GetActionExecutorFromGameObject(this.CRCActionExecutorToken);
           break;
         }
       case ActionExecutorType.Avatar:

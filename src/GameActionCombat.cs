@@ -141,12 +141,12 @@ public class GameActionCombat : GameAction, IEntityAction
   {
     if (this.m_bIsKillShot)
     {
-      BaseEntity @base = this.m_defenderHealthFacet.m_base;
-      if (@base.IsBlocking())
+      BaseEntity defender = this.m_defenderHealthFacet.m_base;
+      if (defender.IsBlocking())
       {
         this.m_defenderTile.DestroyImpendingUpgradeEffect();
       }
-      @base.gameObject.SetActive(false);
+      defender.gameObject.SetActive(false);
     }
     else
     {
@@ -167,9 +167,9 @@ public class GameActionCombat : GameAction, IEntityAction
     this.m_defenderHealthFacet.VisibleHealth = this.m_previousHealth;
     if (this.m_bIsKillShot)
     {
-      BaseEntity @base = this.m_defenderHealthFacet.m_base;
-      @base.gameObject.SetActive(true);
-      SinkingComponent component = @base.GetComponent<SinkingComponent>();
+      BaseEntity defender = this.m_defenderHealthFacet.m_base;
+      defender.gameObject.SetActive(true);
+      SinkingComponent component = defender.GetComponent<SinkingComponent>();
       if (component != null)
       {
         component.UnSink();
@@ -186,10 +186,10 @@ public class GameActionCombat : GameAction, IEntityAction
     // yet, so this test still holds here.
     if (this.m_defenderHealthFacet.Health == 0 && this.m_previousHealth > 0)
     {
-      BaseEntity @base = this.m_defenderHealthFacet.m_base;
-      @base.Tile = this.m_defenderTile;
-      @base.Team.Ships.Add(@base.gameObject);
-      @base.gameObject.collider.enabled = true;
+      BaseEntity defender = this.m_defenderHealthFacet.m_base;
+      defender.Tile = this.m_defenderTile;
+      defender.Team.Ships.Add(defender.gameObject);
+      defender.gameObject.collider.enabled = true;
     }
     this.m_defenderHealthFacet.Health = this.m_previousHealth;
     this.ActionCompleted = false;

@@ -72,28 +72,28 @@ public class GameActionSpawn : GameAction, IEntityAction
             this.m_teamIndex % 2 == 0) ? HexDirection.South : HexDirection.North,
             false, this.m_teamIndex),
             this.m_spawnTile.transform.up);
-        GameObject gameObject = null;
+        GameObject prefab = null;
         FactionInstance factionInstance = this.LookupFaction();
         if (factionInstance != null)
         {
-            gameObject = factionInstance.GetPrefabFromSpawnableIndex(this.m_spawnableUnitIndex);
+            prefab = factionInstance.GetPrefabFromSpawnableIndex(this.m_spawnableUnitIndex);
         }
-        GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject, Singleton<HexWorld>.Instance.Tiles[this.m_tileIndex].transform.position, rotation);
-        this.m_spawnedEntity = gameObject2.GetComponent<BaseEntity>();
+        GameObject spawned = (GameObject)UnityEngine.Object.Instantiate(prefab, Singleton<HexWorld>.Instance.Tiles[this.m_tileIndex].transform.position, rotation);
+        this.m_spawnedEntity = spawned.GetComponent<BaseEntity>();
         this.m_spawnedEntity.SetVerticalOffsetPosition(this.m_spawnTile);
         this.m_spawnedEntity.SetTeamIndex(this.m_teamIndex);
         this.m_spawnedEntity.Tile = this.m_spawnTile;
         if (this.m_spawnedEntity.InitiallyUseTileRotation())
         {
-            gameObject2.transform.rotation = this.m_spawnTile.transform.rotation;
+            spawned.transform.rotation = this.m_spawnTile.transform.rotation;
         }
         this.m_spawnedEntity.Register(this.m_spawnedEntityID);
         this.m_spawnedEntity.m_logicalRotation = rotation;
-        Singleton<GameManager>.Instance.Teams[this.m_teamIndex].Ships.Add(gameObject2);
-        Util.SetEnabledOnComponentsIfAvailable<MeshManager>(gameObject2, false);
-        Util.SetEnabledOnComponentsIfAvailable<LabelComponent2>(gameObject2, false);
+        Singleton<GameManager>.Instance.Teams[this.m_teamIndex].Ships.Add(spawned);
+        Util.SetEnabledOnComponentsIfAvailable<MeshManager>(spawned, false);
+        Util.SetEnabledOnComponentsIfAvailable<LabelComponent2>(spawned, false);
         Util.SetEnabledOnRendererRecursively(this.m_spawnedEntity.gameObject, false, false);
-        gameObject2.BroadcastMessage("PostAwakeInitialize", SendMessageOptions.DontRequireReceiver);
+        spawned.BroadcastMessage("PostAwakeInitialize", SendMessageOptions.DontRequireReceiver);
         this.m_spawnedEntity.OnTurnStart();
         base.ActionCompleted = true;
         return new int[] { this.m_tileIndex };

@@ -173,7 +173,7 @@ public class GameListPanel : Panel
 	{
 		Singleton<AobPanelManager>.Instance.ActivateTopRightButtonAndRegisterCallback(this.m_newGameButtonSpriteName, new Action(this.OnNewGamePressed));
 		// True when the pass-and-play save exists and has no winner yet.
-		bool flag = false;
+		bool hasUnfinishedPassAndPlay = false;
 		foreach (GameDataBundle gameDataBundle in new GameDataBundle[]
 		{
 			GameSession.GetLocalGameData(GameSession.GetPassAndPlaySavePath())
@@ -181,13 +181,13 @@ public class GameListPanel : Panel
 		{
 			if (gameDataBundle != null && gameDataBundle.Header.WinnerId == null)
 			{
-				flag = true;
+				hasUnfinishedPassAndPlay = true;
 				break;
 			}
 		}
 		// The new-game button is highlighted only when the player has nothing to do: no unfinished
 		// pass-and-play game, no active online games and no received challenges.
-		Singleton<AobPanelManager>.Instance.SetTopRightButtonHighlight(!flag && GameSession.NumActiveGamesAvailable() == 0 && GameSession.NumChallengesRecieved() == 0);
+		Singleton<AobPanelManager>.Instance.SetTopRightButtonHighlight(!hasUnfinishedPassAndPlay && GameSession.NumActiveGamesAvailable() == 0 && GameSession.NumChallengesRecieved() == 0);
 		this.ClearGameList();
 		this.AddPassAndPlayGame(GameSession.GetPassAndPlaySavePath(), GameModeEnum.PassAndPlay);
 		this.AddPassAndPlayGame(GameSession.GetAISavePath(), GameModeEnum.Skirmish);
@@ -828,7 +828,7 @@ public class GameListPanel : Panel
 				// offset of 200 keeps it at a different depth from the rows.
 				visual.DropMenu.transform.localPosition = Vector3.down * visual.ExpansionAmount + Vector3.forward * 200f;
 			}
-			float num = 0f;
+			float expansionAbove = 0f;
 			// Each row's offset includes the expansion of every earlier row, including the one
 			// being animated.
 			for (int j = 0; j < sortedGames.Count; j++)
@@ -839,13 +839,13 @@ public class GameListPanel : Panel
 					Vector3 localPosition = transform.localPosition;
 					// A row below the expanded one sits at its grid slot plus the accumulated
 					// expansion above it, e.g. cellHeight 100, j 3 and 325 above gives y = -625.
-					localPosition.y = -(this.m_grid.cellHeight * (float)j + num);
+					localPosition.y = -(this.m_grid.cellHeight * (float)j + expansionAbove);
 					transform.localPosition = localPosition;
 				}
-				GameVisual component = transform.GetComponent<GameVisual>();
-				if (component != null)
+				GameVisual gameVisual = transform.GetComponent<GameVisual>();
+				if (gameVisual != null)
 				{
-					num += component.ExpansionAmount;
+					expansionAbove += gameVisual.ExpansionAmount;
 				}
 			}
 		};

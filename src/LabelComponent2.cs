@@ -155,12 +155,12 @@ public class LabelComponent2 : BaseBehaviour<BaseEntity>
     	// Upgrade quads follow the ten pip quads, so icon u uses UVs 40+4u to 43+4u; upgrade must
     	// be 0 to 2.
     	const int kUpgradeIconStart = 10;
-    	Vector2[] text = m_meshFilter.mesh.uv;
+    	Vector2[] uvs = m_meshFilter.mesh.uv;
     
     	for(int i = 0; i < 4; i++ )
-    		text[4*kUpgradeIconStart + 4*upgrade + i] = sourceUvs[i];
+    		uvs[4*kUpgradeIconStart + 4*upgrade + i] = sourceUvs[i];
     
-    	m_meshFilter.mesh.uv = text;
+    	m_meshFilter.mesh.uv = uvs;
     }//End SetUpgradeIconVisible().
     
     void UpdateIcons()

@@ -169,30 +169,30 @@ public class ListPanel : Panel
 		if (m_Table.children.Count != 0 && !(m_Scroller == null))
 		{
 			ListVisual<T> componentInChildren = m_Table.children[0].GetComponentInChildren<ListVisual<T>>();
-			UIPanel component = m_Scroller.gameObject.GetComponent<UIPanel>();
-			UIDraggablePanel component2 = m_Scroller.gameObject.GetComponent<UIDraggablePanel>();
-			if (m_Scroller != null && component != null && component2 != null)
+			UIPanel panel = m_Scroller.gameObject.GetComponent<UIPanel>();
+			UIDraggablePanel draggablePanel = m_Scroller.gameObject.GetComponent<UIDraggablePanel>();
+			if (m_Scroller != null && panel != null && draggablePanel != null)
 			{
-				float w = component.clipRange.w;
+				float w = panel.clipRange.w;
 				Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(componentInChildren.transform);
-				float num = bounds.size.y;
-				float num2 = w / 2f;
+				float rowHeight = bounds.size.y;
+				float halfClipHeight = w / 2f;
 				// Example: clip height 400 and row height 50 give 200 / 50 = 4 rows in half the
 				// view.
-				int num3 = Convert.ToInt32(num2 / num);
+				int rowsInHalfView = Convert.ToInt32(halfClipHeight / rowHeight);
 				Vector3 moveAmount = Vector3.zero;
-				listMember -= num3;
-				// Targets shifted below num3 cause no scroll; the top of the list stays put.
-				if (listMember >= num3)
+				listMember -= rowsInHalfView;
+				// Targets shifted below rowsInHalfView cause no scroll; the top of the list stays put.
+				if (listMember >= rowsInHalfView)
 				{
-					if (listMember > m_Table.children.Count - num3)
+					if (listMember > m_Table.children.Count - rowsInHalfView)
 					{
 						// Clamped so the last rows are not scrolled past the list's end.
-						listMember = m_Table.children.Count - num3;
+						listMember = m_Table.children.Count - rowsInHalfView;
 					}
 					moveAmount.y = 0f - m_Table.children[listMember].transform.localPosition.y;
 				}
-				component2.MoveRelative(moveAmount);
+				draggablePanel.MoveRelative(moveAmount);
 			}
 		}
 	}

@@ -8,21 +8,21 @@ public class NewsPanel : Panel
 	{
 		// Subscribing on every Initialize adds a handler each time; close handlers remove one.
 		EtceteraAndroidManager.webViewCancelledEvent += OnClosePressed;
-		string empty = string.Empty;
+		string url = string.Empty;
 		// A random query parameter changes the URL so a cached page is not reused.
-		empty = ((!needToRefreshCache) ? OnlineDefines.UriAoBNewsPage : string.Format("{0}?cachebuster={1}", OnlineDefines.UriAoBNewsPage, Random.Range(0, int.MaxValue)));
+		url = ((!needToRefreshCache) ? OnlineDefines.UriAoBNewsPage : string.Format("{0}?cachebuster={1}", OnlineDefines.UriAoBNewsPage, Random.Range(0, int.MaxValue)));
 		// Corners 1 and 3 are the opposite corners; screen pixels are divided by density for the
 		// web view's units.
-		Vector3[] array = NGUIMath.CalculateWidgetCorners(webViewContainer);
-		Vector3 vector = UICamera.currentCamera.WorldToScreenPoint(array[1]);
-		Vector3 vector2 = UICamera.currentCamera.WorldToScreenPoint(array[3]);
+		Vector3[] corners = NGUIMath.CalculateWidgetCorners(webViewContainer);
+		Vector3 topLeft = UICamera.currentCamera.WorldToScreenPoint(corners[1]);
+		Vector3 bottomRight = UICamera.currentCamera.WorldToScreenPoint(corners[3]);
 		float density = PlatformSettingsManager.GetCurrentPlatformSettings().Density;
-		float num = vector.x / density;
-		float num2 = ((float)Screen.height - vector.y) / density;
+		float left = topLeft.x / density;
+		float top = ((float)Screen.height - topLeft.y) / density;
 		// Example: corners at x 100 and 500 with density 2 give x 50 and width 200.
-		float width = vector2.x / density - num;
-		float height = (vector.y - vector2.y) / density;
-		EtceteraAndroid.inlineWebViewShow(empty, (int)num, (int)num2, (int)width, (int)height);
+		float width = bottomRight.x / density - left;
+		float height = (topLeft.y - bottomRight.y) / density;
+		EtceteraAndroid.inlineWebViewShow(url, (int)left, (int)top, (int)width, (int)height);
 	}
 
 	public void OnClosePressed()

@@ -29,9 +29,9 @@ public class NextGameButton : MonoBehaviour
 		m_state = state;
 		// Only NewGame and NextGame make the button clickable; Checking shows the spinner on a
 		// dimmed, inert button.
-		bool flag = m_state == NextGameButtonState.NewGame || m_state == NextGameButtonState.NextGame;
-		m_bootyButton.Highlighted = flag;
-		m_bootyButton.Activated = flag;
+		bool clickable = m_state == NextGameButtonState.NewGame || m_state == NextGameButtonState.NextGame;
+		m_bootyButton.Highlighted = clickable;
+		m_bootyButton.Activated = clickable;
 		m_bootyButton.SetPrimarySpriteName((m_state == NextGameButtonState.NewGame) ? "Button_NewGame" : "Button_Next");
 		// In pass-and-play the NewGame state reads as a rematch, since that mode restarts locally.
 		m_bootyButton.SetPrimaryLabel((m_state == NextGameButtonState.NewGame) ? ((Singleton<GameManager>.Instance.Mode.GetGameMode() != GameModeEnum.PassAndPlay) ? NewGameText : RematchText) : ((state == NextGameButtonState.NextGame) ? NextGameText : CheckingText));

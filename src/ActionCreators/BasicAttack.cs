@@ -26,13 +26,13 @@ namespace ActionCreators
       int attackerGUID = this.GetAttackerGUID();
       if (attackerGUID > -1)
       {
-        int num = 65535;
+        int attackerTileIndex = 65535;
         BaseEntity entityFromID = BaseEntity.GetEntityFromID(attackerGUID);
         if (entityFromID != null && entityFromID.Tile != null)
         {
-          num = entityFromID.Tile.TileIndex;
+          attackerTileIndex = entityFromID.Tile.TileIndex;
         }
-        return new GameActionBaseEntityCombat(attackerGUID, num, staticBlocker.GUID, staticBlocker.Tile.Index, this.m_parent.GetDamageTotal());
+        return new GameActionBaseEntityCombat(attackerGUID, attackerTileIndex, staticBlocker.GUID, staticBlocker.Tile.Index, this.m_parent.GetDamageTotal());
       }
       return new GameActionCombat(staticBlocker.GUID, staticBlocker.Tile.Index, this.m_parent.GetDamageTotal());
     }

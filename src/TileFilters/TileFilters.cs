@@ -215,20 +215,20 @@ namespace TileFilters
 		{
 			// With m_onlyAllowCertainMovementTypes off every movement type passes, and an empty
 			// list then accepts all; with it on, an empty list rejects every entity.
-			bool flag = !m_onlyAllowCertainMovementTypes;
+			bool movementTypeAccepted = !m_onlyAllowCertainMovementTypes;
 			for (int i = 0; i < m_acceptableMovementTypes.Length; i++)
 			{
 				if (m_acceptableMovementTypes[i] == entity.GetMovementType())
 				{
-					flag = true;
+					movementTypeAccepted = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!movementTypeAccepted)
 			{
 				return false;
 			}
-			bool flag2 = true;
+			bool valid = true;
 			// When m_requireEnemyOrAlly is set, the ally and enemy checks are skipped entirely.
 			// Setting both ally and enemy otherwise rejects everything.
 			if (!m_requireEnemyOrAlly)
@@ -236,30 +236,30 @@ namespace TileFilters
 				if (m_requireAlly)
 				{
 					// Team is judged against the selected unit's team, not the teamIndex argument.
-					flag2 &= Singleton<GameManager>.Instance.IsOnSelectedUnitTeam(entity.Team);
+					valid &= Singleton<GameManager>.Instance.IsOnSelectedUnitTeam(entity.Team);
 				}
 				if (m_requireEnemy)
 				{
-					flag2 &= !Singleton<GameManager>.Instance.IsOnSelectedUnitTeam(entity.Team);
+					valid &= !Singleton<GameManager>.Instance.IsOnSelectedUnitTeam(entity.Team);
 				}
 			}
 			if (m_requireHealthFacet)
 			{
-				flag2 &= (entity.GetComponent<HealthFacet>() != null);
+				valid &= (entity.GetComponent<HealthFacet>() != null);
 			}
 			if (m_requireDamagedUnit)
 			{
-				flag2 &= (entity.GetComponent<HealthFacet>() != null && entity.GetComponent<HealthFacet>().IsDamaged());
+				valid &= (entity.GetComponent<HealthFacet>() != null && entity.GetComponent<HealthFacet>().IsDamaged());
 			}
 			if (m_requirePushableUnit)
 			{
-				flag2 &= entity.CanBePushed();
+				valid &= entity.CanBePushed();
 			}
 			if (m_requireTeleportableUnit)
 			{
-				flag2 &= entity.CanBeTeleported();
+				valid &= entity.CanBeTeleported();
 			}
-			return flag2;
+			return valid;
 		}
 	}
 
@@ -490,13 +490,13 @@ namespace TileFilters
 		public bool ValidateTile(BaseTile tile, int teamIndex)
 		{
 			// Stops as soon as a second match is found; one match or none fails.
-			int num = 0;
+			int matches = 0;
 			for (int i = 0; i < tile.Occupants.Length; i++)
 			{
 				if (tile.Occupants[i].GetComponent<ComponentType>() != null)
 				{
-					num++;
-					if (num == 2)
+					matches++;
+					if (matches == 2)
 					{
 						return true;
 					}
@@ -533,15 +533,15 @@ namespace TileFilters
 			}
 			foreach (BaseTile value in tile.Neighbors.Values)
 			{
-				BaseEntity[] occupants2 = value.Occupants;
-				if (occupants2.Length <= 0)
+				BaseEntity[] neighborOccupants = value.Occupants;
+				if (neighborOccupants.Length <= 0)
 				{
 					continue;
 				}
-				BaseEntity[] array = occupants2;
-				foreach (BaseEntity baseEntity2 in array)
+				BaseEntity[] array = neighborOccupants;
+				foreach (BaseEntity neighbor in array)
 				{
-					if (baseEntity2.CanBePushed() && baseEntity2.GetMovementType() != MovementType.Flying)
+					if (neighbor.CanBePushed() && neighbor.GetMovementType() != MovementType.Flying)
 					{
 						return true;
 					}
