@@ -26,7 +26,7 @@ public class BackendGameHeader : BackendResponse, IEncodable, IValidatable, IDec
     /// </summary>
     public bool Ranked = true; // Default to true because that makes the most sense in offline scenarios.
     public MapId MapId;
-    public int PointsToWin = 12;
+    public int PointsToWin = GameDefinition.DefaultPointsToWin;
     public bool PendingChallenge;
     public int TurnNumber;
     
@@ -326,7 +326,7 @@ public class BackendGameHeader : BackendResponse, IEncodable, IValidatable, IDec
         header.GameStatus = BackendGameStatus.Open;
         header.LastUpdateTimestamp = DateTimeOffset.UtcNow;
         header.MapId = mapId;
-        header.PointsToWin = 12;
+        header.PointsToWin = GameDefinition.DefaultPointsToWin;
 
         header.Players = new BackendPlayers();
 

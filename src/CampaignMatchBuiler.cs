@@ -130,7 +130,7 @@ public class CampaignMatchBuiler : MatchBuilder
 				if (definition.SinglePlayerScenarioFiles != null)
 				{
 					earnedStars += GameSession.Profile.Backend.GetTotalStars(definition);
-					maxStars += definition.SinglePlayerScenarioFiles.Count * 3;
+					maxStars += definition.SinglePlayerScenarioFiles.Count * CampaignScenario.MaxStarsPerScenario;
 				}
 			}
 		}
@@ -158,7 +158,7 @@ public class CampaignMatchBuiler : MatchBuilder
 		{
 			avatarListVisual.CampaignStarsGroup.SetActive(true);
 			// SinglePlayerScenarioFiles is not null-checked here, unlike in the carousel total.
-			avatarListVisual.CampaignStarsLabel.text = string.Format("{0} / {1}", GameSession.Profile.Backend.GetTotalStars(avatarDefinition), avatarDefinition.SinglePlayerScenarioFiles.Count * 3);
+			avatarListVisual.CampaignStarsLabel.text = string.Format("{0} / {1}", GameSession.Profile.Backend.GetTotalStars(avatarDefinition), avatarDefinition.SinglePlayerScenarioFiles.Count * CampaignScenario.MaxStarsPerScenario);
 		}
 		// The "new" banner shows only for an owned campaign with zero stars whose map has never
 		// been viewed.

@@ -9,7 +9,7 @@ public class CardInstance
 	/// <summary>
 	/// Starts at -1 so the first pre-incremented id is 0.
 	/// </summary>
-	static int g_idDispenser = -1;
+	static int g_idDispenser = DISPENSER_SEED;
     static readonly Dictionary<int, CardInstance> g_cards = new Dictionary<int, CardInstance>();
     private const int DISPENSER_SEED = -1;
 

@@ -798,8 +798,8 @@ public class GameListPanel : Panel
 		}
 		// Sentinels: if the visual is not found among the grid children, no later row is moved and
 		// origin stays at float.MinValue.
-		int visualIndex = 2147483647;
-		float origin = -3.40282347E+38f;
+		int visualIndex = int.MaxValue;
+		float origin = float.MinValue;
 		List<Transform> sortedGames = new List<Transform>();
 		foreach (object obj in this.m_grid.transform)
 		{

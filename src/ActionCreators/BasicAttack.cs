@@ -18,7 +18,8 @@ namespace ActionCreators
 
     /// <summary>
     /// Targets the tile's static blocker, which must exist. With an attacker GUID, the action also
-    /// records the attacker's tile. 65535 stands in when the attacker has no tile.
+    /// records the attacker's tile. GameActionBaseEntityCombat.UNKNOWN_TILE_INDEX stands in when
+    /// the attacker has no tile.
     /// </summary>
     public override GameActionObjectBase CreateAction(BaseTile location)
     {
@@ -26,7 +27,7 @@ namespace ActionCreators
       int attackerGUID = this.GetAttackerGUID();
       if (attackerGUID > -1)
       {
-        int attackerTileIndex = 65535;
+        int attackerTileIndex = GameActionBaseEntityCombat.UNKNOWN_TILE_INDEX;
         BaseEntity entityFromID = BaseEntity.GetEntityFromID(attackerGUID);
         if (entityFromID != null && entityFromID.Tile != null)
         {
