@@ -64,7 +64,7 @@ public class AudioGroup
 
 	public void PlayRandom(AudioSource audioSource, Random_Volume_Pitch randomPlayer)
 	{
-		if ((bool)audioSource)
+		if (audioSource)
 		{
 			// An empty m_clipList makes the index out of range.
 			int clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
@@ -76,7 +76,7 @@ public class AudioGroup
 
 	public void PlayRandomNoLast(AudioSource audioSource, Random_Volume_Pitch randomPlayer)
 	{
-		if ((bool)audioSource)
+		if (audioSource)
 		{
 			int clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
 			// Redraws until the index differs from the last one; a single-clip list skips the loop
@@ -93,7 +93,7 @@ public class AudioGroup
 
 	public void PlaySequence(AudioSource audioSource, Random_Volume_Pitch randomPlayer)
 	{
-		if ((bool)audioSource)
+		if (audioSource)
 		{
 			// Starts at 0 after Init because m_lastOne starts at -1, then wraps; example with 3
 			// clips: 0,1,2,0.
@@ -109,7 +109,7 @@ public class AudioGroup
 
 	public void PlayShuffle(AudioSource audioSource, Random_Volume_Pitch randomPlayer)
 	{
-		if ((bool)audioSource)
+		if (audioSource)
 		{
 			int clipIndex = UnityEngine.Random.Range(0, m_clipList.Length);
 			// Skips clips already played this round and the last played one, so the first clip of

@@ -111,7 +111,7 @@ public class CarouselPanel : ListPanel
     {
         for( int i = 0; i < m_Carousel.Children.Count; ++i )
         {
-            var go = GameObject.Instantiate( m_FocusNode ) as GameObject;
+            var go = GameObject.Instantiate( m_FocusNode );
 
             UISprite uiSprite = go.GetComponent<UISprite>();
             // The pip for the entry whose transform is the centred visual's parent is white; all

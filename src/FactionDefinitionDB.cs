@@ -54,7 +54,7 @@ public class FactionDefinitionDB : ResourceDefinitionDB<FactionDefinition, Facti
         DefinitionList = newList;
         for (int i = 0; i < otherDB.DefinitionList.Length; ++i)
         {
-            var go = (GameObject)GameObject.Instantiate(otherDB.DefinitionList[i].gameObject);
+            var go = GameObject.Instantiate(otherDB.DefinitionList[i].gameObject);
             go.name = otherDB.DefinitionList[i].gameObject.name;
             go.transform.parent = gameObject.transform;
             var fd = go.GetComponent<FactionDefinition>();

@@ -839,7 +839,7 @@ public class GameListPanel : Panel
 					Vector3 localPosition = transform.localPosition;
 					// A row below the expanded one sits at its grid slot plus the accumulated
 					// expansion above it, e.g. cellHeight 100, j 3 and 325 above gives y = -625.
-					localPosition.y = -(this.m_grid.cellHeight * (float)j + expansionAbove);
+					localPosition.y = -(this.m_grid.cellHeight * j + expansionAbove);
 					transform.localPosition = localPosition;
 				}
 				GameVisual gameVisual = transform.GetComponent<GameVisual>();

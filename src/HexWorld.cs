@@ -92,7 +92,7 @@ public class HexWorld : Singleton<HexWorld>
     {
 		// The sphere centre lies one radius below the middle of the flat map footprint, so the top
 		// of the sphere touches the map's centre.
-		return new Vector3 (((float)m_mapWidth * .5f) * m_horizontalSpacing, -(m_worldRadius), ((float)m_mapHeight * .5f) * m_verticalSpacing);
+		return new Vector3 ((m_mapWidth * .5f) * m_horizontalSpacing, -(m_worldRadius), (m_mapHeight * .5f) * m_verticalSpacing);
     }
 
     public Vector3 GetPointOnSurface(Vector3 pos)

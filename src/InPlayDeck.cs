@@ -67,7 +67,7 @@ public class InPlayDeck : DragDropItemDeck
 				{
 					Bounds containerBounds = m_Container.GetContainerBounds();
 					float distFromCenter = transform.localPosition.x - containerBounds.center.x;
-					float dx = Mathf.Round( distFromCenter / (float)m_Container.GridX );
+					float dx = Mathf.Round( distFromCenter / m_Container.GridX );
 					dx *= index * 0.005f;
 					visual.transform.Translate( Vector3.right * dx );
 				}

@@ -18,7 +18,7 @@ public class NewsPanel : Panel
 		Vector3 bottomRight = UICamera.currentCamera.WorldToScreenPoint(corners[3]);
 		float density = PlatformSettingsManager.GetCurrentPlatformSettings().Density;
 		float left = topLeft.x / density;
-		float top = ((float)Screen.height - topLeft.y) / density;
+		float top = (Screen.height - topLeft.y) / density;
 		// Example: corners at x 100 and 500 with density 2 give x 50 and width 200.
 		float width = bottomRight.x / density - left;
 		float height = (topLeft.y - bottomRight.y) / density;
