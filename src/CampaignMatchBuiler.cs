@@ -86,8 +86,7 @@ public class CampaignMatchBuiler : MatchBuilder
 			return null;
 		}
 		ItemId avatarItemId = new ItemId(campaignItem.ToString().Replace("campaign", "avatar"));
-		AvatarDefinition avatarDefinition = ResourceDefinitionDB<AvatarDefinition, AvatarDefinitionDB>.Instance().DefinitionList.FirstOrDefault((AvatarDefinition entry) => entry.Id == avatarItemId);
-		return avatarDefinition;
+		return ResourceDefinitionDB<AvatarDefinition, AvatarDefinitionDB>.Instance().DefinitionList.FirstOrDefault((AvatarDefinition entry) => entry.Id == avatarItemId);
 	}
 
 	public override void Initialize()

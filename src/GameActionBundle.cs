@@ -160,8 +160,7 @@ public class GameActionBundle : GameActionObjectBase
   {
     get
     {
-      bool flag = false;
-      return flag == this.m_actions.Any((GameAction action) => !action.ActionCompleted);
+      return !this.m_actions.Any((GameAction action) => !action.ActionCompleted);
     }
 
   }
@@ -227,10 +226,9 @@ public class GameActionBundle : GameActionObjectBase
     for (int i = 0; i < this.m_actions.Count; i++)
     {
       int[] array = this.m_actions[i].PerformLogicalAction();
-      int[] array2 = array;
-      for (int j = 0; j < array2.Length; j++)
+      for (int j = 0; j < array.Length; j++)
       {
-        int item = array2[j];
+        int item = array[j];
         this.m_tilesInvolved.Add(item);
       }
     }

@@ -801,9 +801,8 @@ public class GameListPanel : Panel
 		int visualIndex = int.MaxValue;
 		float origin = float.MinValue;
 		List<Transform> sortedGames = new List<Transform>();
-		foreach (object obj in this.m_grid.transform)
+		foreach (Transform item in this.m_grid.transform)
 		{
-			Transform item = (Transform)obj;
 			sortedGames.Add(item);
 		}
 		// Rows are ordered by name, which AddGameToList sets to a zero-padded counter ("001 -

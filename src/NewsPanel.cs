@@ -8,9 +8,8 @@ public class NewsPanel : Panel
 	{
 		// Subscribing on every Initialize adds a handler each time; close handlers remove one.
 		EtceteraAndroidManager.webViewCancelledEvent += OnClosePressed;
-		string url = string.Empty;
 		// A random query parameter changes the URL so a cached page is not reused.
-		url = ((!needToRefreshCache) ? OnlineDefines.UriAoBNewsPage : string.Format("{0}?cachebuster={1}", OnlineDefines.UriAoBNewsPage, Random.Range(0, int.MaxValue)));
+		string url = ((!needToRefreshCache) ? OnlineDefines.UriAoBNewsPage : string.Format("{0}?cachebuster={1}", OnlineDefines.UriAoBNewsPage, Random.Range(0, int.MaxValue)));
 		// Corners 1 and 3 are the opposite corners; screen pixels are divided by density for the
 		// web view's units.
 		Vector3[] corners = NGUIMath.CalculateWidgetCorners(webViewContainer);

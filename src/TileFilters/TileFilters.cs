@@ -538,8 +538,7 @@ namespace TileFilters
 				{
 					continue;
 				}
-				BaseEntity[] array = neighborOccupants;
-				foreach (BaseEntity neighbor in array)
+				foreach (BaseEntity neighbor in neighborOccupants)
 				{
 					if (neighbor.CanBePushed() && neighbor.GetMovementType() != MovementType.Flying)
 					{
