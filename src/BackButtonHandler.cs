@@ -35,10 +35,10 @@ public class BackButtonHandler : MonoBehaviour
 				// this object itself.
 				if (bootyButton != null && bootyButton.gameObject.activeInHierarchy && !ModalPrompt.AreThereCurrentlyOpenModalPrompts())
 				{
-					UIButtonMessage component = bootyButton.GetComponent<UIButtonMessage>();
-					if (component != null)
+					UIButtonMessage buttonMessage = bootyButton.GetComponent<UIButtonMessage>();
+					if (buttonMessage != null)
 					{
-						component.SendMessage("OnClick");
+						buttonMessage.SendMessage("OnClick");
 					}
 				}
 				else

@@ -88,10 +88,10 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 
 	public override void OnDrop(GameObject go)
 	{
-		DragDropItemDeck component = go.GetComponent<DragDropItemDeck>();
-		if (null != component)
+		DragDropItemDeck itemDeck = go.GetComponent<DragDropItemDeck>();
+		if (null != itemDeck)
 		{
-			DragDropItem draggedItem = component.m_DraggedItem;
+			DragDropItem draggedItem = itemDeck.m_DraggedItem;
 			if (null != draggedItem)
 			{
 				DragDropItemDeck dragDropItemDeck = FindDeckWithItemId(draggedItem.ItemId);
@@ -104,16 +104,16 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 						// A new stack goes before the nearest stack to the right of the dropped
 						// card; -1 from no such stack appends it.
 						int indexOfChild = GetIndexOfChild(GetDeckClosestToObject(draggedItem.gameObject));
-						InsertDeckIntoCarousel(component, dragDropItemDeck2, draggedItem, indexOfChild);
+						InsertDeckIntoCarousel(itemDeck, dragDropItemDeck2, draggedItem, indexOfChild);
 					}
 					else
 					{
-						component.AbortDrop();
+						itemDeck.AbortDrop();
 					}
 				}
 				else
 				{
-					StartCoroutine(dragDropItemDeck.MoveDroppedItemToDeck(component, dragDropItemDeck));
+					StartCoroutine(dragDropItemDeck.MoveDroppedItemToDeck(itemDeck, dragDropItemDeck));
 				}
 			}
 		}
@@ -210,10 +210,10 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 
 	private int GetIndexOfCenteredChild()
 	{
-		UICenterOnChild component = base.gameObject.GetComponent<UICenterOnChild>();
-		if (null != component)
+		UICenterOnChild centerOnChild = base.gameObject.GetComponent<UICenterOnChild>();
+		if (null != centerOnChild)
 		{
-			return GetIndexOfChild(component.centeredObject);
+			return GetIndexOfChild(centerOnChild.centeredObject);
 		}
 		return -1;
 	}

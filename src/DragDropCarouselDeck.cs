@@ -36,10 +36,10 @@ public class DragDropCarouselDeck : DragDropItemDeck
 
 	public override void OnDrop(GameObject go)
 	{
-		DragDropItemDeck component = go.GetComponent<DragDropItemDeck>();
-		if (null != component)
+		DragDropItemDeck itemDeck = go.GetComponent<DragDropItemDeck>();
+		if (null != itemDeck)
 		{
-			DragDropItem draggedItem = component.m_DraggedItem;
+			DragDropItem draggedItem = itemDeck.m_DraggedItem;
 			if (null != draggedItem)
 			{
 				DragDropItemDeck dragDropItemDeck = m_Container.FindDeckWithItemId(draggedItem.ItemId);
@@ -54,11 +54,11 @@ public class DragDropCarouselDeck : DragDropItemDeck
 					// An empty slot takes on the dropped card's definition before the card moves
 					// in.
 					Initialize(draggedItem.m_Definition);
-					StartCoroutine(MoveDroppedItemToDeck(component, this));
+					StartCoroutine(MoveDroppedItemToDeck(itemDeck, this));
 				}
 				else if (AcceptsItemType(draggedItem.ItemId))
 				{
-					StartCoroutine(MoveDroppedItemToDeck(component, this));
+					StartCoroutine(MoveDroppedItemToDeck(itemDeck, this));
 				}
 				else
 				{
@@ -140,8 +140,8 @@ public class DragDropCarouselDeck : DragDropItemDeck
 	{
 		if (!IsEmpty() && !(null == m_Definition))
 		{
-			Card component = m_Definition.Card.GetComponent<Card>();
-			ObjectInfoProvider info = component.Info;
+			Card cardComponent = m_Definition.Card.GetComponent<Card>();
+			ObjectInfoProvider info = cardComponent.Info;
 			CardBackPanel cardBackPanel = Singleton<AobPanelManager>.Instance.CreateBackOfCard(info);
 			cardBackPanel.Initialize(CardBackPanel.InitLocation.StoreBuy, info, m_Definition, GameSession.Profile.GetNumCardsInCollection(m_Definition), delegate
 			{

@@ -115,10 +115,10 @@ public class GameActionCombat : GameAction, IEntityAction
     this.m_previousHealth = this.m_defenderHealthFacet.Health;
     // Damage is clamped to at least 1 and at most the larger of total and current health. With 5
     // total, 7 current and 10 damage, 7 is applied.
-    int num = Mathf.Clamp(this.m_damage, 1, Mathf.Max(this.m_defenderHealthFacet.GetHealthTotal(), this.m_defenderHealthFacet.GetHealthCurrent()));
+    int appliedDamage = Mathf.Clamp(this.m_damage, 1, Mathf.Max(this.m_defenderHealthFacet.GetHealthTotal(), this.m_defenderHealthFacet.GetHealthCurrent()));
     // Health cannot go below 0 or above total, so an over-total health is capped even by a hit of
     // 1.
-    this.m_defenderHealthFacet.Health = Mathf.Clamp(this.m_defenderHealthFacet.Health - num, 0, this.m_defenderHealthFacet.GetHealthTotal());
+    this.m_defenderHealthFacet.Health = Mathf.Clamp(this.m_defenderHealthFacet.Health - appliedDamage, 0, this.m_defenderHealthFacet.GetHealthTotal());
     this.m_finalHealth = this.m_defenderHealthFacet.Health;
     // Counts as a kill only when this hit brings health from above zero to zero, so hitting an
     // already-dead entity does nothing more.
@@ -169,10 +169,10 @@ public class GameActionCombat : GameAction, IEntityAction
     {
       BaseEntity defender = this.m_defenderHealthFacet.m_base;
       defender.gameObject.SetActive(true);
-      SinkingComponent component = defender.GetComponent<SinkingComponent>();
-      if (component != null)
+      SinkingComponent sinking = defender.GetComponent<SinkingComponent>();
+      if (sinking != null)
       {
-        component.UnSink();
+        sinking.UnSink();
       }
       this.m_defenderTile.CreateImpendingUpgradeEffect(false);
     }

@@ -116,11 +116,11 @@ public class GameActionMove : GameAction, IEntityAction, IMoveAction
         {
             this.m_finalRotation = Quaternion.LookRotation(HexWorld.GetCorrectFinalFacing(moveDirection, false, this.m_mover.GetTeamIndex()), endTile.transform.up);
             this.m_mover.m_logicalRotation = this.m_finalRotation;
-            RumjetComponent component = this.m_mover.GetComponent<RumjetComponent>();
-            if ((component != null) && component.HasRumjets)
+            RumjetComponent rumjet = this.m_mover.GetComponent<RumjetComponent>();
+            if ((rumjet != null) && rumjet.HasRumjets)
             {
                 this.m_destroyedRumjetComponent = true;
-                component.LogicallyRemoveRumjets();
+                rumjet.LogicallyRemoveRumjets();
             }
         }
         this.m_currentPath.Pop();

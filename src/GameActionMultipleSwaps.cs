@@ -24,12 +24,12 @@ public class GameActionMultipleSwaps : GameAction
     {
         this.m_rearrangementIDs = new List<Tuple<int, int>>();
         this.m_originalArrangementIDs = new List<Tuple<int, int>>();
-        int num = reader.ReadInt32();
-        for (int i = 0; i < num; i++)
+        int swapCount = reader.ReadInt32();
+        for (int i = 0; i < swapCount; i++)
         {
             this.m_rearrangementIDs.Add(new Tuple<int, int>(reader.ReadInt32(), reader.ReadInt32()));
         }
-        for (int j = 0; j < num; j++)
+        for (int j = 0; j < swapCount; j++)
         {
             this.m_originalArrangementIDs.Add(new Tuple<int, int>(reader.ReadInt32(), reader.ReadInt32()));
         }

@@ -80,8 +80,8 @@ public class GameActionRestoreHealth : GameAction, IEntityAction, ISupportAction
 
     public override void UndoLogicalAction()
     {
-        HealthFacet component = this.m_ship.GetComponent<HealthFacet>();
-        component.Health = this.m_originalHealth;
+        HealthFacet healthFacet = this.m_ship.GetComponent<HealthFacet>();
+        healthFacet.Health = this.m_originalHealth;
         base.ActionCompleted = false;
     }
 }

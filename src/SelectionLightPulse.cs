@@ -19,7 +19,7 @@ public class SelectionLightPulse : MonoBehaviour
 	private void Update()
 	{
 		// Sine mapped to 0..1, period about 1.57 s; defaults give intensity 0.5 to 3.
-		float num = Mathf.Sin(Time.timeSinceLevelLoad * 4f) * 0.5f + 0.5f;
-		myLight.intensity = fMin + num * (fMax - fMin);
+		float pulse = Mathf.Sin(Time.timeSinceLevelLoad * 4f) * 0.5f + 0.5f;
+		myLight.intensity = fMin + pulse * (fMax - fMin);
 	}
 }

@@ -13,8 +13,8 @@ namespace ActionCreators
 
     public override GameActionObjectBase CreateAction(BaseTile tile)
     {
-      HealthFacet component = tile.StaticBlocker.GetComponent<HealthFacet>();
-      int amount = Mathf.Min(component.GetHealthTotal() - component.GetHealthCurrent(), this.m_healToFull ? int.MaxValue : this.m_amountToHeal);
+      HealthFacet healthFacet = tile.StaticBlocker.GetComponent<HealthFacet>();
+      int amount = Mathf.Min(healthFacet.GetHealthTotal() - healthFacet.GetHealthCurrent(), this.m_healToFull ? int.MaxValue : this.m_amountToHeal);
       return (GameActionObjectBase) new GameActionRestoreHealth(tile.StaticBlocker.GUID, this.m_base.GUID, amount);
     }
   }

@@ -288,10 +288,10 @@ namespace TileFilters
 			// Fails when there is no static blocker or it has no RumjetComponent.
 			if (tile.StaticBlocker != null)
 			{
-				RumjetComponent component = tile.StaticBlocker.GetComponent<RumjetComponent>();
-				if (component != null)
+				RumjetComponent rumjet = tile.StaticBlocker.GetComponent<RumjetComponent>();
+				if (rumjet != null)
 				{
-					return !component.HasRumjets;
+					return !rumjet.HasRumjets;
 				}
 			}
 			return false;
