@@ -97,14 +97,14 @@ public sealed class DragDropCarousel : DragDropDeckContainer
 				DragDropItemDeck dragDropItemDeck = FindDeckWithItemId(draggedItem.ItemId);
 				if (null == dragDropItemDeck)
 				{
-					DragDropItemDeck dragDropItemDeck2 = CreateDeck();
-					if (null != dragDropItemDeck2)
+					DragDropItemDeck newDeck = CreateDeck();
+					if (null != newDeck)
 					{
-						dragDropItemDeck2.Initialize(draggedItem.m_Definition);
+						newDeck.Initialize(draggedItem.m_Definition);
 						// A new stack goes before the nearest stack to the right of the dropped
 						// card; -1 from no such stack appends it.
 						int indexOfChild = GetIndexOfChild(GetDeckClosestToObject(draggedItem.gameObject));
-						InsertDeckIntoCarousel(itemDeck, dragDropItemDeck2, draggedItem, indexOfChild);
+						InsertDeckIntoCarousel(itemDeck, newDeck, draggedItem, indexOfChild);
 					}
 					else
 					{

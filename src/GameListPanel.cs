@@ -252,16 +252,16 @@ public class GameListPanel : Panel
 			{
 				SceneLoader.LaunchGame(bundle);
 			};
-			GameListPanel.GameListButtonData item = new GameListPanel.GameListButtonData
+			GameListPanel.GameListButtonData playButton = new GameListPanel.GameListButtonData
 			{
 				Label = LocalizationManager.Instance.GetString("GameListPanel_Play"),
 				SpriteName = "Button_Play",
 				OnClicked = onPlayClicked
 			};
-			GameListPanel.GameListButtonData item2 = new GameListPanel.GameListButtonData();
-			item2.Label = LocalizationManager.Instance.GetString("GameListPanel_DeleteGameButton");
-			item2.SpriteName = "Button_Trash";
-			item2.OnClicked = delegate(BackendGameHeader header)
+			GameListPanel.GameListButtonData deleteButton = new GameListPanel.GameListButtonData();
+			deleteButton.Label = LocalizationManager.Instance.GetString("GameListPanel_DeleteGameButton");
+			deleteButton.SpriteName = "Button_Trash";
+			deleteButton.OnClicked = delegate(BackendGameHeader header)
 			{
 				UI.AlertConfirmCancel("title_avast", "GameListPanel_DeleteGameConfirmationText", "Delete", "Cancel", delegate(bool choice)
 				{
@@ -280,8 +280,8 @@ public class GameListPanel : Panel
 				GameVisual gameVisual = this.AddGameToList<GameVisual>(this.m_gameVisualPrefab);
 				gameVisual.Initialize(bundle.Header, mode, onPlayClicked, new Action<GameVisual, BackendGameHeader, IEnumerable<GameListPanel.GameListButtonData>>(this.ExpandGame), new GameListPanel.GameListButtonData[]
 				{
-					item,
-					item2
+					playButton,
+					deleteButton
 				});
 			}
 			else
@@ -292,7 +292,7 @@ public class GameListPanel : Panel
 				gameVisual2.Initialize(bundle.Header, mode, null, new Action<GameVisual, BackendGameHeader, IEnumerable<GameListPanel.GameListButtonData>>(this.ExpandGame), new GameListPanel.GameListButtonData[]
 				{
 					gameListButtonData,
-					item2
+					deleteButton
 				});
 			}
 		}

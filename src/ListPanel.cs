@@ -38,10 +38,10 @@ public class ListPanel : Panel
 				AddVisualToList<T>(gameObject);
 				// UpdateVisuals runs only after parenting, so the visual already sits in the
 				// table.
-				ListVisual<T> componentInChildren = gameObject.GetComponentInChildren<ListVisual<T>>();
-				if (componentInChildren != null)
+				ListVisual<T> listVisual = gameObject.GetComponentInChildren<ListVisual<T>>();
+				if (listVisual != null)
 				{
-					componentInChildren.UpdateVisuals();
+					listVisual.UpdateVisuals();
 				}
 			}
 		}
@@ -66,16 +66,16 @@ public class ListPanel : Panel
 	/// </summary>
 	private void Initialize<T>(GameObject item, T itemData) where T : class
 	{
-		ListVisual<T> componentInChildren = item.GetComponentInChildren<ListVisual<T>>();
-		if (componentInChildren != null)
+		ListVisual<T> listVisual = item.GetComponentInChildren<ListVisual<T>>();
+		if (listVisual != null)
 		{
 			if (itemData == null)
 			{
-				componentInChildren.Initialize(this);
+				listVisual.Initialize(this);
 			}
 			else
 			{
-				componentInChildren.Initialize(this, itemData);
+				listVisual.Initialize(this, itemData);
 			}
 		}
 	}
@@ -102,13 +102,13 @@ public class ListPanel : Panel
 		// Null entries are filtered because destroyed children can remain in the table's list.
 		foreach (Transform item in m_Table.children.Where((Transform trans) => trans != null))
 		{
-			PooledGameObject componentInChildren = item.GetComponentInChildren<PooledGameObject>();
-			if (componentInChildren != null)
+			PooledGameObject pooledObject = item.GetComponentInChildren<PooledGameObject>();
+			if (pooledObject != null)
 			{
 				// Detached before returning to the pool so the pooled object no longer counts as a
 				// table child.
-				componentInChildren.transform.parent = null;
-				ObjectPool.Destroy(componentInChildren);
+				pooledObject.transform.parent = null;
+				ObjectPool.Destroy(pooledObject);
 			}
 			else
 			{
@@ -168,13 +168,13 @@ public class ListPanel : Panel
 	{
 		if (m_Table.children.Count != 0 && !(m_Scroller == null))
 		{
-			ListVisual<T> componentInChildren = m_Table.children[0].GetComponentInChildren<ListVisual<T>>();
+			ListVisual<T> listVisual = m_Table.children[0].GetComponentInChildren<ListVisual<T>>();
 			UIPanel panel = m_Scroller.gameObject.GetComponent<UIPanel>();
 			UIDraggablePanel draggablePanel = m_Scroller.gameObject.GetComponent<UIDraggablePanel>();
 			if (m_Scroller != null && panel != null && draggablePanel != null)
 			{
 				float w = panel.clipRange.w;
-				Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(componentInChildren.transform);
+				Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(listVisual.transform);
 				float rowHeight = bounds.size.y;
 				float halfClipHeight = w / 2f;
 				// Example: clip height 400 and row height 50 give 200 / 50 = 4 rows in half the
