@@ -562,9 +562,8 @@ public class HexWorld : Singleton<HexWorld>
 
     public static HexDirection GetRandomHexDirection()
     {
-        // The int overload of Random.Range excludes its upper bound, so this returns values 0 to 4
-        // only.
-        return (HexDirection)UnityEngine.Random.Range(0, 5);
+        // The int overload of Random.Range excludes its upper bound, so this returns values 0 to 5.
+        return (HexDirection)UnityEngine.Random.Range(0, 6);
     }
 
     public static BaseTile SlideEntity(BaseEntity target, HexDirection desiredDirection, int distance = 1, bool lookClockwiseFirst = true)
