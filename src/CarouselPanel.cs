@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class CarouselPanel : ListPanel
@@ -15,6 +16,8 @@ public class CarouselPanel : ListPanel
     Color m_Gray = new Color( .55f, .38f, .23f );
 
     protected MonoBehaviour m_CenteredVisual;
+
+    List<GameObject> m_FocusNodes = new List<GameObject>();
 
     public GameObject CenterObject { get { return m_Carousel.centeredObject; } }
 
@@ -109,9 +112,17 @@ public class CarouselPanel : ListPanel
 
     public virtual void UpdateFocusNodes()
     {
+        // The pips of the last update are replaced, one pip for each entry.
+        foreach( var node in m_FocusNodes )
+        {
+            GameObject.Destroy( node );
+        }
+        m_FocusNodes.Clear();
+
         for( int i = 0; i < m_Carousel.Children.Count; ++i )
         {
             var go = GameObject.Instantiate( m_FocusNode );
+            m_FocusNodes.Add( go );
 
             UISprite uiSprite = go.GetComponent<UISprite>();
             // The pip for the entry whose transform is the centred visual's parent is white; all
