@@ -23,6 +23,11 @@ public static class Program
 				string[] entry = args[++i].Split('=');
 				EngineHost.MapHostName(entry[0], entry[1]);
 			}
+			else if (args[i] == "--trust")
+			{
+				// A root certificate (PEM) for the device's store
+				EngineHost.TrustCertificate(System.Security.Cryptography.X509Certificates.X509Certificate2.CreateFromPem(File.ReadAllText(args[++i])));
+			}
 			else
 			{
 				input = new StreamReader(args[i]);

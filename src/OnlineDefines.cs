@@ -13,7 +13,7 @@ using HTTP;
 
 public static class OnlineDefines
 {
-	private const string s_definitionHost = "http://defines.example/";
+	private const string s_definitionHost = "https://defines.example/";
 	private const string s_definitionDirectory = "Hideout/game_server/and.live/v2.0.1/";
 	//  Web request to download the OnlineDefines file.
 	private static readonly CoroutineWebRequest m_WebRequest = new CoroutineWebRequest("OnlineDefines");

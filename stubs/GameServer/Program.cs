@@ -1,7 +1,9 @@
 // Stand-in for the game's HTTP server (see Server.cs): the console program. --port N (required),
-// --content <folder> (default: CloudAssets found upward), --version <current_version>;
+// --content <folder> (default: CloudAssets found upward), --version <current_version>, --certificate <file> (where
+// the settings host's certificate is written, for a device to trust);
 // then stdin lines: forget-sessions, quit.
 using System;
+using System.IO;
 using System.Threading;
 
 namespace GameServer
@@ -20,11 +22,12 @@ namespace GameServer
 					case "--port": port = int.Parse(args[i + 1]); break;
 					case "--content": content = args[i + 1]; break;
 					case "--version": version = args[i + 1]; break;
+					case "--certificate": File.WriteAllText(args[i + 1], Server.Certificate.ExportCertificatePem()); break;
 				}
 			}
 			if (port <= 0)
 			{
-				Console.Error.WriteLine("usage: GameServer --port N [--content folder] [--version v]");
+				Console.Error.WriteLine("usage: GameServer --port N [--content folder] [--version v] [--certificate file]");
 				return 1;
 			}
 			var server = new Server();

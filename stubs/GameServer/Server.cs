@@ -1,5 +1,5 @@
 // Stand-in for the game's HTTP server and its file host, not rebuilt: a plain server on 127.0.0.1 that keeps its
-// state in memory. It serves the settings file (hideout.json), the news page, the cloud asset-bundle manifest and
+// state in memory, and takes TLS on the same port with a certificate it makes for the settings host's name. It serves the settings file (hideout.json), the news page, the cloud asset-bundle manifest and
 // bundles zipped from the content folder, and answers the TeldeTor backend calls in the game's own wire format, read
 // and written with the game's encoder classes. This part: start, routing, sessions, settings and bundles.
 using System;
@@ -10,6 +10,10 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 using ICSharpCode.SharpZipLib.Checksum;
@@ -51,10 +55,17 @@ namespace GameServer
 		readonly Dictionary<string, (Func<Call, object> Run, int Version, bool Open)> m_Routes;
 		readonly Dictionary<string, byte[]> m_Bundles = new Dictionary<string, byte[]>();
 		HttpListener m_Listener;
+		TcpListener m_Front;
+		int m_ListenerPort;
 		byte[] m_Settings;
 		byte[] m_Manifest;
 		string m_ETag;
 		Dictionary<string, object> m_Data;
+
+		/// <summary>
+		/// The settings host's certificate, self-signed, one for the process: a device trusts it as a root.
+		/// </summary>
+		public static readonly X509Certificate2 Certificate = MakeCertificate(new Uri(OnlineDefines.GetUri()).Host);
 
 		public Server()
 		{
@@ -95,8 +106,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Builds the settings file and the bundles, then listens in the background. The listener takes any host
-		/// name (the settings host reaches it under its own name) and answers loopback callers only.
+		/// Builds the settings file and the bundles, then listens in the background, on the port for loopback callers
+		/// (see Accept). The listener takes any host name (the settings host reaches it under its own name) and
+		/// answers loopback callers only.
 		/// </summary>
 		public void Start(int port, string contentFolder, string currentVersion = OnlineDefines.ApplicationVersion.kVersionCurrent)
 		{
@@ -119,15 +131,82 @@ namespace GameServer
 			});
 			m_ETag = "\"" + Crc(m_Settings).ToString("x8") + "\"";
 			LoadBundles(contentFolder);
+			m_Front = new TcpListener(IPAddress.Loopback, 0);
+			m_Front.Start();
+			m_ListenerPort = ((IPEndPoint)m_Front.LocalEndpoint).Port;
+			m_Front.Stop();
 			m_Listener = new HttpListener();
-			m_Listener.Prefixes.Add("http://*:" + port + "/");
+			m_Listener.Prefixes.Add("http://*:" + m_ListenerPort + "/");
 			m_Listener.Start();
 			Task.Run(Listen);
+			m_Front = new TcpListener(IPAddress.Loopback, port);
+			m_Front.Start();
+			Task.Run(Accept);
 		}
 
 		public void Stop()
 		{
+			m_Front.Stop();
 			m_Listener.Close();
+		}
+
+		static X509Certificate2 MakeCertificate(string host)
+		{
+			var request = new CertificateRequest("CN=" + host, RSA.Create(2048), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+			var names = new SubjectAlternativeNameBuilder();
+			names.AddDnsName(host);
+			request.CertificateExtensions.Add(names.Build());
+			request.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));
+			using (X509Certificate2 made = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1)))
+			{
+				return X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
+			}
+		}
+
+		/// <summary>
+		/// The port callers reach: each connection, in TLS (its first byte a handshake's, 22) or plain, is passed
+		/// on to the listener.
+		/// </summary>
+		async Task Accept()
+		{
+			while (true)
+			{
+				TcpClient client;
+				try
+				{
+					client = await m_Front.AcceptTcpClientAsync();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				_ = Task.Run(() => Pass(client));
+			}
+		}
+
+		async Task Pass(TcpClient client)
+		{
+			using (client)
+			using (TcpClient listener = new TcpClient())
+			{
+				try
+				{
+					Stream stream = client.GetStream();
+					byte[] first = new byte[1];
+					if (await client.Client.ReceiveAsync(first, SocketFlags.Peek) == 1 && first[0] == 22)
+					{
+						SslStream tls = new SslStream(stream);
+						await tls.AuthenticateAsServerAsync(Certificate);
+						stream = tls;
+					}
+					await listener.ConnectAsync(IPAddress.Loopback, m_ListenerPort);
+					await Task.WhenAny(stream.CopyToAsync(listener.GetStream()), listener.GetStream().CopyToAsync(stream));
+					stream.Dispose();
+				}
+				catch (Exception)
+				{
+				}
+			}
 		}
 
 		/// <summary>

@@ -29,6 +29,14 @@ namespace UnityEngine
 		/// </summary>
 		public static void MapHostName(string name, string address) => Network.s_Hosts[name] = address;
 
+		/// <summary>
+		/// The device's certificate store: a root the device trusts beside the system's ones.
+		/// </summary>
+		public static void TrustCertificate(System.Security.Cryptography.X509Certificates.X509Certificate2 root)
+		{
+			lock (Network.s_Trusted) Network.s_Trusted.Add(root);
+		}
+
 		public static void RegisterScene(int buildIndex, string name, Action builder) => Engine.s_Scenes[buildIndex] = (name, builder);
 
 		public static void Step() => Engine.Step();
@@ -62,6 +70,7 @@ namespace UnityEngine
 			Resources.s_Cache.Clear();
 			AssetBundle.s_Loaded.Clear();
 			Network.s_Hosts.Clear();
+			lock (Network.s_Trusted) Network.s_Trusted.Clear();
 			Application.Reset();
 			Input.touches = new Touch[0];
 			Social.Active = new LocalSocialPlatform();

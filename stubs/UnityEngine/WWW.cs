@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -92,13 +94,34 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	/// <summary>The device's network: one HTTP client whose connections follow the host's name lookup.</summary>
+	/// <summary>
+	/// The device's network: one HTTP client whose connections follow the host's name lookup, and whose TLS
+	/// connections are verified against the system's roots and those the host trusts.
+	/// </summary>
 	internal static class Network
 	{
 		internal static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> s_Hosts = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+		internal static readonly X509Certificate2Collection s_Trusted = new X509Certificate2Collection();
 
 		internal static readonly HttpClient Client = new HttpClient(new SocketsHttpHandler
 		{
+			SslOptions = new SslClientAuthenticationOptions
+			{
+				RemoteCertificateValidationCallback = (sender, certificate, chain, errors) =>
+				{
+					if (errors != SslPolicyErrors.RemoteCertificateChainErrors)
+					{
+						return errors == SslPolicyErrors.None;
+					}
+					using (X509Chain trusted = new X509Chain())
+					{
+						trusted.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+						trusted.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+						lock (s_Trusted) trusted.ChainPolicy.CustomTrustStore.AddRange(s_Trusted);
+						return trusted.Build(new X509Certificate2(certificate));
+					}
+				}
+			},
 			ConnectCallback = async (context, cancel) =>
 			{
 				string host = context.DnsEndPoint.Host;

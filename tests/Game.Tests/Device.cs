@@ -18,14 +18,17 @@ public sealed class Device : IDisposable
 	/// <summary>The device's data folder.</summary>
 	public readonly string Data;
 
-	public Device(string name, int port, bool fresh = true)
+	public Device(string name, int port, bool fresh = true, bool trusting = true)
 	{
 		string data = Data = Path.Combine(Path.GetTempPath(), "devices-" + Environment.ProcessId, name);
 		if (fresh && Directory.Exists(data))
 		{
 			Directory.Delete(data, true);
 		}
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", $"exec Host.dll --data {data} --resolve defines.example=127.0.0.1:{port}")
+		string root = data + ".pem";
+		Directory.CreateDirectory(Path.GetDirectoryName(root));
+		File.WriteAllText(root, GameServer.Server.Certificate.ExportCertificatePem());
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", $"exec Host.dll --data {data} --resolve defines.example=127.0.0.1:{port}" + (trusting ? " --trust " + root : ""))
 		{
 			WorkingDirectory = AppContext.BaseDirectory,
 			RedirectStandardInput = true,

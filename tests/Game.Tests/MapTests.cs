@@ -58,6 +58,7 @@ static class Play
 		if (port != 0)
 		{
 			EngineHost.MapHostName("defines.example", "127.0.0.1:" + port);
+			EngineHost.TrustCertificate(GameServer.Server.Certificate);
 		}
 		Scenes.Boot(data);
 	}

@@ -41,6 +41,14 @@ public class OnlineBootTests
 				Assert.Contains("DownloadingPromptPrefab(Clone)/Cancel \"Cancel\"", device.Run("wait 20\nscreen", "[DownloadingPrompt]"));
 				device.Run("click DownloadingPromptPrefab(Clone)/Cancel\nwait 5", "Action=HomePanel");
 			}
+
+			// The settings come over TLS: a device that cannot verify the settings host stays offline.
+			using (Device device = new Device("online-untrusting", port, trusting: false))
+			{
+				string home = device.Run("wait 20\nscreen", "[HomePanel]");
+				Assert.DoesNotContain("[DownloadingPrompt]", home);
+				Assert.Contains("Gold \"0\"", home);
+			}
 		}
 		finally
 		{
