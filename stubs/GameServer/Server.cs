@@ -1,6 +1,7 @@
 // Stand-in for the game's HTTP server and its file host, not rebuilt: a plain server on 127.0.0.1 that keeps its
-// state in memory, and takes TLS on the same port with a certificate it makes for the settings host's name. It serves the settings file (hideout.json), the news page, the cloud asset-bundle manifest and
-// bundles zipped from the content folder, and answers the TeldeTor backend calls in the game's own wire format, read
+// state in memory, and takes TLS on the same port with a certificate it makes for the settings host's name. It
+// serves the settings file (hideout.json), the news page, the cloud asset-bundle manifest and bundles zipped from
+// the content folder, and answers the TeldeTor backend calls in the game's own wire format, read
 // and written with the game's encoder classes. This part: start, routing, sessions, settings and bundles.
 using System;
 using System.Collections.Generic;
