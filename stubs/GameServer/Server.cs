@@ -132,10 +132,10 @@ namespace GameServer
 			});
 			m_ETag = "\"" + Crc(m_Settings).ToString("x8") + "\"";
 			LoadBundles(contentFolder);
-			m_Front = new TcpListener(IPAddress.Loopback, 0);
-			m_Front.Start();
-			m_ListenerPort = ((IPEndPoint)m_Front.LocalEndpoint).Port;
-			m_Front.Stop();
+			TcpListener freePort = new TcpListener(IPAddress.Loopback, 0);
+			freePort.Start();
+			m_ListenerPort = ((IPEndPoint)freePort.LocalEndpoint).Port;
+			freePort.Stop();
 			m_Listener = new HttpListener();
 			m_Listener.Prefixes.Add("http://*:" + m_ListenerPort + "/");
 			m_Listener.Start();
